@@ -1,0 +1,29 @@
+using H.Common;
+using H.Common.Analytics;
+using BravoVio.ZenBox.Saves;
+
+namespace BravoVio.ZenBox.Scripts.Analytics
+{
+	public class ZenboxAnalyticsController : BaseAnalyticsController
+	{
+		void Awake() {
+			CheckForOtherInstances<ZenboxAnalyticsController>();
+		}
+
+		protected override void OnGameplayStart() {
+			var saveData = HCommon.Save.GetGameSave<ZenBoxSaveData>();
+
+			// With no save data the games-played count is not increased and the base
+			// gameplay-start handling is skipped as well.
+			if (saveData == null) {
+				return;
+			}
+			// The count is updated before the base call, so anything the base sends already sees
+			// this game.
+			saveData.AddGamesPlayed(true);
+
+			base.OnGameplayStart();
+		}
+
+	}
+}

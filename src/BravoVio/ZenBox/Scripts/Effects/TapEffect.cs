@@ -1,0 +1,35 @@
+using DG.Tweening;
+using BravoVio.ZenBox.Core;
+using BravoVio.ZenBox.Prefabs;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace BravoVio.ZenBox.Scripts.Effects
+{
+    public class TapEffect : MonoBehaviour, IPoolObject
+    {
+        [SerializeField] private Image wave;
+
+        public void Refresh()
+        {
+            transform.localScale = Vector3.zero;
+            // Adding black raises alpha by one while leaving RGB unchanged, undoing the previous
+            // fade before the wave is reused.
+            wave.color += Color.black;
+            
+            var sqnc = DOTween.Sequence();
+            sqnc.Append(transform.DOScale(Vector3.one * 5, 1f).SetEase(Ease.OutBack));
+            sqnc.Join(wave.DOFade(0, 1f).SetEase(Ease.Flash, 3f, 1f));
+            sqnc.OnComplete(Hide);
+            // Runs on unscaled time, so the tap effect still animates while the game is paused
+            // with timeScale 0.
+            sqnc.SetUpdate(true);
+        }
+
+        private void Hide()
+        {
+            // Returns the object to the tap pool instead of destroying it.
+            GameMaster.TapMarker.Despawn(gameObject);
+        }
+    }
+}

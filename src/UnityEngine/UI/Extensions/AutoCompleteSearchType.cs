@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.Serialization;
+
+namespace UnityEngine.UI.Extensions
+{
+    /// <summary>
+    /// ArraySort is 0, so it is the default value.
+    /// </summary>
+    public enum AutoCompleteSearchType
+    {
+        ArraySort,
+        Linq
+    }
+
+}
