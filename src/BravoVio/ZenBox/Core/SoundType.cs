@@ -1,4 +1,3 @@
-using H.Utils.SingletonPattern;
 using UnityEngine;
 
 namespace BravoVio.ZenBox.Core

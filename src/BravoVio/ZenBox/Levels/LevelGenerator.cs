@@ -316,9 +316,9 @@ namespace BravoVio.ZenBox.Levels
 
         private void SpawnGemOnPlatform(PlatformBase spawnedPlatform, PlatformContainer.SortedPlatforms queuedPlatforms)
         {
-            // Gems appear only outside the tutorial, after more than 10 rows, and only on Startup
+            // Gems appear only outside the tutorial, after more than 10 rows, and only on Basic
             // platforms.
-            if (!GameMaster.Tutorial && spawnedPlatformCount > 10 && spawnedPlatform.Type == PlatformType.Startup)
+            if (!GameMaster.Tutorial && spawnedPlatformCount > 10 && spawnedPlatform.Type == PlatformType.Basic)
             {
                 if (queuedPlatforms.forceGem || ShouldSpawnGem())
                 {

@@ -80,6 +80,13 @@ namespace BravoVio.ZenBox.Platforms
 
         private void HideMarker(float duration)
         {
+            StartCoroutine(HideMarkerWithDelay(duration));
+        }
+
+        private IEnumerator HideMarkerWithDelay(float duration)
+        {
+            yield return new WaitForSeconds(duration);
+            sqareMarker.gameObject.Deactivate();
         }
     }
 }

@@ -1,5 +1,6 @@
 using BravoVio.ZenBox.Core;
 using BravoVio.ZenBox.Extensions;
+using BravoVio.ZenBox.Utilities;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Serialization;
 
 namespace UnityEngine.UI.Extensions
 {

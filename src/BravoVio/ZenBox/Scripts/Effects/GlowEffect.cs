@@ -58,5 +58,14 @@ namespace BravoVio.ZenBox.Scripts.Effects
 			gameObject.Deactivate();
 
 		}
+
+		public void Despawn()
+		{
+			if (!gameObject.activeSelf)
+				return;
+
+			transform.DOKill(true);
+			transform.DOScale(Vector3.zero, despawnAnimationTime).OnComplete(gameObject.Deactivate);
+		}
 	}
 }

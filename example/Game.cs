@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using BravoVio.ZenBox.Core;
+using BravoVio.ZenBox.Player;
+using BravoVio.ZenBox.Utilities;
+using BravoVio.ZenBox.Gameplay;
+using H.Common;
+using H.Internal.Windows;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace GameHost
+{
+    /// <summary>
+    /// The engine's part for the game: sets the engine stand-in up, builds prefabs and scenes in code,
+    /// delivers taps, clicks and keys and describes the screen. Program and tests drive it.
+    /// </summary>
+    public static partial class Game
+    {
+        public const int DefaultSeed = 12345;
+        public static readonly Vector2 ScreenCentre = new Vector2(540, 960);
+
+        /// <summary>Fresh engine and framework; registers layers, data folder, seed, resources and scenes.</summary>
+        public static void Setup(string dataPath = "data", int seed = DefaultSeed)
+        {
+            EngineHost.Reset();
+            HCommon.ResetAll();
+            ConsoleParameters.ForceTutorial = false;
+            EngineHost.SetLayers("Default", "TransparentFX", "Ignore Raycast", "", "", "UI", "", "",
+                "Layer1", "Layer2", "Layer3", "Layer4", "Layer5", "Layer6", "Layer7");
+            EngineHost.DataPath = dataPath;
+            EngineHost.Seed(seed);
+            EngineHost.FrameTime = 1 / 60f;
+            BuildAssets();
+            EngineHost.RegisterScene("Hub", BuildHub);
+            EngineHost.RegisterScene(GameSceneName, BuildGame);
+        }
+
+        /// <summary>Loads the hub; its leaderboards window's Play opens the game scene.</summary>
+        public static void Start()
+        {
+            SceneManager.LoadScene("Hub");
+            HCommon.Windows.OpenLeaderboards();
+        }
+
+        /// <summary>A press at the screen centre, then one frame so its effect shows.</summary>
+        public static void Tap()
+        {
+            EngineHost.Press(ScreenCentre);
+            EngineHost.Frame();
+        }
+
+        public static void Wait(float seconds) => EngineHost.Run(seconds);
+
+        /// <summary>Key down for the next frame, then that frame.</summary>
+        public static void Key(string name)
+        {
+            EngineHost.KeyDown(Enum.Parse<KeyCode>(name, true));
+            EngineHost.Frame();
+        }
+
+        public static void Quit() => EngineHost.Quit();
+
+        /// <summary>Clicks the topmost active, interactable Button labelled <paramref name="label"/>
+        /// (case-insensitive), else the framework's development button of that name.</summary>
+        public static bool Click(string label)
+        {
+            var button = Buttons().LastOrDefault(b => string.Equals(Label(b), label, StringComparison.OrdinalIgnoreCase));
+            if (button != null) { button.onClick.Invoke(); return true; }
+            return ClickDevButton(label);
+        }
+
+        /// <summary>Runs a typed command line; returns false for quit.</summary>
+        public static bool Command(string line, out string error)
+        {
+            error = null;
+            var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            var arg = parts.Length > 1 ? parts[1].Trim() : "";
+            try
+            {
+                switch (parts[0].ToLowerInvariant())
+                {
+                    case "tap": Tap(); break;
+                    case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "click": if (!Click(arg)) error = "no button \"" + arg + "\""; break;
+                    case "key": Key(arg); break;
+                    case "auto": Auto(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "quit": Quit(); return false;
+                    default: error = "commands: tap | wait <s> | click <label> | key <KeyCode> | auto <s> | quit"; break;
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException) { error = e.Message; }
+            return true;
+        }
+
+        // ---- screen ----
+
+        /// <summary>What the screen shows: UI texts, open windows with their buttons, other buttons,
+        /// world texts, and a top-down map around the cube (z up, x right).</summary>
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            sb.AppendLine($"== {SceneManager.GetActiveScene().name}  t={Time.time:0.00}s  timeScale={Time.timeScale:0.##}");
+            var windows = Object.FindObjectsOfType<WindowFromPoint>().Where(w => w.IsOpen && w.gameObject.activeInHierarchy).ToList();
+            var texts = Object.FindObjectsOfType<Text>().Where(t => Shown(t) && Owner<Button>(t.transform) == null).ToList();
+            var loose = texts.Where(t => Owner<WindowFromPoint>(t.transform) == null).Select(t => Quote(t.text)).ToList();
+            if (loose.Count > 0) sb.AppendLine("texts: " + string.Join(" ", loose));
+            foreach (var w in windows)
+            {
+                var inside = texts.Where(t => Owner<WindowFromPoint>(t.transform) == w).Select(t => Quote(t.text));
+                var buttons = Buttons().Where(b => Owner<WindowFromPoint>(b.transform) == w).Select(b => "[" + Label(b) + "]");
+                sb.AppendLine($"window {w.GetType().Name.Replace("Window", "")}: " + string.Join(" ", inside.Concat(buttons)));
+            }
+            var free = Buttons().Where(b => Owner<WindowFromPoint>(b.transform) == null).Select(b => "[" + Label(b) + "]").ToList();
+            if (free.Count > 0) sb.AppendLine("buttons: " + string.Join(" ", free));
+            var world = Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.activeInHierarchy && t.text.Length > 0).Select(t => Quote(t.text)).ToList();
+            if (world.Count > 0) sb.AppendLine("world: " + string.Join(" ", world));
+            var player = Object.FindObjectsOfType<PlayerBehaviour>().FirstOrDefault();
+            if (player != null) Map(sb, player);
+            return sb.ToString().TrimEnd();
+        }
+
+        static void Map(StringBuilder sb, PlayerBehaviour player)
+        {
+            var p = player.transform.position;
+            int cx = Mathf.RoundToInt(p.x), cz = Mathf.RoundToInt(p.z);
+            var skin = player.view != null ? player.view.name.Replace("(Clone)", "") : "-";
+            sb.AppendLine($"cube ({cx},{cz}) skin {skin}{(player.IsDead ? " DEAD" : "")}  map: @ cube # path T trampoline ~ lava * gem");
+            var gems = new HashSet<(int, int)>(Object.FindObjectsOfType<Gem>().Select(g => (Mathf.RoundToInt(g.transform.position.x), Mathf.RoundToInt(g.transform.position.z))));
+            for (int z = cz + 4; z >= cz - 4; z--)
+            {
+                var row = new StringBuilder("  ");
+                for (int x = cx - 4; x <= cx + 4; x++)
+                    row.Append(x == cx && z == cz && !player.IsDead ? '@' : gems.Contains((x, z)) ? '*' : Cell(x, z)).Append(' ');
+                sb.AppendLine(row.ToString().TrimEnd());
+            }
+        }
+
+        /// <summary>What a straight-down ray finds at a cell, classified by layer as the game does.</summary>
+        public static char Cell(int x, int z)
+        {
+            char c = '.';
+            foreach (var hit in Physics.RaycastAll(new Vector3(x, 5, z), Vector3.down, float.MaxValue))
+            {
+                int layer = hit.transform.gameObject.layer;
+                if (layer == TrampolineLayer) return 'T';
+                if (layer == LavaLayer) c = '~';
+                else if (layer == PlatformLayer && c == '.') c = '#';
+            }
+            return c;
+        }
+
+        static bool Shown(Text t) => t.enabled && t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text);
+        static string Quote(string s) => "\"" + s.Replace("\n", " ") + "\"";
+
+        static IEnumerable<Button> Buttons() => Object.FindObjectsOfType<Button>().Where(b => b.interactable && b.IsActive());
+
+        static string Label(Button b)
+        {
+            var own = b.GetComponent<Text>();
+            if (own != null) return own.text;
+            var t = FirstInChildren<Text>(b.transform);
+            return t != null ? t.text : b.gameObject.name;
+        }
+
+        static T FirstInChildren<T>(Transform t) where T : Component
+        {
+            for (int i = 0; i < t.childCount; i++)
+            {
+                var c = t.GetChild(i);
+                if (!c.gameObject.activeSelf) continue;
+                var found = c.GetComponent<T>() ?? FirstInChildren<T>(c);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        static T Owner<T>(Transform t) where T : Component
+        {
+            for (; t != null; t = t.parent) { var c = t.GetComponent<T>(); if (c != null) return c; }
+            return null;
+        }
+
+        // ---- auto play ----
+
+        static readonly FieldInfo DirectionField = MovementField("currentDirection"), TapQueueField = MovementField("tapQueue"),
+            TargetField = MovementField("currentPosition");
+        static FieldInfo MovementField(string name) => typeof(PlayerMovement).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>Plays for up to <paramref name="seconds"/> (unscaled): taps once per step where the
+        /// path turns or a trampoline leads over lava (again while taps are blocked), and to resume
+        /// after a continue. Stops early when the cube dies or a window opens.</summary>
+        public static void Auto(float seconds)
+        {
+            float end = Time.unscaledTime + seconds, lastTap = -1;
+            var target = new Vector3(float.NaN, 0, 0);
+            int before = -1;
+            bool done = false;
+            while (Time.unscaledTime < end)
+            {
+                EngineHost.Frame();
+                var gm = GameMaster.Instance;
+                var player = gm != null ? GameMaster.Player : null;
+                if (player == null || player.IsDead || HCommon.Windows.GetWindow<WindowFromPoint>() != null) return;
+                var m = player.Movement;
+                if (before >= 0) { done = (int)TapQueueField.GetValue(m) > before; before = -1; }
+                var t = (Vector3)TargetField.GetValue(m);
+                if (!t.Equals(target)) { target = t; done = false; }
+                if (Time.unscaledTime - lastTap < 0.25f || !player.IsSpawned) continue;
+                if (!gm.IsContinue && (done || !NeedsTap(m, target))) continue;
+                before = (int)TapQueueField.GetValue(m);
+                EngineHost.Press(ScreenCentre);
+                lastTap = Time.unscaledTime;
+            }
+        }
+
+        // Whether the step after reaching this cell needs a tap: a turn, or a jump from a trampoline.
+        static bool NeedsTap(PlayerMovement m, Vector3 cell)
+        {
+            int x = Mathf.RoundToInt(cell.x), z = Mathf.RoundToInt(cell.z);
+            bool right = (int)DirectionField.GetValue(m) == 0; // MovementDirection.Right moves along +z
+            int dx = right ? 0 : 1, dz = right ? 1 : 0;
+            bool Path(int cx, int cz) { var c = Cell(cx, cz); return c == '#' || c == 'T'; }
+            if (Cell(x, z) == 'T') return Path(x + 3 * dx, z + 3 * dz);
+            return !Path(x + dx, z + dz) && Path(x + dz, z + dx);
+        }
+    }
+}

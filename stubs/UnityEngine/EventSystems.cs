@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine: UnityEngine.EventSystems handler interfaces, event data and UIBehaviour.
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+
+    public class BaseEventData
+    {
+        public bool used { get; private set; }
+        public void Use() => used = true;
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position { get; set; }
+        public PointerEventData() { }
+        public PointerEventData(Vector2 position) => this.position = position;
+    }
+
+    // Base of the UI components; IsActive is active-and-enabled.
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+}
