@@ -31,6 +31,7 @@ namespace GameHost
             EngineHost.Reset();
             HCommon.ResetAll();
             ConsoleParameters.ForceTutorial = false;
+            (autoTarget, autoDone, before, lastTap) = (new Vector3(float.NaN, 0, 0), false, -1, -1);
             EngineHost.SetLayers("Default", "TransparentFX", "Ignore Raycast", "", "", "UI", "", "",
                 "Layer1", "Layer2", "Layer3", "Layer4", "Layer5", "Layer6", "Layer7");
             EngineHost.DataPath = dataPath;
@@ -70,9 +71,15 @@ namespace GameHost
         /// (case-insensitive), else the framework's development button of that name.</summary>
         public static bool Click(string label)
         {
-            var button = Buttons().LastOrDefault(b => string.Equals(Label(b), label, StringComparison.OrdinalIgnoreCase));
+            var button = Buttons().OrderBy(b => Rank(b.transform), StringComparer.Ordinal).LastOrDefault(b => string.Equals(Label(b), label, StringComparison.OrdinalIgnoreCase));
             if (button != null) { button.onClick.Invoke(); return true; }
             return ClickDevButton(label);
+        }
+
+        static bool ClickDevButton(string label)
+        {
+            var key = HCommon.Development.Buttons.Keys.FirstOrDefault(k => string.Equals(k, label, StringComparison.OrdinalIgnoreCase));
+            return key != null && HCommon.Development.Press(key);
         }
 
         /// <summary>Runs a typed command line; returns false for quit.</summary>
@@ -106,8 +113,9 @@ namespace GameHost
         public static string Screen()
         {
             var sb = new StringBuilder();
-            sb.AppendLine($"== {SceneManager.GetActiveScene().name}  t={Time.time:0.00}s  timeScale={Time.timeScale:0.##}");
-            var windows = Object.FindObjectsOfType<WindowFromPoint>().Where(w => w.IsOpen && w.gameObject.activeInHierarchy).ToList();
+            sb.AppendLine($"== {SceneManager.GetActiveScene().name}  t={Time.unscaledTime:0.00}s  timeScale={Time.timeScale:0.##}");
+            var windows = Object.FindObjectsOfType<WindowFromPoint>().Where(w => w.IsOpen && w.gameObject.activeInHierarchy)
+                .OrderBy(w => Rank(w.transform), StringComparer.Ordinal).ToList();
             var texts = Object.FindObjectsOfType<Text>().Where(t => Shown(t) && Owner<Button>(t.transform) == null).ToList();
             var loose = texts.Where(t => Owner<WindowFromPoint>(t.transform) == null).Select(t => Quote(t.text)).ToList();
             if (loose.Count > 0) sb.AppendLine("texts: " + string.Join(" ", loose));
@@ -119,6 +127,7 @@ namespace GameHost
             }
             var free = Buttons().Where(b => Owner<WindowFromPoint>(b.transform) == null).Select(b => "[" + Label(b) + "]").ToList();
             if (free.Count > 0) sb.AppendLine("buttons: " + string.Join(" ", free));
+            if (HCommon.Development.Buttons.Count > 0) sb.AppendLine("dev: " + string.Join(" ", HCommon.Development.Buttons.Keys.Select(k => "[" + k + "]")));
             var world = Object.FindObjectsOfType<TextMesh>().Where(t => t.gameObject.activeInHierarchy && t.text.Length > 0).Select(t => Quote(t.text)).ToList();
             if (world.Count > 0) sb.AppendLine("world: " + string.Join(" ", world));
             var player = Object.FindObjectsOfType<PlayerBehaviour>().FirstOrDefault();
@@ -131,16 +140,20 @@ namespace GameHost
             var p = player.transform.position;
             int cx = Mathf.RoundToInt(p.x), cz = Mathf.RoundToInt(p.z);
             var skin = player.view != null ? player.view.name.Replace("(Clone)", "") : "-";
-            sb.AppendLine($"cube ({cx},{cz}) skin {skin}{(player.IsDead ? " DEAD" : "")}  map: @ cube # path T trampoline ~ lava * gem");
-            var gems = new HashSet<(int, int)>(Object.FindObjectsOfType<Gem>().Select(g => (Mathf.RoundToInt(g.transform.position.x), Mathf.RoundToInt(g.transform.position.z))));
+            sb.AppendLine($"cube ({cx},{cz}) skin {skin}{(player.IsDead ? " DEAD" : "")}");
+            var gems = Cells(Object.FindObjectsOfType<Gem>());
+            var best = Cells(Object.FindObjectsOfType<HighScore>());
             for (int z = cz + 4; z >= cz - 4; z--)
             {
                 var row = new StringBuilder("  ");
                 for (int x = cx - 4; x <= cx + 4; x++)
-                    row.Append(x == cx && z == cz && !player.IsDead ? '@' : gems.Contains((x, z)) ? '*' : Cell(x, z)).Append(' ');
+                    row.Append(x == cx && z == cz && !player.IsDead ? '@' : best.Contains((x, z)) ? 'B' : gems.Contains((x, z)) ? '*' : Cell(x, z)).Append(' ');
                 sb.AppendLine(row.ToString().TrimEnd());
             }
         }
+
+        static HashSet<(int, int)> Cells(IEnumerable<Component> items) =>
+            new HashSet<(int, int)>(items.Select(c => (Mathf.RoundToInt(c.transform.position.x), Mathf.RoundToInt(c.transform.position.z))));
 
         /// <summary>What a straight-down ray finds at a cell, classified by layer as the game does.</summary>
         public static char Cell(int x, int z)
@@ -159,7 +172,15 @@ namespace GameHost
         static bool Shown(Text t) => t.enabled && t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text);
         static string Quote(string s) => "\"" + s.Replace("\n", " ") + "\"";
 
-        static IEnumerable<Button> Buttons() => Object.FindObjectsOfType<Button>().Where(b => b.interactable && b.IsActive());
+        // Active, interactable buttons, leaving out those of windows that are closing.
+        // An open window covers what is below it, so only the topmost open window's buttons count then.
+        static IEnumerable<Button> Buttons()
+        {
+            var top = Object.FindObjectsOfType<WindowFromPoint>().Where(w => w.IsOpen && w.gameObject.activeInHierarchy)
+                .OrderBy(w => Rank(w.transform), StringComparer.Ordinal).LastOrDefault();
+            return Object.FindObjectsOfType<Button>().Where(b => b.interactable && b.IsActive()
+                && (top == null ? Owner<WindowFromPoint>(b.transform)?.IsOpen != false : Owner<WindowFromPoint>(b.transform) == top));
+        }
 
         static string Label(Button b)
         {
@@ -167,6 +188,20 @@ namespace GameHost
             if (own != null) return own.text;
             var t = FirstInChildren<Text>(b.transform);
             return t != null ? t.text : b.gameObject.name;
+        }
+
+        // Sorts as presses pick the topmost: the nearest Canvas's sortingOrder, then hierarchy order.
+        static string Rank(Transform t)
+        {
+            var canvas = Owner<Canvas>(t);
+            var path = new List<string>();
+            for (var x = t; x != null; x = x.parent)
+            {
+                int index = x.parent == null ? x.gameObject.GetInstanceID() : 0;
+                while (x.parent != null && x.parent.GetChild(index) != x) index++;
+                path.Insert(0, index.ToString("D9"));
+            }
+            return ((canvas != null ? canvas.sortingOrder : 0) + 500000).ToString("D9") + "/" + string.Join("/", path);
         }
 
         static T FirstInChildren<T>(Transform t) where T : Component
@@ -193,15 +228,18 @@ namespace GameHost
             TargetField = MovementField("currentPosition");
         static FieldInfo MovementField(string name) => typeof(PlayerMovement).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
 
+        // The cell the cube steps to, and whether a tap for it is queued (kept between calls).
+        static Vector3 autoTarget;
+        static bool autoDone;
+        static int before = -1;
+        static float lastTap = -1;
+
         /// <summary>Plays for up to <paramref name="seconds"/> (unscaled): taps once per step where the
         /// path turns or a trampoline leads over lava (again while taps are blocked), and to resume
         /// after a continue. Stops early when the cube dies or a window opens.</summary>
         public static void Auto(float seconds)
         {
-            float end = Time.unscaledTime + seconds, lastTap = -1;
-            var target = new Vector3(float.NaN, 0, 0);
-            int before = -1;
-            bool done = false;
+            float end = Time.unscaledTime + seconds;
             while (Time.unscaledTime < end)
             {
                 EngineHost.Frame();
@@ -209,11 +247,11 @@ namespace GameHost
                 var player = gm != null ? GameMaster.Player : null;
                 if (player == null || player.IsDead || HCommon.Windows.GetWindow<WindowFromPoint>() != null) return;
                 var m = player.Movement;
-                if (before >= 0) { done = (int)TapQueueField.GetValue(m) > before; before = -1; }
+                if (before >= 0) { autoDone = (int)TapQueueField.GetValue(m) > before; before = -1; }
                 var t = (Vector3)TargetField.GetValue(m);
-                if (!t.Equals(target)) { target = t; done = false; }
+                if (!t.Equals(autoTarget)) { autoTarget = t; autoDone = false; }
                 if (Time.unscaledTime - lastTap < 0.25f || !player.IsSpawned) continue;
-                if (!gm.IsContinue && (done || !NeedsTap(m, target))) continue;
+                if (!gm.IsContinue && (autoDone || !NeedsTap(m, t))) continue;
                 before = (int)TapQueueField.GetValue(m);
                 EngineHost.Press(ScreenCentre);
                 lastTap = Time.unscaledTime;

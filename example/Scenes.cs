@@ -131,8 +131,10 @@ namespace GameHost
 
         static PlayerBehaviour.ColorSet Colours(string id, Color c) => new PlayerBehaviour.ColorSet
         {
-            SetId = id, LeftColor = c * 0.7f, TopColor = c, RightColor = c * 0.5f, glowColor = new Color(c.r, c.g, c.b, 0.6f),
+            SetId = id, LeftColor = Dim(c, 0.7f), TopColor = c, RightColor = Dim(c, 0.5f), glowColor = new Color(c.r, c.g, c.b, 0.6f),
         };
+
+        static Color Dim(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a);
 
         static List<T> L<T>(params T[] items) => new List<T>(items);
 
@@ -161,11 +163,11 @@ namespace GameHost
         static BackgroundController.ColorSets Palette(string name, Color c)
         {
             var top = Mat(name + "RouteTop", c);
-            top.SetColor("_Color2", c * 1.2f);
+            top.SetColor("_Color2", Dim(c, 1.2f));
             return new BackgroundController.ColorSets
             {
-                background = Mat(name + "Sky", c * 0.5f), routeTop = top, routeBottom = Mat(name + "RouteBottom", c * 0.6f),
-                environmentTop = Mat(name + "EnvTop", c * 0.8f), environmentBottom = Mat(name + "EnvBottom", c * 0.4f),
+                background = Mat(name + "Sky", Dim(c, 0.5f)), routeTop = top, routeBottom = Mat(name + "RouteBottom", Dim(c, 0.6f)),
+                environmentTop = Mat(name + "EnvTop", Dim(c, 0.8f)), environmentBottom = Mat(name + "EnvBottom", Dim(c, 0.4f)),
                 lava = Mat(name + "Lava", new Color(1f, .3f, .1f)), lavaGlow = Mat(name + "LavaGlow", new Color(1f, .8f, .2f)),
             };
         }
@@ -185,14 +187,17 @@ namespace GameHost
             lavaR = LavaPrefab("Lava_R", PlatformType.Lava_R, Vector3.forward);
             lavaL = LavaPrefab("Lava_L", PlatformType.Lava_L, Vector3.right);
 
+            // "default" (the save's initial id) loads the default skin; "gold" has no resource, so the
+            // player falls back to its default skin.
             defaultSkin = Skin("DefaultCube", playerMat);
+            EngineHost.RegisterResource("Cubes/default", defaultSkin);
             EngineHost.RegisterResource("Cubes/stone", Skin("Stone", Mat("Stone", Color.grey)));
             EngineHost.RegisterResource("Cubes/glass", Skin("Glass", Mat("Glass", new Color(.8f, .9f, 1f, .5f))));
 
             burn = Child("BurnParticle", null, Vector3.zero, ParticleLayer, typeof(ParticleSystem), typeof(ParticleDestructor));
-            burn.GetComponent<ParticleSystem>().duration = 1.5f;
+            burn.GetComponent<ParticleSystem>().duration = 0.4f;
             var flash = Child("Flash", burn.transform, Vector3.zero, ParticleLayer, typeof(Animation));
-            flash.GetComponent<Animation>().length = 0.5f;
+            flash.GetComponent<Animation>().length = 0.3f;
             flash.AddComponent<AnimationDestructor>();
 
             wave = Mesh(Child("Wave", null, Vector3.zero, 0, typeof(WaveEffect)), glowMat);
@@ -206,7 +211,6 @@ namespace GameHost
             bestMarker = Box(Child("BestScoreMarker", null), new Vector3(0, 0.5f, 0), new Vector3(0.6f, 1f, 0.6f), true);
             var best = Child("Text", bestMarker.transform, new Vector3(0, 1.2f, 0)).AddComponent<TextMesh>();
             best.text = "BEST";
-            best.font = font;
             var squares = L(SpriteChild("Glow1", bestMarker.transform), SpriteChild("Glow2", bestMarker.transform), SpriteChild("Glow3", bestMarker.transform));
             squares.ForEach(s => s.gameObject.SetActive(false));
             Set(bestMarker.AddComponent<HighScore>(), "bestScoreText", best, "glowSqares", squares, "glowMarker", SpriteChild("Marker", bestMarker.transform));
@@ -215,7 +219,6 @@ namespace GameHost
             var animator = staticTutorial.gameObject.AddComponent<Animator>();
             animator.AddClip("passed", 0.5f, "Hide");
             var prompt = Child("Text", staticTutorial.transform, new Vector3(0, 1.5f, 0)).AddComponent<TextMesh>();
-            prompt.font = font;
             Set(staticTutorial, "tutorialText", prompt, "tutorialCircle", SpriteChild("Circle", staticTutorial.transform),
                 "tutorialCirceFilled", SpriteChild("CircleFilled", staticTutorial.transform));
             dynamicTutorial = TutorialPrefab<DynamicTutorialBehaviour>("DynamicTutorial");
@@ -378,6 +381,10 @@ namespace GameHost
             Set(Child("GamestateController", null).AddComponent<GamestateController>(), "defaultSkin", defaultSkin);
 
             var master = Child("GameMaster", null).AddComponent<GameMaster>();
+            // Before the input canvas: roots are torn down in creation order, and the tap marker
+            // unsubscribes from the input controller when it goes.
+            var taps = CanvasRoot("TapCanvas", 20);
+            var tapMarker = Set(taps.AddComponent<TapMarker>(), "prefabs", L(tapEffect));
             var input = CanvasRoot("InputCanvas", 0);
             Ui("Input", input.transform).AddComponent<Image>().color = Color.clear;
             input.transform.GetChild(0).gameObject.AddComponent<InputController>();
@@ -400,8 +407,6 @@ namespace GameHost
                 "gemPrefab", gem, "highScore", bestMarker);
             var environment = Set(Child("EnvironmentGenerator", null).AddComponent<EnvironmentGenerator>(), "prefabs", decorations, "shouldSpawn", true);
 
-            var taps = CanvasRoot("TapCanvas", 20);
-            var tapMarker = Set(taps.AddComponent<TapMarker>(), "prefabs", L(tapEffect));
 
             var tutorialCanvas = CanvasRoot("TutorialCanvas", 10);
             var panel = Ui("Panel", tutorialCanvas.transform, new Vector2(0, 500), new Vector2(900, 200));

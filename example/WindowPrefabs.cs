@@ -46,16 +46,18 @@ namespace GameHost
 			var restartOnTap = Button(t, "TAP TO RESTART", 0, window, "Restart");
 			restartOnTap.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
 			restartOnTap.GetComponentInChildren<Text>().GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -850);
-			Set(window, "scoreText", Text(t, "Score", "0", 550));
-			Set(window, "bestScoreText", Text(t, "Best", "0", 450));
-			Set(window, "walletText", Text(t, "Wallet", "0", 350));
+			Set(window, "scoreText", Text(t, "Score", "0", 600));
+			Set(window, "bestScoreText", Text(t, "Best", "0", 500));
+			Set(window, "walletText", Text(t, "Wallet", "0", 400));
 
-			var continueButton = Button(t, "CONTINUE", 250, null, null);
+			var continueButton = Button(t, "CONTINUE", 230, null, null);
 			var cb = continueButton.gameObject.AddComponent<ContinueButton>();
 			Hook(continueButton, cb, "Continue");
 			var fill = Ui("Fill", continueButton.transform, Vector2.zero, Vector2.zero).AddComponent<Image>();
 			fill.type = Image.Type.Filled;
-			var countdown = Text(continueButton.transform, "Countdown", "", -40);
+			// Beside the button (texts inside buttons are labels); shown while the button is.
+			var countdown = Text(t, "Countdown", "", 320);
+			countdown.gameObject.SetActive(false);
 			var counter = continueButton.gameObject.AddComponent<CountdownText>();
 			counter.fill = fill;
 			counter.text = countdown;
@@ -266,11 +268,14 @@ namespace GameHost
 		}
 	}
 
-	/// <summary>Shows the continue countdown's seconds left from its fill.</summary>
+	/// <summary>Shows the continue countdown's seconds left (from its fill) while its button is active.</summary>
 	public class CountdownText : MonoBehaviour
 	{
 		public Image fill;
 		public Text text;
+
+		void OnEnable() => text.gameObject.SetActive(true);
+		void OnDisable() => text.gameObject.SetActive(false);
 
 		void Update()
 		{

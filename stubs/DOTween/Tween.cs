@@ -31,9 +31,10 @@ namespace DG.Tweening
         internal abstract void Startup();
         internal abstract void Apply(float eased, bool callbacks);
 
-        /// <summary>Top-level step: the delay runs first, then the timeline.</summary>
+        /// <summary>Top-level step: the delay runs first, then the timeline; a started tween holds while its clock stands.</summary>
         internal void Advance(float dt)
         {
+            if (dt <= 0 && started) return;
             waited += dt;
             if (waited >= delay) SetTime(waited - delay, true);
         }

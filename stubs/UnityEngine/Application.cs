@@ -10,7 +10,6 @@ namespace UnityEngine
         public static string persistentDataPath => EngineHost.DataPath;
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static string version => "1.0";
         public static void OpenURL(string url)
         {
             Console.Out.WriteLine("OPEN URL " + url);
@@ -45,11 +44,5 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new() { value = v };
         public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(EngineHost.Layers, name);
         public static string LayerToName(int layer) => layer >= 0 && layer < EngineHost.Layers.Length ? EngineHost.Layers[layer] : "";
-        public static int GetMask(params string[] names)
-        {
-            int m = 0;
-            foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 }

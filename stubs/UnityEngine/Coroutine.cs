@@ -12,7 +12,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new();
         internal bool done;
-        internal int kind, frame; // kind: 0 next frame, 1 scaled wait, 2 unscaled wait, 3 end of frame, 4 other coroutine, 5 custom
+        internal int kind, frame; // kind: 0 next frame, 1 scaled wait, 2 unscaled wait, 3 end of frame, 4 other coroutine
         internal double until;
         internal object wait;
     }
@@ -25,29 +25,10 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
+    public sealed class WaitForSecondsRealtime : YieldInstruction
     {
         public float waitTime { get; set; }
-        double until = -1;
         public WaitForSecondsRealtime(float time) => waitTime = time;
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0) until = Time.U + waitTime;
-                if (Time.U + 1e-6 < until) return true;
-                until = -1;
-                return false;
-            }
-        }
     }
 
     internal static partial class Engine
@@ -90,7 +71,6 @@ namespace UnityEngine
                     case WaitForSecondsRealtime r: co.kind = 2; co.until = Time.U + r.waitTime; return;
                     case WaitForEndOfFrame: co.kind = 3; return;
                     case Coroutine: co.kind = 4; return;
-                    case CustomYieldInstruction: co.kind = 5; return;
                     case IEnumerator sub: co.stack.Push(sub); continue;
                     default: co.kind = 0; return;
                 }
@@ -104,7 +84,6 @@ namespace UnityEngine
             2 => Time.U + 1e-6 >= co.until,
             3 => false,
             4 => ((Coroutine)co.wait).done,
-            5 => !((CustomYieldInstruction)co.wait).keepWaiting,
             _ => true,
         };
 

@@ -36,9 +36,9 @@ namespace UnityEngine
             {
                 Time.Advance(FrameTime);
                 Input.BeginFrame();
-                foreach (var p in presses.ToArray()) Deliver(p);
-                presses.Clear();
                 Engine.StartPhase();
+                foreach (var p in presses.ToArray()) Deliver(p); // the event system runs after Start, before other Updates
+                presses.Clear();
                 Engine.UpdatePhase();
                 Engine.RunCoroutines(false);
                 if (Time.timeScale > 0) Physics.Step();
@@ -95,21 +95,20 @@ namespace UnityEngine
             var cam = Camera.main;
             if (cam == null) return;
             float hh = cam.orthographicSize, hw = hh * cam.aspect;
+            var inv = Quaternion.Inverse(cam.transform.rotation);
+            Vector3 cp = cam.transform.position, m0 = inv * Vector3.right, m1 = inv * Vector3.up, m2 = inv * Vector3.forward;
             foreach (var c in Engine.comps.ToArray())
             {
                 if (c is not Renderer r || r.destroyed) continue;
                 bool on = r.enabled && !r.go.asset && r.go.activeInHierarchy, vis = false;
                 if (on)
                 {
+                    // The world box seen from the camera: centre and half size across its x and y axes.
                     var b = r.bounds;
-                    float x0 = float.MaxValue, x1 = float.MinValue, y0 = float.MaxValue, y1 = float.MinValue;
-                    for (int i = 0; i < 8; i++)
-                    {
-                        var corner = b.center + Vector3.Scale(b.extents, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1));
-                        var v = cam.transform.InverseTransformPoint(corner);
-                        x0 = Math.Min(x0, v.x); x1 = Math.Max(x1, v.x); y0 = Math.Min(y0, v.y); y1 = Math.Max(y1, v.y);
-                    }
-                    vis = x1 > -hw && x0 < hw && y1 > -hh && y0 < hh;
+                    Vector3 v = inv * (b.center - cp), e = b.extents;
+                    float ex = Math.Abs(m0.x) * e.x + Math.Abs(m1.x) * e.y + Math.Abs(m2.x) * e.z;
+                    float ey = Math.Abs(m0.y) * e.x + Math.Abs(m1.y) * e.y + Math.Abs(m2.y) * e.z;
+                    vis = v.x + ex > -hw && v.x - ex < hw && v.y + ey > -hh && v.y - ey < hh;
                 }
                 r.isVisible = vis;
                 if (vis) seen.Add(r);

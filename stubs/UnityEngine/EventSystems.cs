@@ -4,16 +4,11 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 
-    public class BaseEventData
-    {
-        public bool used { get; private set; }
-        public void Use() => used = true;
-    }
+    public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
         public Vector2 position { get; set; }
-        public PointerEventData() { }
         public PointerEventData(Vector2 position) => this.position = position;
     }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         // True during the one frame after the host pressed the key.
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
         internal static void PressKey(KeyCode key) => pending.Add(key);
         internal static void SetMousePosition(Vector2 p) => mousePosition = p;
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pending); pending.Clear(); }

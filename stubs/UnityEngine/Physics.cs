@@ -51,13 +51,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) =>
             Cast(origin, direction, maxDistance).Count > 0;
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
-        {
-            hitInfo = default;
-            foreach (var h in Cast(origin, direction, maxDistance)) if (hitInfo.collider is null || h.distance < hitInfo.distance) hitInfo = h;
-            return hitInfo.collider is not null;
-        }
-
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) =>
             Cast(origin, direction, maxDistance).ToArray();
 
@@ -97,14 +90,15 @@ namespace UnityEngine
         // is deactivated, disabled or destroyed just leaves the set without OnTriggerExit, as in Unity.
         internal static void Step()
         {
-            var cols = new List<(Collider c, Vector3 lo, Vector3 hi)>();
+            var cols = new List<(Collider c, Vector3 lo, Vector3 hi, int k)>();
             foreach (var comp in Engine.comps)
-                if (comp is Collider c && Live(c)) { var b = c.bounds; cols.Add((c, b.min, b.max)); }
+                if (comp is Collider c && Live(c)) { var b = c.bounds; cols.Add((c, b.min, b.max, cols.Count)); }
+            cols.Sort((a, b) => a.lo.x != b.lo.x ? a.lo.x.CompareTo(b.lo.x) : a.k.CompareTo(b.k));
             var now = new List<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+                for (int j = i + 1; j < cols.Count && cols[j].lo.x < cols[i].hi.x; j++)
                 {
-                    var (a, b) = (cols[i], cols[j]);
+                    var (a, b) = cols[i].k < cols[j].k ? (cols[i], cols[j]) : (cols[j], cols[i]);
                     if ((a.c.isTrigger || b.c.isTrigger) && a.lo.x < b.hi.x && b.lo.x < a.hi.x && a.lo.y < b.hi.y && b.lo.y < a.hi.y
                         && a.lo.z < b.hi.z && b.lo.z < a.hi.z && !Related(a.c.transform, b.c.transform)) now.Add((a.c, b.c));
                 }

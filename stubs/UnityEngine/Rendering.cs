@@ -46,18 +46,15 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public Font font;
-        public int fontSize;
     }
 
     // Colour properties by name; color is "_Color".
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new();
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; colors["_Color"] = Color.white; }
+        public Material(Shader shader) => colors["_Color"] = Color.white;
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             foreach (var kv in source.colors) colors[kv.Key] = kv.Value;
         }

@@ -17,7 +17,6 @@ namespace UnityEngine.UI
         public string text = "";
         public Font font;
         public int fontSize = 14;
-        public TextAnchor alignment;
     }
 
     public class Image : Graphic
@@ -47,8 +46,6 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
     public class Canvas : Behaviour
     {
         public int sortingOrder;

@@ -23,6 +23,7 @@ namespace H.Common
 		{
 			gameplayStarted = false;
 			continueUsed = false;
+			HCommon.Windows.CloseAll();
 			OnGameStarted?.Invoke();
 			HCommon.GameplayInterface.ShowStartScreen();
 		}

@@ -44,7 +44,8 @@ namespace H.Common
 
 		public T GetLocalGameSave<T>() where T : AbstractSaveData => Current as T;
 
-		// Makes the given save the current one and writes it locally and (unless IsLocal) to the cloud.
+		// Makes the given save the current one and writes it at once (whatever saveNow says) locally and,
+		// unless IsLocal, to the cloud.
 		public void SaveGame<T>(T gameSave, bool saveNow) where T : AbstractSaveData
 		{
 			if (gameSave != null) save = gameSave;
@@ -85,15 +86,15 @@ namespace H.Common
 			return data;
 		}
 
-		// Instance fields of the whole type chain below the engine's classes, except readonly,
-		// [NonSerialized] and engine-object references.
+		// Instance fields of the whole type chain below the engine's classes, except readonly fields
+		// and engine-object references.
 		static IEnumerable<FieldInfo> Fields(Type type)
 		{
 			for (; type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
 			{
 				foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsInitOnly && !f.IsNotSerialized && !typeof(Object).IsAssignableFrom(f.FieldType)) yield return f;
+					if (!f.IsInitOnly && !typeof(Object).IsAssignableFrom(f.FieldType)) yield return f;
 				}
 			}
 		}
