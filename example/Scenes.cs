@@ -75,7 +75,7 @@ namespace GameHost
         }
 
         /// <summary>A UI object: RectTransform at a centre offset with a size (zero size covers the parent).</summary>
-        static GameObject Ui(string name, Transform parent, Vector2 position = default, Vector2 size = default)
+        internal static GameObject Ui(string name, Transform parent, Vector2 position = default, Vector2 size = default)
         {
             var g = new GameObject(name, typeof(RectTransform));
             if (parent != null) g.transform.SetParent(parent, false);

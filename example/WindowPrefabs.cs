@@ -8,6 +8,8 @@ using H.Internal.Windows.InGameWindows.CurrencyAddAnimation;
 using UnityEngine;
 using UnityEngine.UI;
 
+using static GameHost.Game;
+
 namespace GameHost
 {
 	/// <summary>
@@ -152,7 +154,7 @@ namespace GameHost
 		static GameObject Pack(bool top)
 		{
 			var pack = Button(null, "", 0, null, null);
-			Set(pack.GetComponent<RectTransform>(), "sizeDelta", new Vector2(900, 120));
+			pack.GetComponent<RectTransform>().sizeDelta = new Vector2(900, 120);
 			var price = Text(pack.transform, "Price", "", 0, 300);
 			if (top) Text(pack.transform, "Top", "BEST", 0, -350);
 			Set(pack.gameObject.AddComponent<SoftCurrencyPackButton>(), "amountText", pack.GetComponentInChildren<Text>(),
@@ -211,34 +213,6 @@ namespace GameHost
 			text.font = font;
 			text.text = value;
 			return text;
-		}
-
-		static GameObject Ui(string name, Transform parent, Vector2 position, Vector2 size)
-		{
-			var g = new GameObject(name, typeof(RectTransform));
-			if (parent != null) g.transform.SetParent(parent, false);
-			var r = g.GetComponent<RectTransform>();
-			r.anchoredPosition = position;
-			r.sizeDelta = size;
-			return g;
-		}
-
-		/// <summary>Sets fields or properties by name (any access, declared on the type or a base).</summary>
-		static void Set(object target, params object[] namesAndValues)
-		{
-			for (int i = 0; i < namesAndValues.Length; i += 2)
-			{
-				var name = (string)namesAndValues[i];
-				const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-				for (var type = target.GetType(); type != null; type = type.BaseType)
-				{
-					var field = type.GetField(name, flags);
-					if (field != null) { field.SetValue(target, namesAndValues[i + 1]); break; }
-					var property = type.GetProperty(name, flags);
-					if (property != null) { property.SetValue(target, namesAndValues[i + 1]); break; }
-					if (type.BaseType == null) throw new MissingFieldException(target.GetType().Name, name);
-				}
-			}
 		}
 	}
 
