@@ -1,0 +1,466 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BravoVio.ZenBox.Cameras;
+using BravoVio.ZenBox.Configs;
+using BravoVio.ZenBox.Core;
+using BravoVio.ZenBox.Effects;
+using BravoVio.ZenBox.Gameplay;
+using BravoVio.ZenBox.Platforms;
+using BravoVio.ZenBox.Scripts.Effects;
+using GameHost;
+using H.Common;
+using H.Framework;
+using H.Internal.Windows;
+using H.Internal.Windows.InGameWindows.CurrencyAddAnimation;
+using Services;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class GameJobs : G
+{
+	[Theory, InlineData(true), InlineData(false)]
+	public void J01_StartGame(bool firstRun)
+	{
+		Begin(firstRun);
+		var lg = GameMaster.LevelGenerator;
+		Assert.Equal("0", Hud);
+		Assert.True(Has("TAP TO PLAY") && !Has("[PAUSE]"));
+		Assert.Equal(firstRun, ReferenceEquals(F(lg, "tutorialStartupPlatform"), F(lg, "lastPlatform")));
+		Assert.Equal(firstRun ? 9 : 11, F<int>(lg, "spawnedPlatformCount"));
+		Assert.Equal((0f, (0, 0)), (P.transform.position.y, Cell(P.transform.position)));
+		Assert.Same(P.transform, F(CameraFollowBehaviour.Instance, "target"));
+		var menu = F<AudioSource>(Sound.Instance, "menuMusicSource");
+		Assert.True(menu.isPlaying && menu.volume > 0.99f);
+	}
+
+	[Fact]
+	public void J02_TapToPlay()
+	{
+		Begin();
+		Game.Tap();
+		Assert.True(GM.IsInGameplay && !Has("TAP TO PLAY") && Has("[PAUSE]"));
+		Assert.Single(Object.FindObjectsOfType<TapEffect>());
+		Until(() => Target.z == 1);
+		float t = Time.time;
+		Until(() => Target.z == 2);
+		Assert.InRange(Time.time - t, 0.58f, 0.62f);
+		var music = F<AudioSource>(Sound.Instance, "gameplayMusicSource");
+		Assert.True(music.isPlaying && music.volume > 0.49f);
+	}
+
+	[Fact]
+	public void J03_WalkAndTurn()
+	{
+		Begin();
+		Game.Tap();
+		var lg = GameMaster.LevelGenerator;
+		var first = Object.FindObjectsOfType<BasicPlatform>().First(p => Cell(p.transform.position) == (0, 0));
+		int landed = 0;
+		M.OnMakeStep += _ => landed++;
+		Drive(() => landed >= 15 && Target.x > 0);
+		Game.Wait(0.05f);
+		Assert.Equal(landed.ToString(), Hud);
+		Assert.True(F<int>(lg, "spawnedPlatformCount") >= 11 + 15);
+		var pool = F<Dictionary<string, Queue<GameObject>>>(lg, "despawnedObjects");
+		Assert.True(pool["Basic(Clone)"].Contains(first.gameObject) && first.transform.position.y <= -10 || Cell(first.transform.position) != (0, 0));
+	}
+
+	[Fact]
+	public void J04_Jump()
+	{
+		Begin();
+		Game.Tap();
+		Drive(() => F<bool>(M, "shouldJump"), 60);
+		long s = HCommon.GameplayInterface.Score;
+		var (from, dir) = (Target, F(M, "currentDirection"));
+		Drive(() => !Target.Equals(from));
+		var to = Target;
+		Assert.Equal(3f, (to - from).magnitude, 3);
+		Assert.Equal(dir, F(M, "currentDirection"));
+		Drive(() => !Target.Equals(to));
+		Assert.Equal((s + 3).ToString(), Hud);
+	}
+
+	[Fact]
+	public void J05_Fall()
+	{
+		Save.SetBestScore(2, true);
+		Begin();
+		Game.Tap();
+		Until(() => P.IsDead);
+		long s = HCommon.GameplayInterface.Score;
+		Assert.Equal('.', At(P.transform.position));
+		Assert.True(s > 2);
+		Assert.Equal(s, Reloaded().GetBestScore());
+		Assert.Equal(s, LeaderboardServer.Get(HCommon.Config.GetGameConfig().GameName, HFramework.Auth.CurrentUser.UId).Score);
+		Game.Wait(0.9f);
+		Assert.Null(Win<WindowResult>());
+		Until(() => Win<WindowResult>() != null, 0.2f);
+		Game.Wait(0.1f);
+		Assert.Equal(0, Time.timeScale);
+	}
+
+	[Fact]
+	public void J06_Lava()
+	{
+		Begin();
+		Game.Tap();
+		Drive(() => P.IsDead, 60, jump: false);
+		Assert.Equal('~', At(P.transform.position));
+		Assert.Single(Object.FindObjectsOfType<ParticleDestructor>());
+		Assert.Equal(HCommon.GameplayInterface.Score, Save.GetBestScore());
+		Until(() => Win<WindowResult>() != null, 1.1f);
+	}
+
+	[Fact]
+	public void J07_Difficulty()
+	{
+		Begin();
+		Game.Tap();
+		var lg = GameMaster.LevelGenerator;
+		for (int i = 0; i < 10; i++) GM.Score(1);
+		Game.Wait(2.1f);
+		Assert.NotEqual(0, F<int>(BackgroundController.Instance, "currentColorIndex"));
+		Assert.Equal(5.25f, Camera.main.orthographicSize, 3);
+		Assert.Equal((4, 40f), (F<int>(lg, "platformsCount"), F<float>(lg, "minChanceToChangeDirection")));
+		var max = GameMaster.Difficulty.MaximumStepTime;
+		Assert.True(M.StepTime < max);
+		Assert.Equal(100f / 120 * max / M.StepTime, F<AudioSource>(Sound.Instance, "gameplayMusicSource").pitch, 3);
+	}
+
+	[Fact]
+	public void J08_Gems()
+	{
+		Begin();
+		Game.Tap();
+		Drive(() => Object.FindObjectsOfType<Gem>().Any(), 60);
+		var gem = Object.FindObjectsOfType<Gem>()[0];
+		Assert.Equal('#', At(gem.transform.position));
+		Drive(() => Wallet == 1, 60);
+		Assert.Contains(HRunner.Instance.AudioSource.PlayedClips, c => c.name.StartsWith("Collect"));
+		EngineHost.DataPath = Dir;
+		Assert.Equal(1, Wallet);
+	}
+
+	[Fact]
+	public void J09_BestScoreMarker()
+	{
+		Save.SetBestScore(8, true);
+		Begin();
+		Game.Wait(1);
+		var marker = Assert.Single(Object.FindObjectsOfType<HighScore>());
+		var cell = Cell(marker.transform.position);
+		(int, int) at = (-1, -1);
+		var rows = new Dictionary<long, (int, int)>();
+		M.OnMakeStep += p => rows[HCommon.GameplayInterface.Score + 1] = Cell(p);
+		GM.OnBestScorePassed += () => at = Cell(Target);
+		Game.Tap();
+		Drive(() => marker == null);
+		Assert.Equal((cell, cell), (at, rows[8]));
+	}
+
+	[Fact]
+	public void J10_Continue()
+	{
+		Begin();
+		Game.Tap();
+		Game.Wait(1.5f);
+		float step = M.StepTime;
+		Until(() => P.IsDead);
+		string score = Hud;
+		Until(() => Win<WindowResult>() != null);
+		Game.Wait(0.5f);
+		Assert.True(Has("[CONTINUE]") && !Has("[RESTART]"));
+		Assert.True(Game.Click("continue"));
+		Until(() => Win<WindowResult>() == null, 1.5f);
+		Until(() => P.IsSpawned);
+		Assert.Equal((1f, score), (Time.timeScale, Hud));
+		Assert.True(Has("TAP TO CONTINUE") && M.StepTime > step);
+		Assert.Equal(Cell(M.RespawnPosition), Cell(P.transform.position));
+		Game.Wait(1);
+		Assert.Equal(Cell(M.RespawnPosition), Cell(Target));
+		Game.Tap();
+		Until(() => P.IsDead);
+		Until(() => Win<WindowResult>() != null);
+		Game.Wait(0.1f);
+		Assert.True(!Has("[CONTINUE]") && Has("[RESTART]"));
+	}
+
+	[Fact]
+	public void J11_Restart()
+	{
+		Begin();
+		var lg = GameMaster.LevelGenerator;
+		Game.Tap();
+		Over();
+		long best = Save.GetBestScore();
+		Assert.True(best > 0 && Game.Click("restart"));
+		NewRun(lg);
+		Assert.Equal((1f, "0", best), (Time.timeScale, Hud, Save.GetBestScore()));
+		Assert.True(Has("TAP TO PLAY") && Win<WindowResult>() == null);
+	}
+
+	[Fact]
+	public void J12_PauseResume()
+	{
+		Begin();
+		Game.Tap();
+		Game.Wait(1);
+		Assert.True(Game.Click("pause"));
+		var (menu, music, at) = (F<AudioSource>(Sound.Instance, "menuMusicSource"), F<AudioSource>(Sound.Instance, "gameplayMusicSource"), Target);
+		Game.Wait(1);
+		Assert.True(Time.timeScale == 0 && Win<WindowPause>() != null && at == Target);
+		Assert.True(menu.isPlaying && !music.isPlaying);
+		Assert.True(Game.Click("resume"));
+		Game.Wait(0.6f);
+		Assert.True(Time.timeScale == 1 && Win<WindowPause>() == null && music.isPlaying && !menu.isPlaying);
+		Assert.True(music.volume > 0.49f && at != Target);
+	}
+
+	[Fact]
+	public void J13_Tutorial()
+	{
+		Begin(true);
+		Game.Tap();
+		Until(() => Time.timeScale < 0.25f);
+		var at = Target;
+		Game.Wait(2);
+		Assert.True(Has("TAP ANYWHERE TO TURN") && at == Target);
+		var lg = GameMaster.LevelGenerator;
+		for (int i = 0; i < 60 && GameMaster.Tutorial; i++) { Game.Tap(); Game.Wait(0.3f); }
+		Assert.False(GameMaster.Tutorial);
+		Assert.True(Has("TUTORIAL FINISHED"));
+		Game.Wait(0.5f);
+		Assert.True(F<int>(lg, "spawnedPlatformCount") >= 9 + 12);
+		Game.Tap();
+		Over();
+		Assert.True(Game.Click("restart"));
+		NewRun(lg);
+		Assert.False(GameMaster.Tutorial);
+		Assert.True(Game.Click("Force tutorial"));
+		Game.Tap();
+		Over();
+		Assert.True(Game.Click("restart"));
+		NewRun(null);
+		Assert.Same(F(GameMaster.LevelGenerator, "tutorialStartupPlatform"), F(GameMaster.LevelGenerator, "lastPlatform"));
+	}
+
+	[Fact]
+	public void J14_Customization()
+	{
+		AdNetwork.Ready = false;
+		Begin();
+		Game.Tap();
+		Until(() => Win<WindowResult>() != null);
+		Assert.True(Game.Click("customize"));
+		Assert.NotNull(Win<WindowCustomization>());
+		Assert.True(Game.Click("stone"));
+		Assert.Equal("Stone(Clone)", P.view.name);
+		Assert.True(Game.Click("gold"));
+		Assert.Equal("DefaultCube(Clone)", P.view.name);
+		Assert.True(Game.Click("glass") && Game.Click("red"));
+		var red = new Color(.9f, .2f, .2f);
+		Assert.Equal(red, F<Material>(P, "playerMaterial").GetColor("_ColorG"));
+		Assert.True(Has("* glass") && Has("* red"));
+		var saved = Reloaded();
+		Assert.Equal(("glass", "red"), (saved.CurrentSkin, saved.CurrentColor));
+		Assert.True(Game.Click("close") && Game.Click("restart"));
+		NewRun(null);
+		Assert.Equal("Glass(Clone)", P.view.name);
+		Assert.Equal(red, F<Material>(P, "playerMaterial").GetColor("_ColorG"));
+	}
+
+	[Fact]
+	public void J15_SoftCurrencyShop()
+	{
+		Begin();
+		Assert.False(GamestateController.Instance.TryConsumeSoftCurrency(1));
+		var shop = Win<WindowSoftCurrencyShop>();
+		Assert.NotNull(shop);
+		var packs = F<ScrollRect>(shop, "packsScroll").content.GetComponentsInChildren<SoftCurrencyPackButton>();
+		Assert.Equal(new[] { "100", "550", "1200" }, packs.Select(p => F<Text>(p, "amountText").text));
+		Assert.Equal(new[] { true, false, false }, packs.Select(p => p.GetComponentsInChildren<Text>().Any(t => t.text == "BEST")));
+		Assert.True(Game.Click("100"));
+		Assert.Equal(new[] { "gems_small" }, Store.Requests);
+		Assert.Equal(0, Wallet);
+	}
+
+	[Fact]
+	public void J16_CurrencyAd()
+	{
+		Begin();
+		Game.Tap();
+		Until(() => Win<WindowResult>() != null);
+		Until(() => Has("[+25]"), 6);
+		Assert.True(Game.Click("+25"));
+		Assert.False(Has("[+25]"));
+		Until(() => Object.FindObjectsOfType<AddCurrencyAnimation>().Any(), 1.2f);
+		Assert.Equal(25, Wallet);
+		Game.Wait(1.1f);
+		Assert.Equal("25", F<Text>(Win<WindowResult>(), "walletText").text);
+		Assert.False(Has("[+25]"));
+	}
+
+	[Fact]
+	public void J17_Leaderboards()
+	{
+		string game = HCommon.Config.GetGameConfig().GameName, me = HFramework.Auth.CurrentUser.UId;
+		LeaderboardServer.Post(game, "a", "Ann", 50);
+		LeaderboardServer.Post(game, me, "Guest", 30);
+		Save.SetBestScore(20, true);
+		Game.Start();
+		var w = Win<WindowLeaderboards>();
+		Game.Wait(0.3f);
+		var rows = F<Transform>(w, "listContent").GetComponentsInChildren<ScoreNodeView>();
+		Assert.Equal(new[] { "Ann", "Guest" }, rows.Select(r => F<Text>(r, "nameText").text));
+		Assert.Contains(rows[1].GetComponentsInChildren<Text>(), t => t.text == "YOU");
+		Assert.Equal(2, Reloaded().GetRank());
+		Game.Wait(1.5f);
+		Assert.Equal("30", F<Text>(w, "playerScoreField").text);
+		Assert.Equal(30, Save.GetBestScore());
+		Assert.True(Game.Click("close"));
+		var e = AnalyticsBackend.Events.Last();
+		Assert.Equal(("rank_closed", "menu"), (e.Name, e.Params["extra"]));
+	}
+
+	[Fact]
+	public void J18_Settings()
+	{
+		Begin();
+		Game.Tap();
+		Assert.True(Game.Click("pause") && Game.Click("settings") && Game.Click("support"));
+		Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("support"));
+		Assert.True(Game.Click("about"));
+		Assert.NotNull(Win<WindowAbout>());
+		Assert.True(Game.Click("close"));
+		Game.Wait(0.5f);
+		Assert.True(Game.Click("close"));
+		var e = AnalyticsBackend.Events.Last();
+		Assert.Equal(("options_closed", "pause"), (e.Name, e.Params["via"]));
+		Assert.Contains(AnalyticsBackend.Events, x => x.Name == "contact_support_clicked");
+	}
+
+	[Fact]
+	public void J19_Sound()
+	{
+		Begin();
+		var (menu, music) = (F<AudioSource>(Sound.Instance, "menuMusicSource"), F<AudioSource>(Sound.Instance, "gameplayMusicSource"));
+		var played = HRunner.Instance.AudioSource.PlayedClips;
+		Assert.True(menu.isPlaying && !music.isPlaying);
+		Game.Tap();
+		Game.Wait(1);
+		Assert.True(music.isPlaying && !menu.isPlaying && music.volume > 0.49f);
+		Assert.Contains(played, c => c.name == "GameStart");
+		Assert.True(Game.Click("pause"));
+		Game.Wait(0.6f);
+		Assert.True(menu.isPlaying && !music.isPlaying);
+		Assert.True(Game.Click("resume"));
+		Game.Wait(0.6f);
+		Assert.True(music.isPlaying && !menu.isPlaying);
+		Game.Tap();
+		Assert.Contains(played, c => c.name == "Tap");
+		Until(() => P.IsDead);
+		Assert.Contains(played, c => c.name.StartsWith("Kill"));
+		Game.Wait(0.6f);
+		Assert.True(music.volume < 0.01f);
+		Until(() => Win<WindowResult>() != null);
+		Game.Wait(0.6f);
+		Assert.True(menu.isPlaying && menu.volume > 0.99f && !music.isPlaying);
+	}
+
+	[Fact]
+	public void J20_Saves()
+	{
+		Begin();
+		Game.Tap();
+		Over();
+		long best = Save.GetBestScore();
+		Assert.True(Game.Click("customize") && Game.Click("stone") && Game.Click("blue"));
+		GamestateController.Instance.TryAddSoftCurrency(7);
+		Save.SetRank(3, true);
+		Game.Quit();
+		Game.Setup(Dir);
+		Assert.Equal((best, 1, 3, 7L, "stone", "blue"), (Save.GetBestScore(), Save.GetGamesPlayed(), Save.GetRank(), Wallet, Save.CurrentSkin, Save.CurrentColor));
+		Begin();
+		Assert.Equal("Stone(Clone)", P.view.name);
+	}
+
+	[Fact]
+	public void J21_Analytics()
+	{
+		Begin();
+		Game.Tap();
+		Assert.Single(AnalyticsBackend.Events, e => e.Name == "game_start");
+		Assert.Equal(1, Reloaded().GetGamesPlayed());
+		HCommon.Game.RestartGame();
+		NewRun(null);
+		Game.Tap();
+		Assert.Equal(2, AnalyticsBackend.Events.Count(e => e.Name == "game_start"));
+		Assert.Equal(2, Save.GetGamesPlayed());
+	}
+
+	[Fact]
+	public void J22_Screenshot()
+	{
+		var cwd = Directory.GetCurrentDirectory();
+		Directory.CreateDirectory(Dir);
+		Directory.SetCurrentDirectory(Dir);
+		try
+		{
+			Begin();
+			Game.Key("K");
+			Assert.Single(Directory.GetFiles(Dir, "Screenshot_*.png"));
+		}
+		finally { Directory.SetCurrentDirectory(cwd); }
+	}
+
+	[Fact]
+	public void J23_HubSplash()
+	{
+		Game.Start();
+		Game.Wait(2);
+		Assert.Single(Object.FindObjectsOfType<HubSplashScene>());
+		Assert.True(Game.Click("play"));
+		Until(() => Scene == Game.GameSceneName);
+		Assert.Single(Object.FindObjectsOfType<HubSplashScene>());
+		Until(() => !Object.FindObjectsOfType<Canvas>().Any(c => c.name == "Splash"), 0.6f);
+	}
+
+	[Fact]
+	public void J24_Environment()
+	{
+		Begin();
+		Game.Wait(1.1f);
+		var deco = Object.FindObjectsOfType<EnvironmentPlatform>();
+		var cells = deco.Select(d => Cell(d.transform.position)).ToList();
+		var path = Object.FindObjectsOfType<PlatformBase>().Where(p => !(p is EnvironmentPlatform)).Select(p => Cell(p.transform.position)).ToHashSet();
+		Assert.NotEmpty(deco);
+		Assert.All(deco, d => Assert.Contains(d.transform.position.y, new[] { -5f, -4f, -3f, -2f }));
+		Assert.DoesNotContain(cells, path.Contains);
+		Assert.Equal(cells.Count, cells.Distinct().Count());
+		Game.Tap();
+		Drive(() => HCommon.GameplayInterface.Score >= 25, 40);
+		Assert.True(deco.Where((d, i) => !d.gameObject.activeSelf || Cell(d.transform.position) != cells[i]).Count() > 2);
+	}
+
+	[Fact]
+	public void J25_Effects()
+	{
+		Begin();
+		Game.Tap();
+		var tap = Assert.Single(Object.FindObjectsOfType<TapEffect>());
+		Game.Wait(1.1f);
+		Assert.False(tap.gameObject.activeSelf);
+		Drive(() => tap.gameObject.activeSelf);
+		Assert.Same(tap, Assert.Single(GameMaster.TapMarker.GetComponentsInChildren<TapEffect>(true)));
+		Drive(() => HCommon.GameplayInterface.Score >= 8);
+		var waves = GameMaster.LevelGenerator.GetComponentsInChildren<WaveEffect>(true);
+		Assert.InRange(waves.Length, 1, 2);
+		P.BurnPlayer();
+		Assert.Single(Object.FindObjectsOfType<AnimationDestructor>());
+		Until(() => !Object.FindObjectsOfType<ParticleDestructor>().Any() && !Object.FindObjectsOfType<AnimationDestructor>().Any(), 1.1f);
+	}
+}

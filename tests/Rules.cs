@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BravoVio.ZenBox.Cameras;
+using BravoVio.ZenBox.Configs;
+using BravoVio.ZenBox.Core;
+using BravoVio.ZenBox.Gameplay;
+using BravoVio.ZenBox.Platforms;
+using BravoVio.ZenBox.Player;
+using BravoVio.ZenBox.Saves;
+using GameHost;
+using H.Common;
+using H.Framework;
+using H.Internal.Windows;
+using Services;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class Rules : G
+{
+	static string Board => HCommon.Config.GetGameConfig().GameName;
+	static string Me => HFramework.Auth.CurrentUser.UId;
+
+	[Theory, InlineData(0, 0), InlineData(1, 1), InlineData(2, 2), InlineData(3, 1)]
+	public void R01_TapQueueAndTurn(int taps, int queued)
+	{
+		Begin();
+		Game.Tap();
+		Game.Tap();
+		Until(() => Target.z == 1);
+		Assert.Equal(0, F<int>(M, "tapQueue"));
+		for (int i = 0; i < taps; i++) Game.Tap();
+		Assert.Equal(queued, F<int>(M, "tapQueue"));
+		Until(() => Target.z != 1 || Target.x != 0);
+		Assert.Equal(queued > 0 ? (1, 1) : (0, 2), Cell(Target));
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void R02_DeathAndRespawnAfterContinue(bool lava)
+	{
+		Begin();
+		Game.Tap();
+		bool right = true;
+		M.OnMakeStep += _ => right = (int)F(M, "currentDirection") == 0;
+		Drive(() => P.IsDead, 60, jump: !lava, turn: lava);
+		var (x, z) = Cell(P.transform.position);
+		var at = lava ? (right ? (x, z + 2) : (x + 2, z)) : (right ? (x + 1, z - 1) : (x - 1, z + 1));
+		Assert.Equal(lava ? '~' : '.', Game.Cell(x, z));
+		Assert.Equal(at, Cell(M.RespawnPosition));
+		Assert.Contains(Game.Cell(at.Item1, at.Item2), "#T");
+		Until(() => Win<WindowResult>() != null);
+		Assert.True(Game.Click("continue"));
+		Until(() => P.IsSpawned);
+		Assert.Equal(at, Cell(P.transform.position));
+		long s = HCommon.GameplayInterface.Score;
+		Game.Tap();
+		Drive(() => HCommon.GameplayInterface.Score >= s + 4);
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void R03_DifficultyStepsEveryTenOutsideTutorial(bool tutorial)
+	{
+		Begin(tutorial);
+		var lg = GameMaster.LevelGenerator;
+		for (int i = 0; i < 9; i++) GM.Score(1);
+		Assert.Equal((0, 3), (F<int>(BackgroundController.Instance, "currentColorIndex"), F<int>(lg, "platformsCount")));
+		GM.Score(1);
+		Assert.NotEqual(0, F<int>(BackgroundController.Instance, "currentColorIndex"));
+		Assert.Equal(tutorial ? 3 : 4, F<int>(lg, "platformsCount"));
+	}
+
+	[Fact]
+	public void R04_DifficultyClamps()
+	{
+		Begin();
+		Game.Tap();
+		var lg = GameMaster.LevelGenerator;
+		for (int i = 0; i < 3; i++)
+		{
+			for (int j = 0; j < 10; j++) GM.Score(1);
+			float t = Time.unscaledTime + 2.1f;
+			Drive(() => Time.unscaledTime >= t);
+		}
+		Assert.Equal(5.5f, Camera.main.orthographicSize, 3);
+		for (int j = 0; j < 70; j++) GM.Score(1);
+		Assert.Equal((7, 75f), (F<int>(lg, "platformsCount"), F<float>(lg, "minChanceToChangeDirection")));
+		var d = GameMaster.Difficulty;
+		S(M, "stepTime", d.MinimumStepTime + 0.002f);
+		int n = 0;
+		M.OnMakeStep += _ => n++;
+		Drive(() => n == 2);
+		Assert.Equal(d.MinimumStepTime, M.StepTime);
+		Assert.Equal(100f / 120 * d.MaximumStepTime / d.MinimumStepTime, F<AudioSource>(Sound.Instance, "gameplayMusicSource").pitch, 3);
+	}
+
+	[Theory]
+	[InlineData("ShouldSpawnGem", "chanceToSpawnGems", 0f, 2f)]
+	[InlineData("ShouldSpawnGem", "chanceToSpawnGems", 100f, 10f)]
+	[InlineData("TryChangeDirection", "chanceToChangeDirection", 0f, 10f)]
+	[InlineData("TryChangeDirection", "chanceToChangeDirection", 100f, 30f)]
+	public void R05_GemAndTurnChances(string rule, string chance, float before, float after)
+	{
+		Begin();
+		var lg = GameMaster.LevelGenerator;
+		S(lg, chance, before);
+		var dir = F(lg, "currentDirection");
+		var hit = Call(lg, rule);
+		Assert.Equal(before == 100, hit is bool b ? b : !dir.Equals(F(lg, "currentDirection")));
+		Assert.Equal(after, F<float>(lg, chance));
+	}
+
+	[Theory, InlineData(10, false), InlineData(11, true)]
+	public void R06_BestSavedOnlyWhenHigher(long score, bool saved)
+	{
+		Save.SetBestScore(10, true);
+		Begin();
+		Assert.Equal(saved, GamestateController.Instance.TrySetBestScore(score));
+		Assert.Equal(saved ? score : 10, Reloaded().GetBestScore());
+		Assert.Equal(saved ? score : 10, LeaderboardServer.Get(Board, Me)?.Score ?? 10);
+	}
+
+	[Theory, InlineData(5, false), InlineData(3, true)]
+	public void R07_WalletNeverBelowZero(int take, bool ok)
+	{
+		Begin();
+		var gs = GamestateController.Instance;
+		Assert.False(gs.TryAddSoftCurrency(-1));
+		Assert.True(gs.TryAddSoftCurrency(3));
+		Assert.Equal(ok, gs.TryConsumeSoftCurrency(take));
+		Assert.Equal(ok ? 0 : 3, Wallet);
+		Assert.Equal(!ok, Win<WindowSoftCurrencyShop>() != null);
+	}
+
+	[Fact]
+	public void R08_SaveRoundTripAndMerge()
+	{
+		var s = Save;
+		s.SetBestScore(42, false);
+		s.SetRank(3, false);
+		s.AddGamesPlayed(false);
+		s.SetCurrentCube("glass");
+		s.SetCurrentColor("green");
+		HCommon.Save.SaveGame(s, false);
+		var r = Reloaded();
+		Assert.Equal((42L, 3, 1, "glass", "green"), (r.GetBestScore(), r.GetRank(), r.GetGamesPlayed(), r.CurrentSkin, r.CurrentColor));
+		File.Delete(Path.Combine(Dir, "prefs.json"));
+		r = Reloaded();
+		Assert.Equal((42L, "default"), (r.GetBestScore(), r.CurrentSkin));
+		var low = ScriptableObject.CreateInstance<ZenBoxSaveData>();
+		low.SetBestScore(5, false);
+		r.MergeSave(low);
+		low.MergeSave(null);
+		Assert.Equal((42L, 5L), (r.GetBestScore(), low.GetBestScore()));
+		low.MergeSave(r);
+		Assert.Equal(42, low.GetBestScore());
+		Assert.Throws<InvalidCastException>(() => r.MergeSave(ScriptableObject.CreateInstance<GameSaveData>()));
+	}
+
+	[Fact]
+	public void R09_PoolReusesDespawned()
+	{
+		Begin();
+		var lg = GameMaster.LevelGenerator;
+		var p = Object.FindObjectsOfType<BasicPlatform>().First(x => x.GetType() == typeof(BasicPlatform));
+		int stale = 0;
+		p.OnShow.AddListener(() => stale++);
+		var at = p.transform.position;
+		lg.Despawn(p.gameObject);
+		Assert.False(p.gameObject.activeSelf);
+		for (int i = 0; i < 40 && !p.gameObject.activeSelf; i++) lg.TrySpawnNextPlatforms();
+		Assert.True(p.gameObject.activeSelf && p.IsActive && p.transform.position != at);
+		Game.Wait(1.1f);
+		Assert.Equal(0, stale);
+	}
+
+	[Theory]
+	[InlineData(true, 40, 30, 2)]
+	[InlineData(true, 20, 30, 2)]
+	[InlineData(false, 20, 0, 0)]
+	[InlineData(false, 60, 0, 1)]
+	public void R10_LeaderboardSync(bool listed, long local, long server, int rank)
+	{
+		LeaderboardServer.Post(Board, "a", "Ann", 50);
+		if (listed) LeaderboardServer.Post(Board, Me, "Guest", server);
+		Save.SetBestScore(local, true);
+		Game.Start();
+		Game.Wait(2);
+		long best = Math.Max(local, server);
+		Assert.Equal((best, best), (LeaderboardServer.Get(Board, Me).Score, Save.GetBestScore()));
+		Assert.Equal(best.ToString(), F<Text>(Win<WindowLeaderboards>(), "playerScoreField").text);
+		Assert.Equal(rank, Reloaded().GetRank());
+	}
+
+	[Fact]
+	public void R11_LeaderboardOfflineAndCloseFromResult()
+	{
+		(AdNetwork.Ready, LeaderboardServer.Offline) = (false, true);
+		Begin();
+		Game.Tap();
+		Until(() => Win<WindowResult>() != null);
+		Assert.True(Game.Click("leaderboards"));
+		var w = Win<WindowLeaderboards>();
+		Game.Wait(1.9f);
+		Assert.False(Has("OFFLINE"));
+		Game.Wait(0.2f);
+		Assert.True(Has("OFFLINE"));
+		Assert.Equal(Save.GetBestScore().ToString(), F<Text>(w, "playerScoreField").text);
+		Assert.True(Game.Click("close"));
+		var e = AnalyticsBackend.Events.Last();
+		Assert.Equal(("rank_closed", "game_end"), (e.Name, e.Params["extra"]));
+	}
+
+	[Fact]
+	public void R12_ContinueCountdown()
+	{
+		Begin();
+		Game.Tap();
+		Until(() => Win<WindowResult>() != null);
+		Game.Wait(1.4f);
+		Assert.True(Has("[CONTINUE]") && !Has("[RESTART]") && !Has("[+25]"));
+		Game.Wait(0.2f);
+		Assert.True(Has("[CONTINUE]") && Has("[RESTART]"));
+		Game.Wait(3.5f);
+		Assert.True(!Has("[CONTINUE]") && Has("[+25]") && Win<WindowResult>() != null);
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void R13_ContinueRefused(bool adReady)
+	{
+		(AdNetwork.Ready, AdNetwork.Result) = (adReady, AdOutcome.Skipped);
+		Begin();
+		Game.Tap();
+		Until(() => Win<WindowResult>() != null);
+		Game.Wait(0.1f);
+		if (adReady) Assert.True(Game.Click("continue"));
+		Game.Wait(1.1f);
+		Assert.True(!Has("[CONTINUE]") && Has("[RESTART]") && Win<WindowResult>() != null && Time.timeScale == 0);
+		Assert.Equal(adReady, Has("[+25]"));
+	}
+
+	[Fact]
+	public void R14_SoundClipsCycleOrRandom()
+	{
+		Begin();
+		var played = HRunner.Instance.AudioSource.PlayedClips;
+		played.Clear();
+		for (int i = 0; i < 3; i++) Sound.Instance.PlaySound(SoundType.Collect);
+		Sound.Instance.PlaySound(SoundType.TutorialTap);
+		for (int i = 0; i < 40; i++) Sound.Instance.PlaySound(SoundType.Kill);
+		Assert.Equal(new[] { "Collect1", "Collect2", "Collect1" }, played.Take(3).Select(c => c.name));
+		Assert.Equal(43, played.Count);
+		Assert.Equal(new[] { "Kill1", "Kill2" }, played.Skip(3).Select(c => c.name).Distinct().OrderBy(n => n));
+	}
+
+	[Fact]
+	public void R16_UnknownColourFallsBackToDefaults()
+	{
+		Begin();
+		var (m, glow, def) = (F<Material>(P, "playerMaterial"), F<Material>(P, "glowMaterial"), F<PlayerBehaviour.ColorSet>(P, "defaultSet"));
+		P.SetPlayerColor("red");
+		Assert.NotEqual(def.TopColor, m.GetColor("_ColorG"));
+		P.SetPlayerColor("nope");
+		Assert.Equal((def.LeftColor, def.TopColor, def.RightColor, def.glowColor), (m.GetColor("_ColorR"), m.GetColor("_ColorG"), m.GetColor("_ColorB"), glow.GetColor("_Color")));
+	}
+
+	[Fact]
+	public void R17_NoBestMarkerAtFive()
+	{
+		Save.SetBestScore(5, true);
+		Begin();
+		Game.Wait(1.1f);
+		Assert.Empty(Object.FindObjectsOfType<HighScore>());
+	}
+}
