@@ -31,7 +31,6 @@ namespace GameHost
             EngineHost.Reset();
             HCommon.ResetAll();
             ConsoleParameters.ForceTutorial = false;
-            (autoTarget, autoDone, before, lastTap) = (new Vector3(float.NaN, 0, 0), false, -1, -1);
             EngineHost.SetLayers("Default", "TransparentFX", "Ignore Raycast", "", "", "UI", "", "",
                 "Layer1", "Layer2", "Layer3", "Layer4", "Layer5", "Layer6", "Layer7");
             EngineHost.DataPath = dataPath;
@@ -97,9 +96,8 @@ namespace GameHost
                     case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "click": if (!Click(arg)) error = "no button \"" + arg + "\""; break;
                     case "key": Key(arg); break;
-                    case "auto": Auto(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "quit": Quit(); return false;
-                    default: error = "commands: tap | wait <s> | click <label> | key <KeyCode> | auto <s> | quit"; break;
+                    default: error = "commands: tap | wait <s> | click <label> | key <KeyCode> | quit"; break;
                 }
             }
             catch (Exception e) when (e is FormatException || e is ArgumentException) { error = e.Message; }
@@ -220,53 +218,6 @@ namespace GameHost
         {
             for (; t != null; t = t.parent) { var c = t.GetComponent<T>(); if (c != null) return c; }
             return null;
-        }
-
-        // ---- auto play ----
-
-        static readonly FieldInfo DirectionField = MovementField("currentDirection"), TapQueueField = MovementField("tapQueue"),
-            TargetField = MovementField("currentPosition");
-        static FieldInfo MovementField(string name) => typeof(PlayerMovement).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-
-        // The cell the cube steps to, and whether a tap for it is queued (kept between calls).
-        static Vector3 autoTarget;
-        static bool autoDone;
-        static int before = -1;
-        static float lastTap = -1;
-
-        /// <summary>Plays for up to <paramref name="seconds"/> (unscaled): taps once per step where the
-        /// path turns or a trampoline leads over lava (again while taps are blocked), and to resume
-        /// after a continue. Stops early when the cube dies or a window opens.</summary>
-        public static void Auto(float seconds)
-        {
-            float end = Time.unscaledTime + seconds;
-            while (Time.unscaledTime < end)
-            {
-                EngineHost.Frame();
-                var gm = GameMaster.Instance;
-                var player = gm != null ? GameMaster.Player : null;
-                if (player == null || player.IsDead || HCommon.Windows.GetWindow<WindowFromPoint>() != null) return;
-                var m = player.Movement;
-                if (before >= 0) { autoDone = (int)TapQueueField.GetValue(m) > before; before = -1; }
-                var t = (Vector3)TargetField.GetValue(m);
-                if (!t.Equals(autoTarget)) { autoTarget = t; autoDone = false; }
-                if (Time.unscaledTime - lastTap < 0.25f || !player.IsSpawned) continue;
-                if (!gm.IsContinue && (autoDone || !NeedsTap(m, t))) continue;
-                before = (int)TapQueueField.GetValue(m);
-                EngineHost.Press(ScreenCentre);
-                lastTap = Time.unscaledTime;
-            }
-        }
-
-        // Whether the step after reaching this cell needs a tap: a turn, or a jump from a trampoline.
-        static bool NeedsTap(PlayerMovement m, Vector3 cell)
-        {
-            int x = Mathf.RoundToInt(cell.x), z = Mathf.RoundToInt(cell.z);
-            bool right = (int)DirectionField.GetValue(m) == 0; // MovementDirection.Right moves along +z
-            int dx = right ? 0 : 1, dz = right ? 1 : 0;
-            bool Path(int cx, int cz) { var c = Cell(cx, cz); return c == '#' || c == 'T'; }
-            if (Cell(x, z) == 'T') return Path(x + 3 * dx, z + 3 * dz);
-            return !Path(x + dx, z + dz) && Path(x + dz, z + dx);
         }
     }
 }
