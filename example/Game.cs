@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using BravoVio.ZenBox.Core;
 using BravoVio.ZenBox.Player;

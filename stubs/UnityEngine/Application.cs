@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static string persistentDataPath => EngineHost.DataPath;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static void OpenURL(string url)
         {
             Console.Out.WriteLine("OPEN URL " + url);
@@ -43,6 +42,5 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new() { value = v };
         public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(EngineHost.Layers, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < EngineHost.Layers.Length ? EngineHost.Layers[layer] : "";
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute;
+        public bool loop;
         bool playing, paused;
         float time;
         List<AudioClip> played;
@@ -29,7 +29,6 @@ namespace UnityEngine
             PlayedClips.Add(clip);
         }
         public void Pause() => paused = playing;
-        public void UnPause() => paused = false;
         public void Stop() { playing = paused = false; time = 0; }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
         public void PlayOneShot(AudioClip clip, float volumeScale) => PlayedClips.Add(clip);

@@ -39,6 +39,5 @@ namespace UnityEngine
         // Runs the routine to its first yield; fails (null) on an inactive object.
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
     }
 }

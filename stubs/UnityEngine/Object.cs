@@ -29,7 +29,6 @@ namespace UnityEngine
 
         // Destruction happens at the end of the frame.
         public static void Destroy(Object obj) => Engine.Destroy(obj);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -58,6 +57,5 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             Cloner.Instantiate(original, parent, true, position, rotation);
 
-        internal Object ShallowCopy() => (Object)MemberwiseClone();
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new();
-            public Dictionary<string, float> Floats { get; set; } = new();
             public Dictionary<string, string> Strings { get; set; } = new();
         }
         static Store store;
@@ -37,14 +36,10 @@ namespace UnityEngine
             Save();
         }
         public static void SetInt(string key, int v) => Set(S.Ints, key, v);
-        public static void SetFloat(string key, float v) => Set(S.Floats, key, v);
         public static void SetString(string key, string v) => Set(S.Strings, key, v);
         public static int GetInt(string key, int def = 0) => S.Ints.TryGetValue(key, out var v) ? v : def;
-        public static float GetFloat(string key, float def = 0) => S.Floats.TryGetValue(key, out var v) ? v : def;
         public static string GetString(string key, string def = "") => S.Strings.TryGetValue(key, out var v) ? v : def;
-        public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
-        static void Remove(string key) { S.Ints.Remove(key); S.Floats.Remove(key); S.Strings.Remove(key); }
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { Clear(); Save(); }
+        public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Strings.ContainsKey(key);
+        static void Remove(string key) { S.Ints.Remove(key); S.Strings.Remove(key); }
     }
 }

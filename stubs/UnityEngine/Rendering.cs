@@ -8,7 +8,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5;
         public float aspect = 1080f / 1920f;
-        public Color backgroundColor = Color.black;
         // The active camera tagged "MainCamera", else the first active camera.
         public static Camera main
         {

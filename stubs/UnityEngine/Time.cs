@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)T;
         public static float unscaledTime => (float)U;
-        public static float realtimeSinceStartup => (float)U;
         public static float timeSinceLevelLoad => (float)(T - levelStart);
         public static int frameCount { get; private set; }
 

@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine: Transform hierarchy and pose, RectTransform screen layout, Rect, Space.
+// Stand-in for the Unity engine: Transform hierarchy and pose, RectTransform screen layout, Rect.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -43,9 +42,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { for (int i = 0; i < kids.Count; i++) yield return kids[i]; }
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => p is null ? lp + RootOffset : p.TransformPoint(lp);
@@ -71,13 +68,6 @@ namespace UnityEngine
         {
             var inParent = p is null ? v - RootOffset : p.InverseTransformPoint(v);
             return Div(Quaternion.Inverse(lr) * (inParent - lp), ls);
-        }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) lr *= q; else rotation = q * rotation;
         }
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;

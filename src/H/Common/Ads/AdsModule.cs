@@ -35,11 +35,6 @@ namespace H.Common.Ads
 		// Calls back with the result and the provider name when the ad closes.
 		public void ShowContinueVideo(Action<AdsResult, string> callback)
 		{
-			Show(callback);
-		}
-
-		internal void Show(Action<AdsResult, string> callback)
-		{
 			playing = true;
 			HRunner.Instance.StartCoroutine(AdNetwork.Show(outcome =>
 			{

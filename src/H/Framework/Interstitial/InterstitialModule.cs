@@ -19,7 +19,7 @@ namespace H.Framework.Interstitial
 		// On a finished ad adds CurrencyAdValue to the wallet and calls back with the balance before and the amount added.
 		public void ShowCurrencyAd(Action<long, int> callback)
 		{
-			HCommon.Ads.Show((result, provider) =>
+			HCommon.Ads.ShowContinueVideo((result, provider) =>
 			{
 				if (result != AdsResult.Finished || Config == null) return;
 				long before = HCommon.Shop.GetSoftCurrency();
