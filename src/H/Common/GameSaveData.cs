@@ -2,58 +2,58 @@ using System.Collections.Generic;
 
 namespace H.Common
 {
-	/// <summary>
-	/// Per-game save: best score, rank and games played. A true "save" argument writes the save locally at once.
-	/// </summary>
-	public class GameSaveData : AbstractSaveData
-	{
-		long bestScore;
-		int rank;
-		int gamesPlayed;
+    /// <summary>
+    /// Per-game save: best score, rank and games played. A true "save" argument writes the save locally at once.
+    /// </summary>
+    public class GameSaveData : AbstractSaveData
+    {
+        long bestScore;
+        int rank;
+        int gamesPlayed;
 
-		public long GetBestScore() => bestScore;
-		public int GetRank() => rank;
-		public int GetGamesPlayed() => gamesPlayed;
+        public long GetBestScore() => bestScore;
+        public int GetRank() => rank;
+        public int GetGamesPlayed() => gamesPlayed;
 
-		public void SetBestScore(long score, bool save)
-		{
-			bestScore = score;
-			if (save) SaveLocally();
-		}
+        public void SetBestScore(long score, bool save)
+        {
+            bestScore = score;
+            if (save) SaveLocally();
+        }
 
-		public void SetRank(int newRank, bool save)
-		{
-			rank = newRank;
-			if (save) SaveLocally();
-		}
+        public void SetRank(int newRank, bool save)
+        {
+            rank = newRank;
+            if (save) SaveLocally();
+        }
 
-		public void AddGamesPlayed(bool save)
-		{
-			gamesPlayed++;
-			if (save) SaveLocally();
-		}
+        public void AddGamesPlayed(bool save)
+        {
+            gamesPlayed++;
+            if (save) SaveLocally();
+        }
 
-		// Category -> selected item ids, for the customization window.
-		public virtual Dictionary<string, List<string>> GetSelectedVanityItems()
-		{
-			return new Dictionary<string, List<string>>();
-		}
+        // Category -> selected item ids, for the customization window.
+        public virtual Dictionary<string, List<string>> GetSelectedVanityItems()
+        {
+            return new Dictionary<string, List<string>>();
+        }
 
-		// Keeps the higher best score.
-		public override void MergeSave(AbstractSaveData mergeWith)
-		{
-			if (mergeWith is GameSaveData other && other.bestScore > bestScore)
-			{
-				bestScore = other.bestScore;
-			}
-		}
+        // Keeps the higher best score.
+        public override void MergeSave(AbstractSaveData mergeWith)
+        {
+            if (mergeWith is GameSaveData other && other.bestScore > bestScore)
+            {
+                bestScore = other.bestScore;
+            }
+        }
 
-		public override bool IsLocal => isLocal;
+        public override bool IsLocal => isLocal;
 
-		// Writes every field to PlayerPrefs.
-		public override void SaveLocally()
-		{
-			HCommon.Save.WriteLocal(this);
-		}
-	}
+        // Writes every field to PlayerPrefs.
+        public override void SaveLocally()
+        {
+            HCommon.Save.WriteLocal(this);
+        }
+    }
 }

@@ -8,68 +8,68 @@ using H.Internal.Windows;
 
 namespace H.Common
 {
-	/// <summary>
-	/// Game-facing facade. Modules are plain objects made on first access and kept for the whole run
-	/// (across scene loads); HFramework and HInternal return the same objects where names are shared.
-	/// </summary>
-	public static class HCommon
-	{
-		static GameModule game;
-		static SaveModule save;
-		static ShopModule shop;
-		static ConfigModule config;
-		static ScenesModule scenes;
-		static LeaderboardsModule leaderboards;
-		static AdsModule ads;
-		static InterstitialModule interstital;
-		static AnalyticsModule analytics;
-		static AudioModule audio;
-		static DevelopmentModule development;
-		static WindowsModule windows;
-		static GameplayInterfaceModule gameplayInterface;
-		static AuthModule auth;
+    /// <summary>
+    /// Game-facing facade. Modules are plain objects made on first access and kept for the whole run
+    /// (across scene loads); HFramework and HInternal return the same objects where names are shared.
+    /// </summary>
+    public static class HCommon
+    {
+        static GameModule game;
+        static SaveModule save;
+        static ShopModule shop;
+        static ConfigModule config;
+        static ScenesModule scenes;
+        static LeaderboardsModule leaderboards;
+        static AdsModule ads;
+        static InterstitialModule interstital;
+        static AnalyticsModule analytics;
+        static AudioModule audio;
+        static DevelopmentModule development;
+        static WindowsModule windows;
+        static GameplayInterfaceModule gameplayInterface;
+        static AuthModule auth;
 
-		public static GameModule Game => game ??= new GameModule();
-		public static SaveModule Save => save ??= new SaveModule();
-		public static ShopModule Shop => shop ??= new ShopModule();
-		public static ConfigModule Config => config ??= new ConfigModule();
-		public static ScenesModule Scenes => scenes ??= new ScenesModule();
-		public static LeaderboardsModule Leaderboards => leaderboards ??= new LeaderboardsModule();
-		public static AdsModule Ads => ads ??= new AdsModule();
-		public static InterstitialModule Interstital => interstital ??= new InterstitialModule();
-		public static AnalyticsModule Analytics => analytics ??= new AnalyticsModule();
-		public static AudioModule Audio => audio ??= new AudioModule();
-		public static DevelopmentModule Development => development ??= new DevelopmentModule();
-		public static WindowsModule Windows => windows ??= new WindowsModule();
-		public static GameplayInterfaceModule GameplayInterface => gameplayInterface ??= new GameplayInterfaceModule();
-		internal static AuthModule Auth => auth ??= new AuthModule();
+        public static GameModule Game => game ??= new GameModule();
+        public static SaveModule Save => save ??= new SaveModule();
+        public static ShopModule Shop => shop ??= new ShopModule();
+        public static ConfigModule Config => config ??= new ConfigModule();
+        public static ScenesModule Scenes => scenes ??= new ScenesModule();
+        public static LeaderboardsModule Leaderboards => leaderboards ??= new LeaderboardsModule();
+        public static AdsModule Ads => ads ??= new AdsModule();
+        public static InterstitialModule Interstital => interstital ??= new InterstitialModule();
+        public static AnalyticsModule Analytics => analytics ??= new AnalyticsModule();
+        public static AudioModule Audio => audio ??= new AudioModule();
+        public static DevelopmentModule Development => development ??= new DevelopmentModule();
+        public static WindowsModule Windows => windows ??= new WindowsModule();
+        public static GameplayInterfaceModule GameplayInterface => gameplayInterface ??= new GameplayInterfaceModule();
+        internal static AuthModule Auth => auth ??= new AuthModule();
 
-		/// <summary>
-		/// Drops every module so the next access makes new ones (for tests, after EngineHost.Reset).
-		/// </summary>
-		public static void ResetAll()
-		{
-			scenes?.Unhook();
-			game = null;
-			save = null;
-			shop = null;
-			config = null;
-			scenes = null;
-			leaderboards = null;
-			ads = null;
-			interstital = null;
-			analytics = null;
-			audio = null;
-			development = null;
-			windows = null;
-			gameplayInterface = null;
-			auth = null;
-		}
+        /// <summary>
+        /// Drops every module so the next access makes new ones (for tests, after EngineHost.Reset).
+        /// </summary>
+        public static void ResetAll()
+        {
+            scenes?.Unhook();
+            game = null;
+            save = null;
+            shop = null;
+            config = null;
+            scenes = null;
+            leaderboards = null;
+            ads = null;
+            interstital = null;
+            analytics = null;
+            audio = null;
+            development = null;
+            windows = null;
+            gameplayInterface = null;
+            auth = null;
+        }
 
-		// Called by HRunner.OnApplicationQuit.
-		internal static void OnQuit()
-		{
-			save?.SaveCurrent();
-		}
-	}
+        // Called by HRunner.OnApplicationQuit.
+        internal static void OnQuit()
+        {
+            save?.SaveCurrent();
+        }
+    }
 }

@@ -6,52 +6,52 @@ using UnityEngine;
 
 namespace H.Common
 {
-	/// <summary>
-	/// Soft-currency wallet (kept in PlayerPrefs) and the soft-currency packs sold through the store.
-	/// </summary>
-	public class ShopModule
-	{
-		const string WalletKey = "SoftCurrency";
+    /// <summary>
+    /// Soft-currency wallet (kept in PlayerPrefs) and the soft-currency packs sold through the store.
+    /// </summary>
+    public class ShopModule
+    {
+        const string WalletKey = "SoftCurrency";
 
-		public long GetSoftCurrency()
-		{
-			return long.TryParse(PlayerPrefs.GetString(WalletKey, "0"), out long amount) ? amount : 0;
-		}
+        public long GetSoftCurrency()
+        {
+            return long.TryParse(PlayerPrefs.GetString(WalletKey, "0"), out long amount) ? amount : 0;
+        }
 
-		void SetSoftCurrency(long amount)
-		{
-			PlayerPrefs.SetString(WalletKey, amount.ToString());
-			PlayerPrefs.Save();
-		}
+        void SetSoftCurrency(long amount)
+        {
+            PlayerPrefs.SetString(WalletKey, amount.ToString());
+            PlayerPrefs.Save();
+        }
 
-		public bool TryAddSoftCurrency(long amount)
-		{
-			if (amount < 0) return false;
-			SetSoftCurrency(GetSoftCurrency() + amount);
-			return true;
-		}
+        public bool TryAddSoftCurrency(long amount)
+        {
+            if (amount < 0) return false;
+            SetSoftCurrency(GetSoftCurrency() + amount);
+            return true;
+        }
 
-		// False, and nothing taken, when the wallet holds too little.
-		public bool TryRemoveSoftCurrency(int amount)
-		{
-			long balance = GetSoftCurrency();
-			if (amount < 0 || balance < amount) return false;
-			SetSoftCurrency(balance - amount);
-			return true;
-		}
+        // False, and nothing taken, when the wallet holds too little.
+        public bool TryRemoveSoftCurrency(int amount)
+        {
+            long balance = GetSoftCurrency();
+            if (amount < 0 || balance < amount) return false;
+            SetSoftCurrency(balance - amount);
+            return true;
+        }
 
-		public IEnumerable<SoftCurrencyShopItem> GetSoftCurrencyShopItems()
-		{
-			return HCommon.Config.GetGameConfig()?.EconomyConfig?.SoftCurrencyShopItems ?? Enumerable.Empty<SoftCurrencyShopItem>();
-		}
+        public IEnumerable<SoftCurrencyShopItem> GetSoftCurrencyShopItems()
+        {
+            return HCommon.Config.GetGameConfig()?.EconomyConfig?.SoftCurrencyShopItems ?? Enumerable.Empty<SoftCurrencyShopItem>();
+        }
 
-		// Asks the store; a paid purchase adds the pack's amount.
-		public void Buy(SoftCurrencyShopItem item)
-		{
-			Store.Buy(item.Id, paid =>
-			{
-				if (paid) TryAddSoftCurrency(item.Amount);
-			});
-		}
-	}
+        // Asks the store; a paid purchase adds the pack's amount.
+        public void Buy(SoftCurrencyShopItem item)
+        {
+            Store.Buy(item.Id, paid =>
+            {
+                if (paid) TryAddSoftCurrency(item.Amount);
+            });
+        }
+    }
 }

@@ -6,57 +6,57 @@ using Services;
 
 namespace H.Framework.Leaderboards
 {
-	/// <summary>
-	/// One leaderboard row.
-	/// </summary>
-	public class ScoreNode
-	{
-		public string UID;
-		public string displayName;
-		public string avatarUrl;
-		public long score;
-	}
+    /// <summary>
+    /// One leaderboard row.
+    /// </summary>
+    public class ScoreNode
+    {
+        public string UID;
+        public string displayName;
+        public string avatarUrl;
+        public long score;
+    }
 
-	/// <summary>
-	/// The game's default leaderboard on the leaderboard server. Fetches answer on the next frame,
-	/// or never while the server is offline.
-	/// </summary>
-	public class LeaderboardsModule
-	{
-		public event Action<List<ScoreNode>, string> OnLeaderboardFetched;
-		public event Action<long> OnBestScoreFetched;
+    /// <summary>
+    /// The game's default leaderboard on the leaderboard server. Fetches answer on the next frame,
+    /// or never while the server is offline.
+    /// </summary>
+    public class LeaderboardsModule
+    {
+        public event Action<List<ScoreNode>, string> OnLeaderboardFetched;
+        public event Action<long> OnBestScoreFetched;
 
-		static string GameName => HCommon.Config.GetGameConfig()?.GameName ?? "";
+        static string GameName => HCommon.Config.GetGameConfig()?.GameName ?? "";
 
-		// Posts the signed-in user's score (the server keeps the higher).
-		public void SetScoreDefault(long score)
-		{
-			var user = HFramework.Auth.CurrentUser;
-			LeaderboardServer.Post(GameName, user.UId, user.DisplayName, score);
-		}
+        // Posts the signed-in user's score (the server keeps the higher).
+        public void SetScoreDefault(long score)
+        {
+            var user = HFramework.Auth.CurrentUser;
+            LeaderboardServer.Post(GameName, user.UId, user.DisplayName, score);
+        }
 
-		// Raises OnLeaderboardFetched with the rows best first and the game name.
-		public void FetchLeaderboards()
-		{
-			string game = GameName;
-			HRunner.Instance.NextFrame(() =>
-			{
-				if (LeaderboardServer.Offline) return;
-				var nodes = LeaderboardServer.Top(game).Select(r => new ScoreNode { UID = r.Uid, displayName = r.Name, avatarUrl = "", score = r.Score }).ToList();
-				OnLeaderboardFetched?.Invoke(nodes, game);
-			});
-		}
+        // Raises OnLeaderboardFetched with the rows best first and the game name.
+        public void FetchLeaderboards()
+        {
+            string game = GameName;
+            HRunner.Instance.NextFrame(() =>
+            {
+                if (LeaderboardServer.Offline) return;
+                var nodes = LeaderboardServer.Top(game).Select(r => new ScoreNode { UID = r.Uid, displayName = r.Name, avatarUrl = "", score = r.Score }).ToList();
+                OnLeaderboardFetched?.Invoke(nodes, game);
+            });
+        }
 
-		// Raises OnBestScoreFetched with the user's stored score (0 when none).
-		public void FetchBestScore()
-		{
-			string game = GameName;
-			string uid = HFramework.Auth.CurrentUser.UId;
-			HRunner.Instance.NextFrame(() =>
-			{
-				if (LeaderboardServer.Offline) return;
-				OnBestScoreFetched?.Invoke(LeaderboardServer.Get(game, uid)?.Score ?? 0);
-			});
-		}
-	}
+        // Raises OnBestScoreFetched with the user's stored score (0 when none).
+        public void FetchBestScore()
+        {
+            string game = GameName;
+            string uid = HFramework.Auth.CurrentUser.UId;
+            HRunner.Instance.NextFrame(() =>
+            {
+                if (LeaderboardServer.Offline) return;
+                OnBestScoreFetched?.Invoke(LeaderboardServer.Get(game, uid)?.Score ?? 0);
+            });
+        }
+    }
 }

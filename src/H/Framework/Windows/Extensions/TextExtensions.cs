@@ -3,19 +3,19 @@ using UnityEngine.UI;
 
 namespace H.Framework.Windows.Extensions
 {
-	public static class TextExtensions
-	{
-		/// <summary>Counts the text from its current number to value over time seconds.</summary>
-		public static void AnimateNumericValue(this Text text, long value, float time)
-		{
-			if (time <= 0f || !text.gameObject.activeInHierarchy)
-			{
-				text.text = value.ToString();
-				return;
-			}
-			TextCoroutineAnimation animation = text.GetComponent<TextCoroutineAnimation>();
-			if (animation == null || animation.Finished) animation = text.gameObject.AddComponent<TextCoroutineAnimation>();
-			animation.Play(text, value, time);
-		}
-	}
+    public static class TextExtensions
+    {
+        /// <summary>Counts the text from its current number to value over time seconds.</summary>
+        public static void AnimateNumericValue(this Text text, long value, float time)
+        {
+            if (time <= 0f || !text.gameObject.activeInHierarchy)
+            {
+                text.text = value.ToString();
+                return;
+            }
+            TextCoroutineAnimation animation = text.GetComponent<TextCoroutineAnimation>();
+            if (animation == null || animation.Finished) animation = text.gameObject.AddComponent<TextCoroutineAnimation>();
+            animation.Play(text, value, time);
+        }
+    }
 }
