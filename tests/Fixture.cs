@@ -6,6 +6,7 @@ using BravoVio.ZenBox.Player;
 using BravoVio.ZenBox.Saves;
 using GameHost;
 using H.Common;
+using H.Framework;
 using H.Internal.Windows;
 using Services;
 using UnityEngine;
@@ -23,7 +24,6 @@ public abstract class G : IDisposable
 	{
 		(AdNetwork.Ready, AdNetwork.Result, LeaderboardServer.Offline, Store.AnswerPaidForTests) = (true, AdOutcome.Finished, false, false);
 		AnalyticsBackend.Events.Clear();
-		Store.Requests.Clear();
 		EngineHost.OpenedUrls.Clear();
 		last = new Vector3(float.NaN, 0, 0);
 		Game.Setup(Dir);
@@ -51,6 +51,16 @@ public abstract class G : IDisposable
 	public static string Hud => F<Text>(HCommon.GameplayInterface, "scoreText").text;
 	public static Vector3 Target => F<Vector3>(M, "currentPosition");
 	public static bool Has(string s) => Game.Screen().Contains(s);
+	public static int Rank(ZenBoxSaveData s) => F<int>(s, "rank");
+	public static int GamesPlayed(ZenBoxSaveData s) => F<int>(s, "gamesPlayed");
+
+	// The signed-in user's score on the leaderboard server (the stand-in answers at once), null when none.
+	public static long? Posted()
+	{
+		long? score = null;
+		LeaderboardServer.Get(HCommon.Config.GetGameConfig().GameName, HFramework.Auth.CurrentUser.UId, row => score = row?.Score);
+		return score;
+	}
 	public static (int, int) Cell(Vector3 v) => (Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.z));
 	public static char At(Vector3 v) => Game.Cell(Cell(v).Item1, Cell(v).Item2);
 

@@ -58,14 +58,19 @@ public class GameJobs : G
 		Game.Tap();
 		var lg = GameMaster.LevelGenerator;
 		var first = Object.FindObjectsOfType<BasicPlatform>().First(p => Cell(p.transform.position) == (0, 0));
+		var pool = F<Dictionary<string, Queue<GameObject>>>(lg, "despawnedObjects");
 		int landed = 0;
+		bool sankToPool = false;
 		M.OnMakeStep += _ => landed++;
-		Drive(() => landed >= 15 && Target.x > 0);
+		Drive(() =>
+		{
+			sankToPool |= pool.TryGetValue("Basic(Clone)", out var q) && q.Contains(first.gameObject) && first.transform.position.y <= -10;
+			return landed >= 15 && Target.x > 0;
+		});
 		Game.Wait(0.05f);
 		Assert.Equal(landed.ToString(), Hud);
 		Assert.True(F<int>(lg, "spawnedPlatformCount") >= 11 + 15);
-		var pool = F<Dictionary<string, Queue<GameObject>>>(lg, "despawnedObjects");
-		Assert.True(pool["Basic(Clone)"].Contains(first.gameObject) && first.transform.position.y <= -10 || Cell(first.transform.position) != (0, 0));
+		Assert.True(sankToPool);
 	}
 
 	[Fact]
@@ -95,7 +100,7 @@ public class GameJobs : G
 		Assert.Equal('.', At(P.transform.position));
 		Assert.True(s > 2);
 		Assert.Equal(s, Reloaded().GetBestScore());
-		Assert.Equal(s, LeaderboardServer.Get(HCommon.Config.GetGameConfig().GameName, HFramework.Auth.CurrentUser.UId).Score);
+		Assert.Equal(s, Posted());
 		Game.Wait(0.9f);
 		Assert.Null(Win<WindowResult>());
 		Until(() => Win<WindowResult>() != null, 0.2f);
@@ -175,6 +180,7 @@ public class GameJobs : G
 		Game.Wait(0.5f);
 		Assert.True(Has("[CONTINUE]") && !Has("[RESTART]"));
 		Assert.True(Game.Click("continue"));
+		Assert.True(Game.Command("click continue", out var blocked) && blocked == "an ad is playing");
 		Until(() => Win<WindowResult>() == null, 1.5f);
 		Until(() => P.IsSpawned);
 		Assert.Equal((1f, score), (Time.timeScale, Hud));
@@ -277,14 +283,16 @@ public class GameJobs : G
 	public void J15_SoftCurrencyShop()
 	{
 		Begin();
-		Assert.False(GamestateController.Instance.TryConsumeSoftCurrency(1));
-		var shop = Win<WindowSoftCurrencyShop>();
-		Assert.NotNull(shop);
-		var packs = F<ScrollRect>(shop, "packsScroll").content.GetComponentsInChildren<SoftCurrencyPackButton>();
+		Assert.True(Game.Command("spend 5", out var said) && said == "spend 5: failed");
+		Assert.NotNull(Win<WindowSoftCurrencyShop>());
+		var packs = Object.FindObjectsOfType<SoftCurrencyPackButton>();
 		Assert.Equal(new[] { "100", "550", "1200" }, packs.Select(p => F<Text>(p, "amountText").text));
-		Assert.Equal(new[] { true, false, false }, packs.Select(p => p.GetComponentsInChildren<Text>().Any(t => t.text == "BEST")));
-		Assert.True(Game.Click("100"));
-		Assert.Equal(new[] { "gems_small" }, Store.Requests);
+		Assert.Equal(new[] { true, false, false }, packs.Select(p => p.transform.GetChild(p.transform.childCount - 1).GetComponent<Text>().text == "BEST"));
+		Assert.True(Game.Click("100") && Game.Click("550"));
+		Assert.Equal(0, Wallet);
+		GamestateController.Instance.TryAddSoftCurrency(10);
+		Assert.True(Game.Command("spend 10", out said) && said == "spend 10: succeeded");
+		EngineHost.DataPath = Dir;
 		Assert.Equal(0, Wallet);
 	}
 
@@ -314,16 +322,18 @@ public class GameJobs : G
 		Game.Start();
 		var w = Win<WindowLeaderboards>();
 		Game.Wait(0.3f);
-		var rows = F<Transform>(w, "listContent").GetComponentsInChildren<ScoreNodeView>();
+		var rows = Object.FindObjectsOfType<ScoreNodeView>();
 		Assert.Equal(new[] { "Ann", "Guest" }, rows.Select(r => F<Text>(r, "nameText").text));
-		Assert.Contains(rows[1].GetComponentsInChildren<Text>(), t => t.text == "YOU");
-		Assert.Equal(2, Reloaded().GetRank());
+		Assert.Equal(new[] { false, true }, rows.Select(r => r.name.StartsWith("Player")));
+		Assert.Equal(2, Rank(Reloaded()));
 		Game.Wait(1.5f);
 		Assert.Equal("30", F<Text>(w, "playerScoreField").text);
 		Assert.Equal(30, Save.GetBestScore());
 		Assert.True(Game.Click("close"));
 		var e = AnalyticsBackend.Events.Last();
 		Assert.Equal(("rank_closed", "menu"), (e.Name, e.Params["extra"]));
+		Assert.True(Game.Click("play"));
+		Until(() => Scene == Game.GameSceneName, 2);
 	}
 
 	[Fact]
@@ -383,7 +393,7 @@ public class GameJobs : G
 		Save.SetRank(3, true);
 		Game.Quit();
 		Game.Setup(Dir);
-		Assert.Equal((best, 1, 3, 7L, "stone", "blue"), (Save.GetBestScore(), Save.GetGamesPlayed(), Save.GetRank(), Wallet, Save.CurrentSkin, Save.CurrentColor));
+		Assert.Equal((best, 1, 3, 7L, "stone", "blue"), (Save.GetBestScore(), GamesPlayed(Save), Rank(Save), Wallet, Save.CurrentSkin, Save.CurrentColor));
 		Begin();
 		Assert.Equal("Stone(Clone)", P.view.name);
 	}
@@ -394,12 +404,12 @@ public class GameJobs : G
 		Begin();
 		Game.Tap();
 		Assert.Single(AnalyticsBackend.Events, e => e.Name == "game_start");
-		Assert.Equal(1, Reloaded().GetGamesPlayed());
+		Assert.Equal(1, GamesPlayed(Reloaded()));
 		HCommon.Game.RestartGame();
 		NewRun(null);
 		Game.Tap();
 		Assert.Equal(2, AnalyticsBackend.Events.Count(e => e.Name == "game_start"));
-		Assert.Equal(2, Save.GetGamesPlayed());
+		Assert.Equal(2, GamesPlayed(Save));
 	}
 
 	[Fact]
@@ -455,10 +465,10 @@ public class GameJobs : G
 		Game.Wait(1.1f);
 		Assert.False(tap.gameObject.activeSelf);
 		Drive(() => tap.gameObject.activeSelf);
-		Assert.Same(tap, Assert.Single(GameMaster.TapMarker.GetComponentsInChildren<TapEffect>(true)));
-		Drive(() => HCommon.GameplayInterface.Score >= 8);
-		var waves = GameMaster.LevelGenerator.GetComponentsInChildren<WaveEffect>(true);
-		Assert.InRange(waves.Length, 1, 2);
+		Assert.Same(tap, Assert.Single(Object.FindObjectsOfType<TapEffect>()));
+		var wave = Object.FindObjectsOfType<WaveEffect>()[0];
+		Drive(() => !wave.gameObject.activeSelf);
+		Drive(() => wave.gameObject.activeSelf);
 		P.BurnPlayer();
 		Assert.Single(Object.FindObjectsOfType<AnimationDestructor>());
 		Until(() => !Object.FindObjectsOfType<ParticleDestructor>().Any() && !Object.FindObjectsOfType<AnimationDestructor>().Any(), 1.1f);

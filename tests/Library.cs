@@ -49,7 +49,8 @@ public class Library : G
 		g.ChangeActive(false);
 		Assert.False(g.activeSelf);
 		g.ChangeActive(true);
-		((GameObject)null).ChangeActive(true);
+		Assert.True(g.activeSelf);
+		Assert.Null(Record.Exception(() => ((GameObject)null).ChangeActive(true)));
 		var b = g.AddComponent<StampEffect>();
 		Assert.False(b.Destroyed());
 		Object.Destroy(g);

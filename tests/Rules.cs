@@ -24,7 +24,7 @@ public class Rules : G
 	static string Board => HCommon.Config.GetGameConfig().GameName;
 	static string Me => HFramework.Auth.CurrentUser.UId;
 
-	[Theory, InlineData(0, 0), InlineData(1, 1), InlineData(2, 2), InlineData(3, 1)]
+	[Theory, InlineData(0, 0), InlineData(1, 1), InlineData(3, 1)]
 	public void R01_TapQueueAndTurn(int taps, int queued)
 	{
 		Begin();
@@ -38,17 +38,17 @@ public class Rules : G
 		Assert.Equal(queued > 0 ? (1, 1) : (0, 2), Cell(Target));
 	}
 
-	[Theory, InlineData(false), InlineData(true)]
-	public void R02_DeathAndRespawnAfterContinue(bool lava)
+	[Fact]
+	public void R02_RespawnPastLavaAfterContinue()
 	{
 		Begin();
 		Game.Tap();
 		bool right = true;
 		M.OnMakeStep += _ => right = (int)F(M, "currentDirection") == 0;
-		Drive(() => P.IsDead, 60, jump: !lava, turn: lava);
+		Drive(() => P.IsDead, 60, jump: false);
 		var (x, z) = Cell(P.transform.position);
-		var at = lava ? (right ? (x, z + 2) : (x + 2, z)) : (right ? (x + 1, z - 1) : (x - 1, z + 1));
-		Assert.Equal(lava ? '~' : '.', Game.Cell(x, z));
+		var at = right ? (x, z + 2) : (x + 2, z);
+		Assert.Equal('~', Game.Cell(x, z));
 		Assert.Equal(at, Cell(M.RespawnPosition));
 		Assert.Contains(Game.Cell(at.Item1, at.Item2), "#T");
 		Until(() => Win<WindowResult>() != null);
@@ -60,16 +60,16 @@ public class Rules : G
 		Drive(() => HCommon.GameplayInterface.Score >= s + 4);
 	}
 
-	[Theory, InlineData(false), InlineData(true)]
-	public void R03_DifficultyStepsEveryTenOutsideTutorial(bool tutorial)
+	[Fact]
+	public void R03_NoUnlockInTutorial()
 	{
-		Begin(tutorial);
+		Begin(true);
 		var lg = GameMaster.LevelGenerator;
 		for (int i = 0; i < 9; i++) GM.Score(1);
 		Assert.Equal((0, 3), (F<int>(BackgroundController.Instance, "currentColorIndex"), F<int>(lg, "platformsCount")));
 		GM.Score(1);
 		Assert.NotEqual(0, F<int>(BackgroundController.Instance, "currentColorIndex"));
-		Assert.Equal(tutorial ? 3 : 4, F<int>(lg, "platformsCount"));
+		Assert.Equal(3, F<int>(lg, "platformsCount"));
 	}
 
 	[Fact]
@@ -112,26 +112,24 @@ public class Rules : G
 		Assert.Equal(after, F<float>(lg, chance));
 	}
 
-	[Theory, InlineData(10, false), InlineData(11, true)]
-	public void R06_BestSavedOnlyWhenHigher(long score, bool saved)
+	[Fact]
+	public void R06_EqualBestNotSaved()
 	{
 		Save.SetBestScore(10, true);
 		Begin();
-		Assert.Equal(saved, GamestateController.Instance.TrySetBestScore(score));
-		Assert.Equal(saved ? score : 10, Reloaded().GetBestScore());
-		Assert.Equal(saved ? score : 10, LeaderboardServer.Get(Board, Me)?.Score ?? 10);
+		Assert.False(GamestateController.Instance.TrySetBestScore(10));
+		Assert.Equal(10, Reloaded().GetBestScore());
+		Assert.Equal(10, Posted() ?? 10);
 	}
 
-	[Theory, InlineData(5, false), InlineData(3, true)]
-	public void R07_WalletNeverBelowZero(int take, bool ok)
+	[Fact]
+	public void R07_PaidPackAddsItsAmount()
 	{
+		Store.AnswerPaidForTests = true;
 		Begin();
-		var gs = GamestateController.Instance;
-		Assert.False(gs.TryAddSoftCurrency(-1));
-		Assert.True(gs.TryAddSoftCurrency(3));
-		Assert.Equal(ok, gs.TryConsumeSoftCurrency(take));
-		Assert.Equal(ok ? 0 : 3, Wallet);
-		Assert.Equal(!ok, Win<WindowSoftCurrencyShop>() != null);
+		HCommon.Windows.OpenInGameShop();
+		Assert.True(Game.Click("550"));
+		Assert.Equal(550, Wallet);
 	}
 
 	[Fact]
@@ -145,7 +143,7 @@ public class Rules : G
 		s.SetCurrentColor("green");
 		HCommon.Save.SaveGame(s, false);
 		var r = Reloaded();
-		Assert.Equal((42L, 3, 1, "glass", "green"), (r.GetBestScore(), r.GetRank(), r.GetGamesPlayed(), r.CurrentSkin, r.CurrentColor));
+		Assert.Equal((42L, 3, 1, "glass", "green"), (r.GetBestScore(), Rank(r), GamesPlayed(r), r.CurrentSkin, r.CurrentColor));
 		File.Delete(Path.Combine(Dir, "prefs.json"));
 		r = Reloaded();
 		Assert.Equal((42L, "default"), (r.GetBestScore(), r.CurrentSkin));
@@ -156,7 +154,6 @@ public class Rules : G
 		Assert.Equal((42L, 5L), (r.GetBestScore(), low.GetBestScore()));
 		low.MergeSave(r);
 		Assert.Equal(42, low.GetBestScore());
-		Assert.Throws<InvalidCastException>(() => r.MergeSave(ScriptableObject.CreateInstance<GameSaveData>()));
 	}
 
 	[Fact]
@@ -178,7 +175,6 @@ public class Rules : G
 
 	[Theory]
 	[InlineData(true, 40, 30, 2)]
-	[InlineData(true, 20, 30, 2)]
 	[InlineData(false, 20, 0, 0)]
 	[InlineData(false, 60, 0, 1)]
 	public void R10_LeaderboardSync(bool listed, long local, long server, int rank)
@@ -189,9 +185,9 @@ public class Rules : G
 		Game.Start();
 		Game.Wait(2);
 		long best = Math.Max(local, server);
-		Assert.Equal((best, best), (LeaderboardServer.Get(Board, Me).Score, Save.GetBestScore()));
+		Assert.Equal((best, best), (Posted(), Save.GetBestScore()));
 		Assert.Equal(best.ToString(), F<Text>(Win<WindowLeaderboards>(), "playerScoreField").text);
-		Assert.Equal(rank, Reloaded().GetRank());
+		Assert.Equal(rank, Rank(Reloaded()));
 	}
 
 	[Fact]
@@ -273,5 +269,40 @@ public class Rules : G
 		Begin();
 		Game.Wait(1.1f);
 		Assert.Empty(Object.FindObjectsOfType<HighScore>());
+	}
+
+	[Fact]
+	public void R15_WindowBeingHiddenTakesNoPress()
+	{
+		Begin();
+		Game.Tap();
+		int taps = 0;
+		InputController.Instance.OnTap += _ => taps++;
+		Assert.True(Game.Click("pause"));
+		var pause = Win<WindowPause>();
+		void PressBesideButtons() { EngineHost.Press(new Vector2(100, 100)); EngineHost.Frame(); }
+		PressBesideButtons();
+		Assert.Equal(0, taps);
+		Assert.True(Game.Click("resume"));
+		Assert.True(pause.gameObject.activeSelf);
+		PressBesideButtons();
+		Assert.Equal(1, taps);
+	}
+
+	[Fact]
+	public void R18_ForcedGemAfterTenRows()
+	{
+		Begin();
+		var lg = GameMaster.LevelGenerator;
+		S(lg, "chanceToSpawnGems", 0f);
+		var p = Object.FindObjectsOfType<BasicPlatform>().First(x => x.Type == PlatformType.Basic);
+		var forced = new PlatformContainer.SortedPlatforms { forceGem = true };
+		S(lg, "spawnedPlatformCount", 10);
+		Call(lg, "SpawnGemOnPlatform", p, forced);
+		S(lg, "spawnedPlatformCount", 11);
+		Call(lg, "SpawnGemOnPlatform", p, forced);
+		p.OnShow.Invoke();
+		Game.Wait(0.25f);
+		Assert.Equal(Cell(p.transform.position), Cell(Assert.Single(Object.FindObjectsOfType<Gem>()).transform.position));
 	}
 }

@@ -6,22 +6,22 @@ using UnityEngine;
 
 namespace Services
 {
-    public record SignInUser(string Id, string Name);
+	public record SignInUser(string Id, string Name);
 
-    public static class SignIn
-    {
-        static string FilePath => Path.Combine(Application.persistentDataPath, "user.json");
+	public static class SignIn
+	{
+		static string FilePath => Path.Combine(Application.persistentDataPath, "user.json");
 
-        public static SignInUser CurrentUser
-        {
-            get
-            {
-                if (File.Exists(FilePath)) return JsonSerializer.Deserialize<SignInUser>(File.ReadAllText(FilePath));
-                var user = new SignInUser(Guid.NewGuid().ToString("N").Substring(0, 12), "Guest");
-                Directory.CreateDirectory(Application.persistentDataPath);
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(user));
-                return user;
-            }
-        }
-    }
+		public static SignInUser CurrentUser
+		{
+			get
+			{
+				if (File.Exists(FilePath)) return JsonSerializer.Deserialize<SignInUser>(File.ReadAllText(FilePath));
+				var user = new SignInUser(Guid.NewGuid().ToString("N").Substring(0, 12), "Guest");
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(FilePath, JsonSerializer.Serialize(user));
+				return user;
+			}
+		}
+	}
 }

@@ -1,20 +1,17 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems handler interfaces, event data and UIBehaviour.
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 
-    public class BaseEventData { }
+	public class PointerEventData
+	{
+		public Vector2 position { get; set; }
+		public PointerEventData(Vector2 position) => this.position = position;
+	}
 
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position { get; set; }
-        public PointerEventData(Vector2 position) => this.position = position;
-    }
-
-    // Base of the UI components; IsActive is active-and-enabled.
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() => isActiveAndEnabled;
-    }
+	// Base of the UI components; IsActive is active-and-enabled.
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive() => isActiveAndEnabled;
+	}
 }

@@ -1,39 +1,28 @@
-// Stand-in for the Unity engine: UnityEngine.Events delegates and UnityEvent, plus UnityEngine.Serialization.
+// Stand-in for the Unity engine: UnityEngine.Events delegates and UnityEvent.
 using System;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    // Listeners added from code only (Unity's runtime listeners); a delegate field, so copies never share a list.
-    [Serializable]
-    public class UnityEvent
-    {
-        UnityAction calls;
-        public void AddListener(UnityAction call) => calls += call;
-        public void RemoveListener(UnityAction call) => calls -= call;
-        public void RemoveAllListeners() => calls = null;
-        public void Invoke() => calls?.Invoke();
-    }
+	// Listeners added from code only (Unity's runtime listeners); a delegate field, so copies never share a list.
+	[Serializable]
+	public class UnityEvent
+	{
+		UnityAction calls;
+		public void AddListener(UnityAction call) => calls += call;
+		public void RemoveAllListeners() => calls = null;
+		public void Invoke() => calls?.Invoke();
+	}
 
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        UnityAction<T0> calls;
-        public void AddListener(UnityAction<T0> call) => calls += call;
-        public void RemoveListener(UnityAction<T0> call) => calls -= call;
-        public void RemoveAllListeners() => calls = null;
-        public void Invoke(T0 arg0) => calls?.Invoke(arg0);
-    }
-}
-
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { }
-    }
+	[Serializable]
+	public class UnityEvent<T0>
+	{
+		UnityAction<T0> calls;
+		public void AddListener(UnityAction<T0> call) => calls += call;
+		public void RemoveAllListeners() => calls = null;
+		public void Invoke(T0 arg0) => calls?.Invoke(arg0);
+	}
 }

@@ -4,108 +4,96 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public sealed class GameObject : Object
-    {
-        internal readonly List<Component> comps = new();
-        internal Transform tr;
-        internal bool selfActive = true, asset, keep; // keep: DontDestroyOnLoad
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> comps = new();
+		internal Transform tr;
+		internal bool selfActive = true, asset, keep; // keep: DontDestroyOnLoad
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, new Transform()) { }
-        public GameObject(string name, params Type[] components)
-            : this(name, Array.IndexOf(components ?? Type.EmptyTypes, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
-        {
-            foreach (var t in components ?? Type.EmptyTypes) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-        }
-        internal GameObject(string name, Transform t)
-        {
-            this.name = name;
-            asset = Engine.assetDepth > 0;
-            t.go = this; tr = t; comps.Add(t);
-            Engine.objects.Add(this);
-        }
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, new Transform()) { }
+		public GameObject(string name, params Type[] components)
+			: this(name, Array.IndexOf(components ?? Type.EmptyTypes, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
+		{
+			foreach (var t in components ?? Type.EmptyTypes) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+		}
+		internal GameObject(string name, Transform t)
+		{
+			this.name = name;
+			asset = Engine.assetDepth > 0;
+			t.go = this; tr = t; comps.Add(t);
+			Engine.objects.Add(this);
+		}
 
-        public Transform transform => tr;
-        public GameObject gameObject => this;
-        public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
-        public bool activeSelf => selfActive;
-        public bool activeInHierarchy => selfActive && (tr.p is null || tr.p.go.activeInHierarchy);
-        public void SetActive(bool value) => Engine.SetActive(this, value);
+		public Transform transform => tr;
+		public GameObject gameObject => this;
+		public int layer { get; set; }
+		public string tag { get; set; } = "Untagged";
+		public bool CompareTag(string t) => tag == t;
+		public bool activeSelf => selfActive;
+		public bool activeInHierarchy => selfActive && (tr.p is null || tr.p.go.activeInHierarchy);
+		public void SetActive(bool value) => Engine.SetActive(this, value);
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
-        {
-            if (type == typeof(Transform)) return null;
-            if (type == typeof(RectTransform)) return tr as RectTransform ?? ToRect();
-            foreach (var a in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { ((RequireComponent)a).m_Type0, ((RequireComponent)a).m_Type1 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
-            var c = (Component)Activator.CreateInstance(type, true);
-            c.go = this; comps.Add(c); Engine.comps.Add(c);
-            Cloner.Fill(c, 0);
-            if (activeInHierarchy) Engine.Wake(c);
-            return c;
-        }
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component AddComponent(Type type)
+		{
+			if (type == typeof(Transform)) return null;
+			if (type == typeof(RectTransform)) return tr as RectTransform ?? ToRect();
+			foreach (var a in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var need in new[] { ((RequireComponent)a).m_Type0, ((RequireComponent)a).m_Type1 })
+					if (need != null && GetComponent(need) == null) AddComponent(need);
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.go = this; comps.Add(c); Engine.comps.Add(c);
+			Cloner.Fill(c, 0);
+			if (activeInHierarchy) Engine.Wake(c);
+			return c;
+		}
 
-        // Unity swaps the Transform for a RectTransform when one is added.
-        RectTransform ToRect()
-        {
-            var r = new RectTransform { go = this, lp = tr.lp, lr = tr.lr, ls = tr.ls, p = tr.p };
-            if (tr.p is not null) tr.p.kids[tr.p.kids.IndexOf(tr)] = r;
-            foreach (var k in tr.kids) { k.p = r; r.kids.Add(k); }
-            tr.destroyed = true;
-            comps[0] = tr = r;
-            return r;
-        }
+		// Unity swaps the Transform for a RectTransform when one is added.
+		RectTransform ToRect()
+		{
+			var r = new RectTransform { go = this, lp = tr.lp, lr = tr.lr, ls = tr.ls, p = tr.p };
+			if (tr.p is not null) tr.p.kids[tr.p.kids.IndexOf(tr)] = r;
+			foreach (var k in tr.kids) { k.p = r; r.kids.Add(k); }
+			tr.destroyed = true;
+			comps[0] = tr = r;
+			return r;
+		}
 
-        public T GetComponent<T>()
-        {
-            foreach (var c in comps) if (c is T t) return t;
-            return default;
-        }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in comps) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-        public T[] GetComponents<T>()
-        {
-            var l = new List<T>();
-            foreach (var c in comps) if (c is T t) l.Add(t);
-            return l.ToArray();
-        }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            Collect(l, includeInactive, true);
-            return l.Count > 0 ? l[0] : default;
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            Collect(l, includeInactive, false);
-            return l.ToArray();
-        }
-        void Collect<T>(List<T> l, bool inactive, bool first)
-        {
-            if (!inactive && !activeInHierarchy) return;
-            foreach (var c in comps) if (c is T t) { l.Add(t); if (first) return; }
-            foreach (var k in tr.kids) { k.go.Collect(l, inactive, first); if (first && l.Count > 0) return; }
-        }
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (var t = tr; t is not null; t = t.p)
-                if (includeInactive || t.go.activeInHierarchy)
-                    foreach (var c in t.go.comps) if (c is T found) return found;
-            return default;
-        }
+		public T GetComponent<T>()
+		{
+			foreach (var c in comps) if (c is T t) return t;
+			return default;
+		}
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in comps) if (type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public T GetComponentInChildren<T>(bool includeInactive = false)
+		{
+			var l = new List<T>();
+			Collect(l, includeInactive, true);
+			return l.Count > 0 ? l[0] : default;
+		}
+		void Collect<T>(List<T> l, bool inactive, bool first)
+		{
+			if (!inactive && !activeInHierarchy) return;
+			foreach (var c in comps) if (c is T t) { l.Add(t); if (first) return; }
+			foreach (var k in tr.kids) { k.go.Collect(l, inactive, first); if (first && l.Count > 0) return; }
+		}
+		public T GetComponentInParent<T>(bool includeInactive = false)
+		{
+			for (var t = tr; t is not null; t = t.p)
+				if (includeInactive || t.go.activeInHierarchy)
+					foreach (var c in t.go.comps) if (c is T found) return found;
+			return default;
+		}
 
-        // Calls the parameterless method of that name on every component that has one.
-        public void SendMessage(string methodName)
-        {
-            foreach (var c in comps.ToArray()) Engine.Call(c, Engine.Named(c.GetType(), methodName));
-        }
-    }
+		// Calls the parameterless method of that name on every component that has one.
+		public void SendMessage(string methodName)
+		{
+			foreach (var c in comps.ToArray()) Engine.Call(c, Engine.Named(c.GetType(), methodName));
+		}
+	}
 }

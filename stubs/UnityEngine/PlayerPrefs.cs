@@ -5,41 +5,39 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static class PlayerPrefs
-    {
-        class Store
-        {
-            public Dictionary<string, int> Ints { get; set; } = new();
-            public Dictionary<string, string> Strings { get; set; } = new();
-        }
-        static Store store;
-        static string FilePath => Path.Combine(EngineHost.DataPath, "prefs.json");
-        static Store S { get { if (store == null) Load(); return store; } }
+	public static class PlayerPrefs
+	{
+		class Store
+		{
+			public Dictionary<string, int> Ints { get; set; } = new();
+			public Dictionary<string, string> Strings { get; set; } = new();
+		}
+		static Store store;
+		static string FilePath => Path.Combine(EngineHost.DataPath, "prefs.json");
+		static Store S { get { if (store == null) Load(); return store; } }
 
-        internal static void Load()
-        {
-            try { store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : null; }
-            catch (JsonException e) { Debug.LogWarning("PlayerPrefs: " + e.Message); store = null; }
-            store ??= new Store();
-        }
-        internal static void Clear() => store = new Store();
+		internal static void Load()
+		{
+			store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+		}
+		internal static void Clear() => store = new Store();
 
-        public static void Save()
-        {
-            Directory.CreateDirectory(EngineHost.DataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
-        }
-        static void Set<T>(Dictionary<string, T> d, string key, T v)
-        {
-            Remove(key);
-            d[key] = v;
-            Save();
-        }
-        public static void SetInt(string key, int v) => Set(S.Ints, key, v);
-        public static void SetString(string key, string v) => Set(S.Strings, key, v);
-        public static int GetInt(string key, int def = 0) => S.Ints.TryGetValue(key, out var v) ? v : def;
-        public static string GetString(string key, string def = "") => S.Strings.TryGetValue(key, out var v) ? v : def;
-        public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Strings.ContainsKey(key);
-        static void Remove(string key) { S.Ints.Remove(key); S.Strings.Remove(key); }
-    }
+		public static void Save()
+		{
+			Directory.CreateDirectory(EngineHost.DataPath);
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
+		}
+		static void Set<T>(Dictionary<string, T> d, string key, T v)
+		{
+			Remove(key);
+			d[key] = v;
+			Save();
+		}
+		public static void SetInt(string key, int v) => Set(S.Ints, key, v);
+		public static void SetString(string key, string v) => Set(S.Strings, key, v);
+		public static int GetInt(string key, int def = 0) => S.Ints.TryGetValue(key, out var v) ? v : def;
+		public static string GetString(string key, string def = "") => S.Strings.TryGetValue(key, out var v) ? v : def;
+		public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Strings.ContainsKey(key);
+		static void Remove(string key) { S.Ints.Remove(key); S.Strings.Remove(key); }
+	}
 }

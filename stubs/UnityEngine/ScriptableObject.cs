@@ -3,17 +3,17 @@ using System;
 
 namespace UnityEngine
 {
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
-        // Serialized fields are filled as Unity would, then Awake and OnEnable run.
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Cloner.Fill(so, 0);
-            Engine.WakeData(so);
-            return so;
-        }
-    }
+		// Serialized fields are filled as Unity would, then Awake and OnEnable run.
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Cloner.Fill(so, 0);
+			Engine.WakeData(so);
+			return so;
+		}
+	}
 }

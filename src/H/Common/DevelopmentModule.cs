@@ -20,7 +20,8 @@ namespace H.Common
         // Runs the button's action; false when there is no such button.
         public bool Press(string label)
         {
-            if (!buttons.TryGetValue(label, out var action)) return false;
+            Action action;
+            if (!buttons.TryGetValue(label, out action)) return false;
             action?.Invoke();
             return true;
         }

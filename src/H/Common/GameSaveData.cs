@@ -11,9 +11,10 @@ namespace H.Common
         int rank;
         int gamesPlayed;
 
-        public long GetBestScore() => bestScore;
-        public int GetRank() => rank;
-        public int GetGamesPlayed() => gamesPlayed;
+        public long GetBestScore()
+        {
+            return bestScore;
+        }
 
         public void SetBestScore(long score, bool save)
         {

@@ -29,20 +29,20 @@ namespace H.Common
         static GameplayInterfaceModule gameplayInterface;
         static AuthModule auth;
 
-        public static GameModule Game => game ??= new GameModule();
-        public static SaveModule Save => save ??= new SaveModule();
-        public static ShopModule Shop => shop ??= new ShopModule();
-        public static ConfigModule Config => config ??= new ConfigModule();
-        public static ScenesModule Scenes => scenes ??= new ScenesModule();
-        public static LeaderboardsModule Leaderboards => leaderboards ??= new LeaderboardsModule();
-        public static AdsModule Ads => ads ??= new AdsModule();
-        public static InterstitialModule Interstital => interstital ??= new InterstitialModule();
-        public static AnalyticsModule Analytics => analytics ??= new AnalyticsModule();
-        public static AudioModule Audio => audio ??= new AudioModule();
-        public static DevelopmentModule Development => development ??= new DevelopmentModule();
-        public static WindowsModule Windows => windows ??= new WindowsModule();
-        public static GameplayInterfaceModule GameplayInterface => gameplayInterface ??= new GameplayInterfaceModule();
-        internal static AuthModule Auth => auth ??= new AuthModule();
+        public static GameModule Game => game ?? (game = new GameModule());
+        public static SaveModule Save => save ?? (save = new SaveModule());
+        public static ShopModule Shop => shop ?? (shop = new ShopModule());
+        public static ConfigModule Config => config ?? (config = new ConfigModule());
+        public static ScenesModule Scenes => scenes ?? (scenes = new ScenesModule());
+        public static LeaderboardsModule Leaderboards => leaderboards ?? (leaderboards = new LeaderboardsModule());
+        public static AdsModule Ads => ads ?? (ads = new AdsModule());
+        public static InterstitialModule Interstital => interstital ?? (interstital = new InterstitialModule());
+        public static AnalyticsModule Analytics => analytics ?? (analytics = new AnalyticsModule());
+        public static AudioModule Audio => audio ?? (audio = new AudioModule());
+        public static DevelopmentModule Development => development ?? (development = new DevelopmentModule());
+        public static WindowsModule Windows => windows ?? (windows = new WindowsModule());
+        public static GameplayInterfaceModule GameplayInterface => gameplayInterface ?? (gameplayInterface = new GameplayInterfaceModule());
+        internal static AuthModule Auth => auth ?? (auth = new AuthModule());
 
         /// <summary>
         /// Drops every module so the next access makes new ones (for tests, after EngineHost.Reset).

@@ -21,13 +21,7 @@ namespace H.Common
 
         AbstractSaveData save;
 
-        public SaveModule()
-        {
-            // The runner saves on application quit.
-            _ = HRunner.Instance;
-        }
-
-        static string GameName => HCommon.Config.GetGameConfig()?.GameName ?? "";
+        static string GameName => HCommon.Config.GetGameConfig().GameName;
         static string LocalKey => "GameSave." + GameName;
         static string CloudPath => string.Format(PlayerSaveConsts.PLAYER_SAVE_GAME_PATH, HFramework.Auth.CurrentUser.UId, GameName);
 
@@ -40,9 +34,15 @@ namespace H.Common
             }
         }
 
-        public T GetGameSave<T>() where T : AbstractSaveData => Current as T;
+        public T GetGameSave<T>() where T : AbstractSaveData
+        {
+            return Current as T;
+        }
 
-        public T GetLocalGameSave<T>() where T : AbstractSaveData => Current as T;
+        public T GetLocalGameSave<T>() where T : AbstractSaveData
+        {
+            return Current as T;
+        }
 
         // Makes the given save the current one and writes it at once (whatever saveNow says) locally and,
         // unless IsLocal, to the cloud.
@@ -67,10 +67,7 @@ namespace H.Common
 
         void Load()
         {
-            string typeName = HCommon.Config.GetGameConfig()?.SaveType;
-            Type type = string.IsNullOrEmpty(typeName) ? null : Type.GetType(typeName)
-                ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
-            type ??= typeof(GameSaveData);
+            Type type = Type.GetType(HCommon.Config.GetGameConfig().SaveType);
             save = Create(type, PlayerPrefs.HasKey(LocalKey) ? PlayerPrefs.GetString(LocalKey) : null);
             if (!save.IsLocal)
             {
@@ -108,20 +105,14 @@ namespace H.Common
 
         static void FromJson(AbstractSaveData data, string json)
         {
-            try
+            var values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(json);
+            foreach (var f in Fields(data.GetType()))
             {
-                var values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(json);
-                foreach (var f in Fields(data.GetType()))
+                JsonElement value;
+                if (values.TryGetValue(f.DeclaringType.Name + "." + f.Name, out value))
                 {
-                    if (values.TryGetValue(f.DeclaringType.Name + "." + f.Name, out var value))
-                    {
-                        f.SetValue(data, value.Deserialize(f.FieldType, Options));
-                    }
+                    f.SetValue(data, value.Deserialize(f.FieldType, Options));
                 }
-            }
-            catch (JsonException e)
-            {
-                Debug.LogWarning("Save: " + e.Message);
             }
         }
     }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using H.Framework.Config;
 using Services;
 using UnityEngine;
@@ -11,22 +10,21 @@ namespace H.Common
     /// </summary>
     public class ShopModule
     {
-        const string WalletKey = "SoftCurrency";
+        const string WALLET_KEY = "SoftCurrency";
 
         public long GetSoftCurrency()
         {
-            return long.TryParse(PlayerPrefs.GetString(WalletKey, "0"), out long amount) ? amount : 0;
+            return long.TryParse(PlayerPrefs.GetString(WALLET_KEY, "0"), out long amount) ? amount : 0;
         }
 
         void SetSoftCurrency(long amount)
         {
-            PlayerPrefs.SetString(WalletKey, amount.ToString());
+            PlayerPrefs.SetString(WALLET_KEY, amount.ToString());
             PlayerPrefs.Save();
         }
 
         public bool TryAddSoftCurrency(long amount)
         {
-            if (amount < 0) return false;
             SetSoftCurrency(GetSoftCurrency() + amount);
             return true;
         }
@@ -35,14 +33,14 @@ namespace H.Common
         public bool TryRemoveSoftCurrency(int amount)
         {
             long balance = GetSoftCurrency();
-            if (amount < 0 || balance < amount) return false;
+            if (balance < amount) return false;
             SetSoftCurrency(balance - amount);
             return true;
         }
 
         public IEnumerable<SoftCurrencyShopItem> GetSoftCurrencyShopItems()
         {
-            return HCommon.Config.GetGameConfig()?.EconomyConfig?.SoftCurrencyShopItems ?? Enumerable.Empty<SoftCurrencyShopItem>();
+            return HCommon.Config.GetGameConfig().EconomyConfig.SoftCurrencyShopItems;
         }
 
         // Asks the store; a paid purchase adds the pack's amount.

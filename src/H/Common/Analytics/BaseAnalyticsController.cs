@@ -39,7 +39,7 @@ namespace H.Common.Analytics
         protected virtual void OnGameplayStart()
         {
             HCommon.Analytics.LogCustomEvent(new CustomEventData("game_start", AnalyticsConst.VALUE_GAMEPLAY, AnalyticsConst.VALUE_GAMEPLAY,
-                HCommon.Config.GetGameConfig()?.GameName, AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer));
+                HCommon.Config.GetGameConfig().GameName, AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer));
         }
     }
 }

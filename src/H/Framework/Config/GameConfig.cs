@@ -17,7 +17,7 @@ namespace H.Framework.Config
         public Color ContinueBackgroundColor = Color.white;
         public GameEconomyConfig EconomyConfig = new GameEconomyConfig();
         public string GameSceneName;
-        // Full or assembly-qualified name of the game's GameSaveData subclass.
+        // Assembly-qualified name of the game's GameSaveData subclass.
         public string SaveType;
         public List<VanityCategory> VanityItems = new List<VanityCategory>();
     }
@@ -38,7 +38,6 @@ namespace H.Framework.Config
         public string Id;
         public int Amount;
         public string Price;
-        public bool IsTopPack;
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ namespace H.Framework.Interstitial
 
         public bool CanShowCurrencyAd()
         {
-            return Config != null && HCommon.Ads.IsAdReady(AdType.Rewarded);
+            return HCommon.Ads.IsAdReady(AdType.Rewarded);
         }
 
         // On a finished ad adds CurrencyAdValue to the wallet and calls back with the balance before and the amount added.
@@ -21,7 +21,7 @@ namespace H.Framework.Interstitial
         {
             HCommon.Ads.ShowContinueVideo((result, provider) =>
             {
-                if (result != AdsResult.Finished || Config == null) return;
+                if (result != AdsResult.Finished) return;
                 long before = HCommon.Shop.GetSoftCurrency();
                 int amount = Config.CurrencyAdValue;
                 HCommon.Shop.TryAddSoftCurrency(amount);

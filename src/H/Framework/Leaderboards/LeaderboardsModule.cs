@@ -18,15 +18,15 @@ namespace H.Framework.Leaderboards
     }
 
     /// <summary>
-    /// The game's default leaderboard on the leaderboard server. Fetches answer on the next frame,
-    /// or never while the server is offline.
+    /// The game's default leaderboard on the leaderboard server. Fetches ask it on the next frame
+    /// and raise their event when it answers.
     /// </summary>
     public class LeaderboardsModule
     {
         public event Action<List<ScoreNode>, string> OnLeaderboardFetched;
         public event Action<long> OnBestScoreFetched;
 
-        static string GameName => HCommon.Config.GetGameConfig()?.GameName ?? "";
+        static string GameName => HCommon.Config.GetGameConfig().GameName;
 
         // Posts the signed-in user's score (the server keeps the higher).
         public void SetScoreDefault(long score)
@@ -41,9 +41,11 @@ namespace H.Framework.Leaderboards
             string game = GameName;
             HRunner.Instance.NextFrame(() =>
             {
-                if (LeaderboardServer.Offline) return;
-                var nodes = LeaderboardServer.Top(game).Select(r => new ScoreNode { UID = r.Uid, displayName = r.Name, avatarUrl = "", score = r.Score }).ToList();
-                OnLeaderboardFetched?.Invoke(nodes, game);
+                LeaderboardServer.Top(game, rows =>
+                {
+                    var nodes = rows.Select(r => new ScoreNode { UID = r.Uid, displayName = r.Name, avatarUrl = "", score = r.Score }).ToList();
+                    OnLeaderboardFetched?.Invoke(nodes, game);
+                });
             });
         }
 
@@ -54,8 +56,7 @@ namespace H.Framework.Leaderboards
             string uid = HFramework.Auth.CurrentUser.UId;
             HRunner.Instance.NextFrame(() =>
             {
-                if (LeaderboardServer.Offline) return;
-                OnBestScoreFetched?.Invoke(LeaderboardServer.Get(game, uid)?.Score ?? 0);
+                LeaderboardServer.Get(game, uid, row => OnBestScoreFetched?.Invoke(row?.Score ?? 0));
             });
         }
     }

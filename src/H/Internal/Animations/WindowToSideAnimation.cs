@@ -55,7 +55,7 @@ namespace H.Internal.Animations
 		float Slide(bool show, float time)
 		{
 			tween.Kill();
-			if (rectTransform == null || direction == Direction.Normal) return 0f;
+			if (direction == Direction.Normal) return 0f;
 			float offset = Offset;
 			float to = show ? 0f : offset;
 			SetX(show ? offset : 0f);

@@ -11,8 +11,8 @@ namespace H.Internal.Windows
 	/// </summary>
 	public class GameplayInterfaceModule
 	{
-		public const int HudSortingOrder = 10;
-		public const int StartScreenSortingOrder = 50;
+		const int HUD_SORTING_ORDER = 10;
+		const int START_SCREEN_SORTING_ORDER = 50;
 
 		Text scoreText;
 		GameObject startScreen;
@@ -24,7 +24,7 @@ namespace H.Internal.Windows
 		{
 			Score = 0;
 
-			GameObject hud = Canvas("HUD", HudSortingOrder);
+			GameObject hud = Canvas("HUD", HUD_SORTING_ORDER);
 			scoreText = Label(hud.transform, "Score", "0", font, new Vector2(0f, 800f), new Vector2(400f, 150f));
 
 			GameObject pause = Element("PauseButton", hud.transform, new Vector2(420f, 850f), new Vector2(200f, 120f));
@@ -33,7 +33,7 @@ namespace H.Internal.Windows
 			PauseButton pauseButton = pause.AddComponent<PauseButton>();
 			button.onClick.AddListener(pauseButton.PauseGame);
 
-			startScreen = Canvas("StartScreen", StartScreenSortingOrder);
+			startScreen = Canvas("StartScreen", START_SCREEN_SORTING_ORDER);
 			startScreen.AddComponent<StartScreen>();
 			Label(startScreen.transform, "Label", "TAP TO PLAY", font, new Vector2(0f, -500f), new Vector2(800f, 150f));
 			startScreen.SetActive(false);
@@ -42,12 +42,12 @@ namespace H.Internal.Windows
 		public void UpdateScore(long score)
 		{
 			Score = score;
-			if (scoreText != null) scoreText.text = score.ToString();
+			scoreText.text = score.ToString();
 		}
 
 		public void ShowStartScreen()
 		{
-			if (startScreen != null) startScreen.SetActive(true);
+			startScreen.SetActive(true);
 		}
 
 		static GameObject Canvas(string name, int sortingOrder)

@@ -11,7 +11,7 @@ namespace H.Internal.Windows
 	/// Base window. Show activates it, runs OnShow and plays the open animation after showDelay;
 	/// Hide plays the close animation after hideDelay, then runs OnHide and deactivates it.
 	/// Waits use unscaled time, since windows open while Time.timeScale is 0. A shown window takes
-	/// the presses that miss its buttons, so they do not reach the game below.
+	/// the presses that miss its buttons, so they do not reach the game below; from Hide on it takes none.
 	/// </summary>
 	public class WindowFromPoint : MonoBehaviour, IPointerDownHandler
 	{
@@ -21,9 +21,9 @@ namespace H.Internal.Windows
 		[SerializeField] protected Button closeButton;
 
 		IWindowAnimation windowAnimation;
+		CanvasGroup canvasGroup;
 		Coroutine routine;
 		bool wired;
-		bool requested;
 
 		/// <summary>True from Show until Hide.</summary>
 		public bool IsOpen { get; private set; }
@@ -33,15 +33,13 @@ namespace H.Internal.Windows
 			get { return windowAnimation ?? (windowAnimation = GetAnimation()); }
 		}
 
-		void Start()
+		CanvasGroup Group
 		{
-			// A window placed in a scene (not opened through the windows module) opens itself.
-			if (!requested) Show();
+			get { return canvasGroup ?? (canvasGroup = gameObject.AddComponent<CanvasGroup>()); }
 		}
 
 		public void Show()
 		{
-			requested = true;
 			if (!wired && closeButton != null)
 			{
 				wired = true;
@@ -49,6 +47,7 @@ namespace H.Internal.Windows
 			}
 			StopRoutine();
 			IsOpen = true;
+			Group.blocksRaycasts = true;
 			gameObject.SetActive(true);
 			OnShow();
 			routine = StartCoroutine(Open());
@@ -58,6 +57,7 @@ namespace H.Internal.Windows
 		{
 			if (!IsOpen) return;
 			IsOpen = false;
+			Group.blocksRaycasts = false;
 			StopRoutine();
 			if (gameObject.activeInHierarchy)
 			{

@@ -13,7 +13,7 @@ namespace H.Internal.Windows
 	/// </summary>
 	public class WindowsModule
 	{
-		public const int CanvasSortingOrder = 100;
+		const int CANVAS_SORTING_ORDER = 100;
 
 		readonly Dictionary<WindowType, WindowFromPoint> windows = new Dictionary<WindowType, WindowFromPoint>();
 		Transform root;
@@ -81,7 +81,7 @@ namespace H.Internal.Windows
 		/// <summary>Raised by the customization window's item buttons.</summary>
 		public void RaiseVanityItemButtonClick(string category, string itemId)
 		{
-			if (OnVanityItemButtonClick != null) OnVanityItemButtonClick(category, itemId);
+			OnVanityItemButtonClick?.Invoke(category, itemId);
 		}
 
 		T Open<T>(WindowType type) where T : WindowFromPoint
@@ -128,7 +128,7 @@ namespace H.Internal.Windows
 				if (root == null)
 				{
 					GameObject canvasObject = new GameObject("HWindows", typeof(RectTransform));
-					canvasObject.AddComponent<Canvas>().sortingOrder = CanvasSortingOrder;
+					canvasObject.AddComponent<Canvas>().sortingOrder = CANVAS_SORTING_ORDER;
 					Object.DontDestroyOnLoad(canvasObject);
 					root = canvasObject.transform;
 				}
