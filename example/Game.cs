@@ -25,7 +25,9 @@ namespace GameHost
 		public const int DefaultSeed = 12345;
 		public static readonly Vector2 ScreenCentre = new Vector2(540, 960);
 
-		/// <summary>Fresh engine and framework; registers layers, data folder, seed, resources and scenes.</summary>
+		/// <summary>
+		/// Fresh engine and framework; registers layers, data folder, seed, resources and scenes.
+		/// </summary>
 		public static void Setup(string dataPath = "data", int seed = DefaultSeed)
 		{
 			EngineHost.Reset();
@@ -40,14 +42,18 @@ namespace GameHost
 			EngineHost.RegisterScene(GameSceneName, BuildGame);
 		}
 
-		/// <summary>Loads the hub; its leaderboards window's Play opens the game scene.</summary>
+		/// <summary>
+		/// Loads the hub; its leaderboards window's Play opens the game scene.
+		/// </summary>
 		public static void Start()
 		{
 			SceneManager.LoadScene("Hub");
 			HCommon.Windows.OpenLeaderboards();
 		}
 
-		/// <summary>A press at the screen centre, then one frame so its effect shows.</summary>
+		/// <summary>
+		/// A press at the screen centre, then one frame so its effect shows.
+		/// </summary>
 		public static void Tap()
 		{
 			EngineHost.Press(ScreenCentre);
@@ -56,7 +62,9 @@ namespace GameHost
 
 		public static void Wait(float seconds) => EngineHost.Run(seconds);
 
-		/// <summary>Key down for the next frame, then that frame.</summary>
+		/// <summary>
+		/// Key down for the next frame, then that frame.
+		/// </summary>
 		public static void Key(string name)
 		{
 			EngineHost.KeyDown(Enum.Parse<KeyCode>(name, true));
@@ -65,8 +73,10 @@ namespace GameHost
 
 		public static void Quit() => EngineHost.Quit();
 
-		/// <summary>Clicks the topmost active, interactable Button labelled <paramref name="label"/>
-		/// (case-insensitive), else the framework's development button of that name; then one frame.</summary>
+		/// <summary>
+		/// Clicks the topmost active, interactable Button labelled <paramref name="label"/>
+		/// (case-insensitive), else the framework's development button of that name; then one frame.
+		/// </summary>
 		public static bool Click(string label)
 		{
 			var button = Buttons().OrderBy(b => Rank(b.transform), StringComparer.Ordinal).LastOrDefault(b => string.Equals(Label(b), label, StringComparison.OrdinalIgnoreCase));
@@ -76,8 +86,10 @@ namespace GameHost
 			return true;
 		}
 
-		/// <summary>What a caller that spends soft currency does: GamestateController.TryConsumeSoftCurrency,
-		/// which opens the shop when the wallet holds too little.</summary>
+		/// <summary>
+		/// What a caller that spends soft currency does: GamestateController.TryConsumeSoftCurrency,
+		/// which opens the shop when the wallet holds too little.
+		/// </summary>
 		public static string Spend(int amount)
 		{
 			var controller = Object.FindObjectsOfType<GamestateController>().FirstOrDefault();
@@ -91,8 +103,10 @@ namespace GameHost
 			return key != null && HCommon.Development.Press(key);
 		}
 
-		/// <summary>Runs a typed command line, with a line to print in <paramref name="message"/> or null;
-		/// returns false for quit. While an ad plays it covers the screen: taps, clicks and keys are not delivered.</summary>
+		/// <summary>
+		/// Runs a typed command line, with a line to print in <paramref name="message"/> or null;
+		/// returns false for quit. While an ad plays it covers the screen: taps, clicks and keys are not delivered.
+		/// </summary>
 		public static bool Command(string line, out string message)
 		{
 			message = null;
@@ -124,8 +138,10 @@ namespace GameHost
 
 		// ---- screen ----
 
-		/// <summary>What the screen shows: UI texts, open windows with their buttons, other buttons,
-		/// world texts, and a top-down map around the cube (z up, x right).</summary>
+		/// <summary>
+		/// What the screen shows: UI texts, open windows with their buttons, other buttons,
+		/// world texts, and a top-down map around the cube (z up, x right).
+		/// </summary>
 		public static string Screen()
 		{
 			var sb = new StringBuilder();
@@ -172,7 +188,9 @@ namespace GameHost
 		static HashSet<(int, int)> Cells(IEnumerable<Component> items) =>
 			new HashSet<(int, int)>(items.Select(c => (Mathf.RoundToInt(c.transform.position.x), Mathf.RoundToInt(c.transform.position.z))));
 
-		/// <summary>What a straight-down ray finds at a cell, classified by layer as the game does.</summary>
+		/// <summary>
+		/// What a straight-down ray finds at a cell, classified by layer as the game does.
+		/// </summary>
 		public static char Cell(int x, int z)
 		{
 			char c = '.';

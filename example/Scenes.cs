@@ -50,7 +50,9 @@ namespace GameHost
 
 		// ---- helpers ----
 
-		/// <summary>Sets fields by name (public or private, declared on the type or a base type).</summary>
+		/// <summary>
+		/// Sets fields by name (public or private, declared on the type or a base type).
+		/// </summary>
 		public static T Set<T>(T target, params object[] namesAndValues)
 		{
 			for (int i = 0; i < namesAndValues.Length; i += 2)
@@ -65,7 +67,9 @@ namespace GameHost
 			return target;
 		}
 
-		/// <summary>A child GameObject (or a root when parent is null) with components added in order.</summary>
+		/// <summary>
+		/// A child GameObject (or a root when parent is null) with components added in order.
+		/// </summary>
 		public static GameObject Child(string name, Transform parent, Vector3 position = default, int layer = 0, params Type[] components)
 		{
 			var g = new GameObject(name) { layer = layer };
@@ -75,7 +79,9 @@ namespace GameHost
 			return g;
 		}
 
-		/// <summary>A UI object: RectTransform at a centre offset with a size (zero size covers the parent).</summary>
+		/// <summary>
+		/// A UI object: RectTransform at a centre offset with a size (zero size covers the parent).
+		/// </summary>
 		internal static GameObject Ui(string name, Transform parent, Vector2 position = default, Vector2 size = default)
 		{
 			var g = new GameObject(name, typeof(RectTransform));
@@ -344,8 +350,10 @@ namespace GameHost
 
 		// ---- scenes ----
 
-		/// <summary>Hub: the splash (kept across the first load, hidden by it) and a PLAY button that
-		/// opens the game scene; the leaderboards window is opened by Start through the windows module.</summary>
+		/// <summary>
+		/// Hub: the splash (kept across the first load, hidden by it) and a PLAY button that
+		/// opens the game scene; the leaderboards window is opened by Start through the windows module.
+		/// </summary>
 		static void BuildHub()
 		{
 			var splash = CanvasRoot("Splash", 200);

@@ -170,7 +170,9 @@ namespace GameHost
 
 		// ---- building blocks ----
 
-		/// <summary>A full-screen window root with a title text and, if asked, a CLOSE button.</summary>
+		/// <summary>
+		/// A full-screen window root with a title text and, if asked, a CLOSE button.
+		/// </summary>
 		static T Window<T>(string name, string title, bool close) where T : WindowFromPoint
 		{
 			var root = Ui(name, null, Vector2.zero, Vector2.zero);
@@ -180,7 +182,9 @@ namespace GameHost
 			return window;
 		}
 
-		/// <summary>A scroll view (900 x 800 at the centre); returns its content.</summary>
+		/// <summary>
+		/// A scroll view (900 x 800 at the centre); returns its content.
+		/// </summary>
 		static RectTransform Scroll(Transform parent)
 		{
 			var view = Ui("Scroll", parent, new Vector2(0, 0), new Vector2(900, 900));
@@ -190,7 +194,9 @@ namespace GameHost
 			return content;
 		}
 
-		/// <summary>A 600 x 120 button with a child label; a click calls target.method (when given).</summary>
+		/// <summary>
+		/// A 600 x 120 button with a child label; a click calls target.method (when given).
+		/// </summary>
 		static Button Button(Transform parent, string label, float y, Component target, string method)
 		{
 			var button = Ui(label.Length > 0 ? label : "Button", parent, new Vector2(0, y), new Vector2(600, 120)).AddComponent<Button>();
@@ -215,7 +221,9 @@ namespace GameHost
 		}
 	}
 
-	/// <summary>Adds its Button's click listener on the instance: calls a public method by name.</summary>
+	/// <summary>
+	/// Adds its Button's click listener on the instance: calls a public method by name.
+	/// </summary>
 	public class ClickHook : MonoBehaviour
 	{
 		public Component target;
@@ -227,7 +235,9 @@ namespace GameHost
 		}
 	}
 
-	/// <summary>Stacks its children top-down, 130 px apart (rows, packs and items are instantiated).</summary>
+	/// <summary>
+	/// Stacks its children top-down, 130 px apart (rows, packs and items are instantiated).
+	/// </summary>
 	public class StackLayout : MonoBehaviour
 	{
 		void Update()
@@ -241,7 +251,9 @@ namespace GameHost
 		}
 	}
 
-	/// <summary>Shows the continue countdown's seconds left (from its fill) while its button is active.</summary>
+	/// <summary>
+	/// Shows the continue countdown's seconds left (from its fill) while its button is active.
+	/// </summary>
 	public class CountdownText : MonoBehaviour
 	{
 		public Image fill;

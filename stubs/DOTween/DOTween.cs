@@ -5,13 +5,17 @@ namespace DG.Tweening
 {
 	public static class DOTween
 	{
-		/// <summary>Tweens a float through a getter/setter pair; no target.</summary>
+		/// <summary>
+		/// Tweens a float through a getter/setter pair; no target.
+		/// </summary>
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
 			ShortcutExtensions.Make(null, duration, new V4(endValue, 0, 0, 0), () => new V4(getter(), 0, 0, 0), v => setter(v.X));
 
 		public static Sequence Sequence() => TweenManager.Add(new Sequence());
 
-		/// <summary>Kills the top-level tweens whose id equals targetOrId or whose target is it; returns how many.</summary>
+		/// <summary>
+		/// Kills the top-level tweens whose id equals targetOrId or whose target is it; returns how many.
+		/// </summary>
 		public static int Kill(object targetOrId, bool complete = false)
 		{
 			int n = 0;
@@ -27,7 +31,9 @@ namespace DG.Tweening
 
 	public static class DOVirtual
 	{
-		/// <summary>Calls callback after delay seconds (unscaled when ignoreTimeScale).</summary>
+		/// <summary>
+		/// Calls callback after delay seconds (unscaled when ignoreTimeScale).
+		/// </summary>
 		public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
 		{
 			var t = ShortcutExtensions.Make(null, 0, default, null, null);
@@ -44,7 +50,9 @@ namespace DG.Tweening
 	{
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween => t.SetEase(ease, 1.70158f, 0);
 
-		/// <summary>For Flash eases overshoot is the number of flashes and period weights them over time.</summary>
+		/// <summary>
+		/// For Flash eases overshoot is the number of flashes and period weights them over time.
+		/// </summary>
 		public static T SetEase<T>(this T t, Ease ease, float overshoot, float period) where T : Tween
 		{
 			t.ease = ease;
@@ -63,16 +71,22 @@ namespace DG.Tweening
 			return t;
 		}
 
-		/// <summary>End value = start value + given value, computed at startup.</summary>
+		/// <summary>
+		/// End value = start value + given value, computed at startup.
+		/// </summary>
 		public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
-		/// <summary>true: runs on unscaled time.</summary>
+		/// <summary>
+		/// true: runs on unscaled time.
+		/// </summary>
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
 		public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
 		public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
 		public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
-		/// <summary>Sets the target to the given value now and tweens back to its current value.</summary>
+		/// <summary>
+		/// Sets the target to the given value now and tweens back to its current value.
+		/// </summary>
 		public static Tweener From(this Tweener t)
 		{
 			if (t.get == null || (t.target is UnityEngine.Object o && o == null)) return t;
@@ -89,7 +103,9 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		/// <summary>Kills the tween (safe on null or dead tweens); complete jumps to the end and fires OnComplete.</summary>
+		/// <summary>
+		/// Kills the tween (safe on null or dead tweens); complete jumps to the end and fires OnComplete.
+		/// </summary>
 		public static void Kill(this Tween t, bool complete = false) => t?.Stop(complete);
 	}
 }

@@ -11,7 +11,9 @@ namespace DG.Tweening
 
 	static class Eases
 	{
-		/// <summary>Eased value of progress t (0..1). overshoot: Back strength, or the number of flashes.</summary>
+		/// <summary>
+		/// Eased value of progress t (0..1). overshoot: Back strength, or the number of flashes.
+		/// </summary>
 		internal static float Eval(Ease e, float t, float overshoot, float period)
 		{
 			float s = overshoot, u = t - 1;

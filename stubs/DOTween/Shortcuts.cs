@@ -68,7 +68,9 @@ namespace DG.Tweening
 
 		static float Wrap(float a) => ((a % 360) + 540) % 360 - 180;
 
-		/// <summary>Adds the change since the last update, so it combines with other tweens.</summary>
+		/// <summary>
+		/// Adds the change since the last update, so it combines with other tweens.
+		/// </summary>
 		public static Tweener DOBlendableRotateBy(this Transform t, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast)
 		{
 			float last = 0;
@@ -80,14 +82,18 @@ namespace DG.Tweening
 			});
 		}
 
-		/// <summary>Adds the change since the last update (SetRelative has no effect).</summary>
+		/// <summary>
+		/// Adds the change since the last update (SetRelative has no effect).
+		/// </summary>
 		public static Tweener DOBlendableScaleBy(this Transform t, Vector3 byValue, float duration)
 		{
 			float last = 0;
 			return Custom(t, duration, () => last = 0, k => { t.localScale += byValue * (k - last); last = k; });
 		}
 
-		/// <summary>X/Z move linearly; Y = lerp(start.y, end.y) plus numJumps arcs of height jumpPower. The Sequence eases OutQuad.</summary>
+		/// <summary>
+		/// X/Z move linearly; Y = lerp(start.y, end.y) plus numJumps arcs of height jumpPower. The Sequence eases OutQuad.
+		/// </summary>
 		public static Sequence DOJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration)
 		{
 			Vector3 s = default;
@@ -104,7 +110,9 @@ namespace DG.Tweening
 			return seq;
 		}
 
-		/// <summary>Swings around punch vibrato times with fading amplitude and returns to the start rotation.</summary>
+		/// <summary>
+		/// Swings around punch vibrato times with fading amplitude and returns to the start rotation.
+		/// </summary>
 		public static Tweener DOPunchRotation(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
 		{
 			Quaternion q0 = default;
@@ -132,11 +140,15 @@ namespace DG.Tweening
 		public static Tweener DOFade(this Image i, float endValue, float duration) =>
 			Make(i, duration, F(endValue), () => F(i.color.a), v => { var c = i.color; c.a = v.X; i.color = c; });
 
-		/// <summary>Tweens volume; the end value is clamped to 0..1.</summary>
+		/// <summary>
+		/// Tweens volume; the end value is clamped to 0..1.
+		/// </summary>
 		public static Tweener DOFade(this AudioSource a, float endValue, float duration) =>
 			Make(a, duration, F(Math.Clamp(endValue, 0, 1)), () => F(a.volume), v => a.volume = v.X);
 
-		/// <summary>Kills the top-level tweens made from this component (see DOTween.Kill).</summary>
+		/// <summary>
+		/// Kills the top-level tweens made from this component (see DOTween.Kill).
+		/// </summary>
 		public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
 	}
 }

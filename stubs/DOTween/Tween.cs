@@ -14,7 +14,9 @@ namespace DG.Tweening
 	public enum LoopType { Restart, Yoyo }
 	public enum RotateMode { Fast, WorldAxisAdd }
 
-	/// <summary>Base of tweeners and sequences. Time 0 is the end of the delay; one cycle lasts duration.</summary>
+	/// <summary>
+	/// Base of tweeners and sequences. Time 0 is the end of the delay; one cycle lasts duration.
+	/// </summary>
 	public abstract class Tween
 	{
 		const float Eps = 1e-4f;
@@ -26,12 +28,16 @@ namespace DG.Tweening
 		internal bool relative, unscaled, active = true, nested, started, completed;
 		internal TweenCallback onStart, onStepComplete, onComplete;
 
-		/// <summary>Length of all cycles (an infinite loop counts once, inside a sequence).</summary>
+		/// <summary>
+		/// Length of all cycles (an infinite loop counts once, inside a sequence).
+		/// </summary>
 		internal float Full => duration * (loops < 0 ? 1 : Math.Max(1, loops));
 		internal abstract void Startup();
 		internal abstract void Apply(float eased, bool callbacks);
 
-		/// <summary>Top-level step: the delay runs first, then the timeline; a started tween holds while its clock stands.</summary>
+		/// <summary>
+		/// Top-level step: the delay runs first, then the timeline; a started tween holds while its clock stands.
+		/// </summary>
 		internal void Advance(float dt)
 		{
 			if (dt <= 0 && started) return;
@@ -39,7 +45,9 @@ namespace DG.Tweening
 			if (waited >= delay) SetTime(waited - delay, true);
 		}
 
-		/// <summary>Moves to time t (seconds since start, loops included); callbacks only when asked.</summary>
+		/// <summary>
+		/// Moves to time t (seconds since start, loops included); callbacks only when asked.
+		/// </summary>
 		internal void SetTime(float t, bool cb)
 		{
 			if (!started)
@@ -68,7 +76,9 @@ namespace DG.Tweening
 			}
 		}
 
-		/// <summary>Kill, optionally completing first (infinite loops are only killed).</summary>
+		/// <summary>
+		/// Kill, optionally completing first (infinite loops are only killed).
+		/// </summary>
 		internal void Stop(bool complete)
 		{
 			if (!active) return;
@@ -83,7 +93,9 @@ namespace DG.Tweening
 		}
 	}
 
-	/// <summary>A single value tween: a getter/setter pair over up to 4 floats, or a custom apply.</summary>
+	/// <summary>
+	/// A single value tween: a getter/setter pair over up to 4 floats, or a custom apply.
+	/// </summary>
 	public class Tweener : Tween
 	{
 		internal Func<V4> get;
@@ -113,7 +125,9 @@ namespace DG.Tweening
 		}
 	}
 
-	/// <summary>A timeline of nested tweens; its ease maps the whole timeline.</summary>
+	/// <summary>
+	/// A timeline of nested tweens; its ease maps the whole timeline.
+	/// </summary>
 	public sealed class Sequence : Tween
 	{
 		readonly List<(Tween t, float at)> items = new();
@@ -147,13 +161,17 @@ namespace DG.Tweening
 		}
 	}
 
-	/// <summary>The list of top-level tweens and the hidden DontDestroyOnLoad object that updates them.</summary>
+	/// <summary>
+	/// The list of top-level tweens and the hidden DontDestroyOnLoad object that updates them.
+	/// </summary>
 	static class TweenManager
 	{
 		static readonly List<Tween> list = new();
 		static TweenRunner runner;
 
-		/// <summary>The top-level tweens; empty once the updater object was destroyed (EngineHost.Reset).</summary>
+		/// <summary>
+		/// The top-level tweens; empty once the updater object was destroyed (EngineHost.Reset).
+		/// </summary>
 		internal static List<Tween> Live
 		{
 			get { if (runner == null) list.Clear(); return list; }

@@ -72,15 +72,14 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			var l = new List<T>();
-			Collect(l, includeInactive, true);
-			return l.Count > 0 ? l[0] : default;
-		}
-		void Collect<T>(List<T> l, bool inactive, bool first)
-		{
-			if (!inactive && !activeInHierarchy) return;
-			foreach (var c in comps) if (c is T t) { l.Add(t); if (first) return; }
-			foreach (var k in tr.kids) { k.go.Collect(l, inactive, first); if (first && l.Count > 0) return; }
+			if (!includeInactive && !activeInHierarchy) return default;
+			foreach (var c in comps) if (c is T t) return t;
+			foreach (var k in tr.kids)
+			{
+				var found = k.go.GetComponentInChildren<T>(includeInactive);
+				if (found != null) return found;
+			}
+			return default;
 		}
 		public T GetComponentInParent<T>(bool includeInactive = false)
 		{

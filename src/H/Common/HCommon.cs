@@ -29,27 +29,33 @@ namespace H.Common
         static GameplayInterfaceModule gameplayInterface;
         static AuthModule auth;
 
-        public static GameModule Game => game ?? (game = new GameModule());
-        public static SaveModule Save => save ?? (save = new SaveModule());
-        public static ShopModule Shop => shop ?? (shop = new ShopModule());
-        public static ConfigModule Config => config ?? (config = new ConfigModule());
-        public static ScenesModule Scenes => scenes ?? (scenes = new ScenesModule());
-        public static LeaderboardsModule Leaderboards => leaderboards ?? (leaderboards = new LeaderboardsModule());
-        public static AdsModule Ads => ads ?? (ads = new AdsModule());
-        public static InterstitialModule Interstital => interstital ?? (interstital = new InterstitialModule());
-        public static AnalyticsModule Analytics => analytics ?? (analytics = new AnalyticsModule());
-        public static AudioModule Audio => audio ?? (audio = new AudioModule());
-        public static DevelopmentModule Development => development ?? (development = new DevelopmentModule());
-        public static WindowsModule Windows => windows ?? (windows = new WindowsModule());
-        public static GameplayInterfaceModule GameplayInterface => gameplayInterface ?? (gameplayInterface = new GameplayInterfaceModule());
-        internal static AuthModule Auth => auth ?? (auth = new AuthModule());
+        public static GameModule Game => Get(ref game);
+        public static SaveModule Save => Get(ref save);
+        public static ShopModule Shop => Get(ref shop);
+        public static ConfigModule Config => Get(ref config);
+        public static ScenesModule Scenes => Get(ref scenes);
+        public static LeaderboardsModule Leaderboards => Get(ref leaderboards);
+        public static AdsModule Ads => Get(ref ads);
+        public static InterstitialModule Interstital => Get(ref interstital);
+        public static AnalyticsModule Analytics => Get(ref analytics);
+        public static AudioModule Audio => Get(ref audio);
+        public static DevelopmentModule Development => Get(ref development);
+        public static WindowsModule Windows => Get(ref windows);
+        public static GameplayInterfaceModule GameplayInterface => Get(ref gameplayInterface);
+        internal static AuthModule Auth => Get(ref auth);
+
+        static T Get<T>(ref T module) where T : class, new()
+        {
+            if (module == null) module = new T();
+            return module;
+        }
 
         /// <summary>
         /// Drops every module so the next access makes new ones (for tests, after EngineHost.Reset).
         /// </summary>
         public static void ResetAll()
         {
-            scenes?.Unhook();
+            if (scenes != null) scenes.Unhook();
             game = null;
             save = null;
             shop = null;
@@ -69,7 +75,7 @@ namespace H.Common
         // Called by HRunner.OnApplicationQuit.
         internal static void OnQuit()
         {
-            save?.SaveCurrent();
+            if (save != null) save.SaveCurrent();
         }
     }
 }

@@ -56,7 +56,7 @@ namespace H.Framework.Leaderboards
             string uid = HFramework.Auth.CurrentUser.UId;
             HRunner.Instance.NextFrame(() =>
             {
-                LeaderboardServer.Get(game, uid, row => OnBestScoreFetched?.Invoke(row?.Score ?? 0));
+                LeaderboardServer.Get(game, uid, row => OnBestScoreFetched?.Invoke(row == null ? 0 : row.Score));
             });
         }
     }

@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace H.Internal.Animations
 {
-	/// <summary>Default window animation: grows from a point on show, shrinks to it on hide.</summary>
+	/// <summary>
+	/// Default window animation: grows from a point on show, shrinks to it on hide.
+	/// </summary>
 	public class ScaleFromPointAnimation : IWindowAnimation
 	{
 		readonly Transform target;

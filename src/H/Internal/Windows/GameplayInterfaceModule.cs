@@ -17,7 +17,9 @@ namespace H.Internal.Windows
 		Text scoreText;
 		GameObject startScreen;
 
-		/// <summary>The last score shown (the result window reads it).</summary>
+		/// <summary>
+		/// The last score shown (the result window reads it).
+		/// </summary>
 		public long Score { get; private set; }
 
 		public void Create(Font font)

@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 namespace H.Internal.Windows
 {
-	/// <summary>One leaderboard row.</summary>
+	/// <summary>
+	/// One leaderboard row.
+	/// </summary>
 	public class ScoreNodeView : MonoBehaviour
 	{
 		[SerializeField] Text rankText;

@@ -5,7 +5,9 @@ using UnityEngine.UI;
 
 namespace H.Internal.Windows
 {
-	/// <summary>A shop pack: shows its amount and price; a click buys it.</summary>
+	/// <summary>
+	/// A shop pack: shows its amount and price; a click buys it.
+	/// </summary>
 	public class SoftCurrencyPackButton : MonoBehaviour
 	{
 		[SerializeField] Text amountText;

@@ -4,7 +4,9 @@ using UnityEngine.EventSystems;
 
 namespace H.Internal.Windows
 {
-	/// <summary>The full-screen start screen: the first press hides it and starts gameplay.</summary>
+	/// <summary>
+	/// The full-screen start screen: the first press hides it and starts gameplay.
+	/// </summary>
 	public class StartScreen : MonoBehaviour, IPointerDownHandler
 	{
 		public void OnPointerDown(PointerEventData eventData)

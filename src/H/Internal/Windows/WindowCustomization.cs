@@ -19,7 +19,9 @@ namespace H.Internal.Windows
 		readonly List<Text> labels = new List<Text>();
 		readonly List<string> names = new List<string>();
 
-		/// <summary>The save whose selections are marked.</summary>
+		/// <summary>
+		/// The save whose selections are marked.
+		/// </summary>
 		public GameSaveData Save { get; set; }
 
 		protected override void OnShow()

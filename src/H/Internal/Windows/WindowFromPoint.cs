@@ -25,17 +25,27 @@ namespace H.Internal.Windows
 		Coroutine routine;
 		bool wired;
 
-		/// <summary>True from Show until Hide.</summary>
+		/// <summary>
+		/// True from Show until Hide.
+		/// </summary>
 		public bool IsOpen { get; private set; }
 
 		IWindowAnimation Animation
 		{
-			get { return windowAnimation ?? (windowAnimation = GetAnimation()); }
+			get
+			{
+				if (windowAnimation == null) windowAnimation = GetAnimation();
+				return windowAnimation;
+			}
 		}
 
 		CanvasGroup Group
 		{
-			get { return canvasGroup ?? (canvasGroup = gameObject.AddComponent<CanvasGroup>()); }
+			get
+			{
+				if (canvasGroup == null) canvasGroup = gameObject.AddComponent<CanvasGroup>();
+				return canvasGroup;
+			}
 		}
 
 		public void Show()
@@ -120,7 +130,9 @@ namespace H.Internal.Windows
 			return new ScaleFromPointAnimation(transform, openAnimationDuration);
 		}
 
-		/// <summary>Drops the cached animation, so the next show/hide asks GetAnimation again.</summary>
+		/// <summary>
+		/// Drops the cached animation, so the next show/hide asks GetAnimation again.
+		/// </summary>
 		protected void ResetAnimation()
 		{
 			windowAnimation = null;

@@ -2,7 +2,9 @@ using H.Common;
 
 namespace H.Internal.Windows
 {
-	/// <summary>Pause window: resume or open the settings.</summary>
+	/// <summary>
+	/// Pause window: resume or open the settings.
+	/// </summary>
 	public class WindowPause : WindowFromPoint
 	{
 		public void Resume()

@@ -43,7 +43,9 @@ namespace H.Internal.Windows
 			Show(window);
 		}
 
-		/// <summary>Opens the result window; its OnShow reads the score, best and wallet again.</summary>
+		/// <summary>
+		/// Opens the result window; its OnShow reads the score, best and wallet again.
+		/// </summary>
 		public void OpenResult()
 		{
 			Open<WindowResult>(WindowType.InGameResult);
@@ -59,7 +61,9 @@ namespace H.Internal.Windows
 			Open<WindowSettings>(WindowType.Settings);
 		}
 
-		/// <summary>The open, active window of type T, or null.</summary>
+		/// <summary>
+		/// The open, active window of type T, or null.
+		/// </summary>
 		public T GetWindow<T>() where T : WindowFromPoint
 		{
 			foreach (WindowFromPoint window in windows.Values)
@@ -78,7 +82,9 @@ namespace H.Internal.Windows
 			}
 		}
 
-		/// <summary>Raised by the customization window's item buttons.</summary>
+		/// <summary>
+		/// Raised by the customization window's item buttons.
+		/// </summary>
 		public void RaiseVanityItemButtonClick(string category, string itemId)
 		{
 			OnVanityItemButtonClick?.Invoke(category, itemId);

@@ -5,7 +5,9 @@ namespace H.Framework.Windows.Extensions
 {
     public static class TextExtensions
     {
-        /// <summary>Counts the text from its current number to value over time seconds.</summary>
+        /// <summary>
+        /// Counts the text from its current number to value over time seconds.
+        /// </summary>
         public static void AnimateNumericValue(this Text text, long value, float time)
         {
             if (time <= 0f || !text.gameObject.activeInHierarchy)

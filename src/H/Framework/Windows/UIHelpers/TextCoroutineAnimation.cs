@@ -14,7 +14,9 @@ namespace H.Framework.Windows.UIHelpers
         long target;
         int run;
 
-        /// <summary>True once the count ended and the component is being removed.</summary>
+        /// <summary>
+        /// True once the count ended and the component is being removed.
+        /// </summary>
         public bool Finished { get; private set; }
 
         public void Play(Text text, long value, float time)

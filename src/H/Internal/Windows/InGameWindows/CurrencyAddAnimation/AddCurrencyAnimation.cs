@@ -16,7 +16,9 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 		[SerializeField] Text amountText;
 		[SerializeField] float duration = 1f;
 
-		/// <summary>The wallet text to count up (set by the window that spawns it).</summary>
+		/// <summary>
+		/// The wallet text to count up (set by the window that spawns it).
+		/// </summary>
 		public Text WalletText { get; set; }
 
 		public void OnAddCurrency(Sprite sprite, long beforeAddCurrency, int toAddCurrency, Action onComplete)
