@@ -308,7 +308,7 @@ namespace GameHost
 			}
 			var container = root.AddComponent<PlatformContainer>();
 			// The editor fills the container through its Reset message.
-			typeof(PlatformContainer).GetMethod("Reset", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(container, null);
+			container.Reset();
 			for (int i = 0; i < flags.Count; i++)
 			{
 				container.stageElements[i].isTutorial = flags[i].Contains('!');
@@ -418,7 +418,6 @@ namespace GameHost
 				"dynamicTutorial", dynamicTutorial, "endTutorial", endTutorial, "platforms", containers, "waveEffect", wave,
 				"gemPrefab", gem, "highScore", bestMarker);
 			var environment = Set(Child("EnvironmentGenerator", null).AddComponent<EnvironmentGenerator>(), "prefabs", decorations, "shouldSpawn", true);
-
 
 			var tutorialCanvas = CanvasRoot("TutorialCanvas", 10);
 			var panel = Ui("Panel", tutorialCanvas.transform, new Vector2(0, 500), new Vector2(900, 200));

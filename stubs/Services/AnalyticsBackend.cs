@@ -9,7 +9,7 @@ namespace Services
 
 	public static class AnalyticsBackend
 	{
-		public static bool Print { get; set; } = Environment.GetEnvironmentVariable("ANALYTICS_PRINT") == "1";
+		public static bool Print { get; } = Environment.GetEnvironmentVariable("ANALYTICS_PRINT") == "1";
 		public static List<AnalyticsEvent> Events { get; } = new List<AnalyticsEvent>();
 
 		public static void Log(string name, Dictionary<string, object> parameters)

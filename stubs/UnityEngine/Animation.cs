@@ -42,11 +42,10 @@ namespace UnityEngine
 	{
 		// Stand-in: the clip length in seconds.
 		public float length;
-		public bool playAutomatically = true;
 		float left;
 		public bool isPlaying => left > 0;
 		public bool Play() { left = length; return true; }
-		void OnEnable() { if (playAutomatically) Play(); }
+		void OnEnable() => Play();
 		void Update() { if (left > 0) left -= Time.deltaTime; }
 	}
 

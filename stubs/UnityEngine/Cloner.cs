@@ -16,19 +16,8 @@ namespace UnityEngine
 
 		internal static T Instantiate<T>(T original, Transform parent, bool world, Vector3 pos, Quaternion rot) where T : Object
 		{
-			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			var src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src is null)
-			{
-				var copy = (Object)New(original);
-				map[original] = copy;
-				CopyFields(original, copy, map);
-				copy.NewIdentity();
-				copy.name = original.name + "(Clone)";
-				if (copy is ScriptableObject so) Engine.WakeData(so);
-				return (T)copy;
-			}
+			var src = original as GameObject ?? (original as Component).gameObject;
 			var pairs = new List<(Component, Component)>();
 			var root = CloneTree(src, map, pairs);
 			foreach (var (from, to) in pairs) CopyFields(from, to, map);
@@ -90,7 +79,7 @@ namespace UnityEngine
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out var mo) ? mo : o;
-			if (v is Delegate d) return Remap(d, map);
+			if (v is Delegate) return null;
 			var t = v.GetType();
 			if (t.IsValueType || v is string) return v;
 			if (map.TryGetValue(v, out var done)) return done;
@@ -108,28 +97,11 @@ namespace UnityEngine
 				foreach (var x in (IList)v) nl.Add(Copy(x, map));
 				return nl;
 			}
-			if (v is IDictionary dict && t.IsGenericType)
-			{
-				var nd = (IDictionary)Activator.CreateInstance(t);
-				map[v] = nd;
-				foreach (DictionaryEntry x in dict) nd[x.Key] = Copy(x.Value, map);
-				return nd;
-			}
 			if (t.Assembly != engine && !SerializableClass(t)) return v;
 			var n = New(v);
 			map[v] = n;
 			CopyFields(v, n, map);
 			return n;
-		}
-
-		// Listeners bound to objects of the copied tree are rebound to the copies.
-		static Delegate Remap(Delegate d, Dictionary<object, object> map)
-		{
-			Delegate r = null;
-			foreach (var one in d.GetInvocationList())
-				r = Delegate.Combine(r, one.Target is Object o && map.TryGetValue(o, out var to)
-					? Delegate.CreateDelegate(one.GetType(), to, one.Method) : one);
-			return r;
 		}
 
 		static bool Serialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)

@@ -13,8 +13,7 @@ namespace UnityEngine
 		public static Color clear => new(0, 0, 0, 0);
 		public static Color red => new(1, 0, 0, 1);
 		public static Color yellow => new(1, 0.92156863f, 0.015686275f, 1);
-		public static Color gray => new(0.5f, 0.5f, 0.5f, 1);
-		public static Color grey => gray;
+		public static Color grey => new(0.5f, 0.5f, 0.5f, 1);
 		public static Color cyan => new(0, 1, 1, 1);
 		public static Color Lerp(Color a, Color b, float t)
 		{

@@ -78,13 +78,6 @@ namespace UnityEngine
 			if (!c.destroyed && !c.enabledCalled && c.IsEnabled && g.activeInHierarchy) { c.enabledCalled = true; Call(c, m.OnEnable); }
 		}
 
-		internal static void WakeData(ScriptableObject so)
-		{
-			var m = M(so.GetType());
-			Call(so, m.Awake);
-			Call(so, m.OnEnable);
-		}
-
 		static void Activate(GameObject g)
 		{
 			foreach (var c in g.comps.ToArray())
@@ -149,9 +142,6 @@ namespace UnityEngine
 					g.tr.p?.kids.Remove(g.tr);
 					MarkDestroyed(g);
 					break;
-				case Transform:
-					Debug.LogError("Destroying the transform component is not permitted.");
-					break;
 				case Component c:
 					var m = M(c.GetType());
 					if (c.enabledCalled) { c.enabledCalled = false; Call(c, m.OnDisable); }
@@ -159,11 +149,6 @@ namespace UnityEngine
 					if (c.awoken) Call(c, m.OnDestroy);
 					c.go.comps.Remove(c);
 					c.destroyed = true;
-					break;
-				case ScriptableObject so:
-					Call(so, M(so.GetType()).OnDisable);
-					Call(so, M(so.GetType()).OnDestroy);
-					so.destroyed = true;
 					break;
 				default:
 					o.destroyed = true;

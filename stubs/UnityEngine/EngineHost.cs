@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static partial class EngineHost
 	{
-		public static float FrameTime { get; set; } = 1 / 60f;
+		public static float FrameTime { get; } = 1 / 60f;
 		public static Vector2 ScreenSize { get; } = new(1080, 1920);
 		internal static bool inFrame;
 		static readonly List<Vector2> presses = new();
@@ -136,7 +136,6 @@ namespace UnityEngine
 			presses.Clear();
 			seen.Clear();
 			inFrame = false;
-			FrameTime = 1 / 60f;
 			ResetData();
 		}
 	}

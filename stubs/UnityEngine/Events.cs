@@ -7,7 +7,7 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	// Listeners added from code only (Unity's runtime listeners); a delegate field, so copies never share a list.
+	// Listeners added from code only (Unity's runtime listeners), which Instantiate does not copy.
 	[Serializable]
 	public class UnityEvent
 	{

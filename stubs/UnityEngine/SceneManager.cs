@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
@@ -24,11 +24,6 @@ namespace UnityEngine.SceneManagement
 		// During a frame the load happens at the end of that frame, otherwise at once.
 		public static void LoadScene(string sceneName)
 		{
-			if (!builders.ContainsKey(sceneName))
-			{
-				Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been registered.");
-				return;
-			}
 			pending = sceneName;
 			if (!EngineHost.inFrame && !busy) LoadPending();
 		}

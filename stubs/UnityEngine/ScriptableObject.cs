@@ -7,12 +7,11 @@ namespace UnityEngine
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
-		// Serialized fields are filled as Unity would, then Awake and OnEnable run.
+		// Serialized fields are filled as Unity would.
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			Cloner.Fill(so, 0);
-			Engine.WakeData(so);
 			return so;
 		}
 	}

@@ -48,8 +48,7 @@ namespace H.Common
         // unless IsLocal, to the cloud.
         public void SaveGame<T>(T gameSave, bool saveNow) where T : AbstractSaveData
         {
-            if (gameSave != null) save = gameSave;
-            if (save == null) return;
+            save = gameSave;
             WriteLocal(save);
             if (!save.IsLocal) CloudSave.Save(CloudPath, ToJson(save));
         }

@@ -14,7 +14,7 @@ namespace H.Common
 
         public long GetSoftCurrency()
         {
-            return long.TryParse(PlayerPrefs.GetString(WALLET_KEY, "0"), out long amount) ? amount : 0;
+            return long.Parse(PlayerPrefs.GetString(WALLET_KEY, "0"));
         }
 
         void SetSoftCurrency(long amount)

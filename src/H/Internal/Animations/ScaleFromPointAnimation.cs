@@ -15,7 +15,7 @@ namespace H.Internal.Animations
 		public ScaleFromPointAnimation(Transform target, float duration)
 		{
 			this.target = target;
-			this.duration = Mathf.Max(0f, duration);
+			this.duration = duration;
 		}
 
 		public float Show()
@@ -31,11 +31,6 @@ namespace H.Internal.Animations
 		float Scale(float from, float to, Ease ease)
 		{
 			target.DOKill();
-			if (duration <= 0f)
-			{
-				target.localScale = Vector3.one * to;
-				return 0f;
-			}
 			target.localScale = Vector3.one * from;
 			target.DOScale(to, duration).SetEase(ease).SetUpdate(true);
 			return duration;

@@ -36,8 +36,7 @@ namespace H.Internal.Animations
 			get
 			{
 				// The root canvas spans the screen.
-				RectTransform canvas = rectTransform.root as RectTransform;
-				float width = (canvas != null ? canvas : rectTransform).rect.width;
+				float width = ((RectTransform)rectTransform.root).rect.width;
 				return direction == Direction.ToLeft ? -width : width;
 			}
 		}
@@ -59,8 +58,8 @@ namespace H.Internal.Animations
 			float offset = Offset;
 			float to = show ? 0f : offset;
 			SetX(show ? offset : 0f);
-			tween = DOTween.To(() => rectTransform.anchoredPosition.x, SetX, to, Mathf.Max(0f, time)).SetUpdate(true);
-			return Mathf.Max(0f, time);
+			tween = DOTween.To(() => rectTransform.anchoredPosition.x, SetX, to, time).SetUpdate(true);
+			return time;
 		}
 
 		void SetX(float x)

@@ -27,7 +27,7 @@ namespace H.Internal.Windows
 
 		public void Buy()
 		{
-			if (item != null) HCommon.Shop.Buy(item);
+			HCommon.Shop.Buy(item);
 		}
 	}
 }

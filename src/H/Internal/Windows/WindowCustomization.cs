@@ -58,18 +58,17 @@ namespace H.Internal.Windows
 		void Select(KeyValuePair<string, string> item)
 		{
 			HCommon.Windows.RaiseVanityItemButtonClick(item.Key, item.Value);
-			GameSaveData save = HCommon.Save.GetGameSave<GameSaveData>();
-			if (save != null) HCommon.Save.SaveGame(save, false);
+			HCommon.Save.SaveGame(HCommon.Save.GetGameSave<GameSaveData>(), false);
 			RefreshMarks();
 		}
 
 		void RefreshMarks()
 		{
-			Dictionary<string, List<string>> selected = Save != null ? Save.GetSelectedVanityItems() : null;
+			Dictionary<string, List<string>> selected = Save.GetSelectedVanityItems();
 			for (int i = 0; i < items.Count; i++)
 			{
 				List<string> ids;
-				bool marked = selected != null && selected.TryGetValue(items[i].Key, out ids) && ids.Contains(items[i].Value);
+				bool marked = selected.TryGetValue(items[i].Key, out ids) && ids.Contains(items[i].Value);
 				labels[i].text = (marked ? "* " : "") + names[i];
 			}
 		}

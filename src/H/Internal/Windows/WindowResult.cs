@@ -24,7 +24,7 @@ namespace H.Internal.Windows
 			base.OnShow();
 			scoreText.text = HCommon.GameplayInterface.Score.ToString();
 			GameSaveData save = HCommon.Save.GetGameSave<GameSaveData>();
-			bestScoreText.text = (save != null ? save.GetBestScore() : 0L).ToString();
+			bestScoreText.text = save.GetBestScore().ToString();
 			walletText.text = HCommon.Shop.GetSoftCurrency().ToString();
 
 			// Re-enabling the continue button lets it decide again: it counts down, or hides itself

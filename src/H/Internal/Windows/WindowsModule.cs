@@ -22,23 +22,22 @@ namespace H.Internal.Windows
 
 		public void OpenPause()
 		{
-			Open<WindowPause>(WindowType.InGamePause);
+			Open(WindowType.InGamePause);
 		}
 
 		public void OpenInGameShop()
 		{
-			Open<WindowSoftCurrencyShop>(WindowType.InGameCurrencyShop);
+			Open(WindowType.InGameCurrencyShop);
 		}
 
 		public void OpenAbout()
 		{
-			Open<WindowAbout>(WindowType.About);
+			Open(WindowType.About);
 		}
 
 		public void OpenCustomization(GameSaveData save)
 		{
 			WindowCustomization window = Get<WindowCustomization>(WindowType.Customization);
-			if (window == null) return;
 			window.Save = save;
 			Show(window);
 		}
@@ -48,17 +47,17 @@ namespace H.Internal.Windows
 		/// </summary>
 		public void OpenResult()
 		{
-			Open<WindowResult>(WindowType.InGameResult);
+			Open(WindowType.InGameResult);
 		}
 
 		public void OpenLeaderboards()
 		{
-			Open<WindowLeaderboards>(WindowType.Leaderboards);
+			Open(WindowType.Leaderboards);
 		}
 
 		public void OpenSettings()
 		{
-			Open<WindowSettings>(WindowType.Settings);
+			Open(WindowType.Settings);
 		}
 
 		/// <summary>
@@ -78,7 +77,7 @@ namespace H.Internal.Windows
 		{
 			foreach (WindowFromPoint window in windows.Values)
 			{
-				if (window != null) window.Hide();
+				window.Hide();
 			}
 		}
 
@@ -90,11 +89,9 @@ namespace H.Internal.Windows
 			OnVanityItemButtonClick?.Invoke(category, itemId);
 		}
 
-		T Open<T>(WindowType type) where T : WindowFromPoint
+		void Open(WindowType type)
 		{
-			T window = Get<T>(type);
-			if (window != null) Show(window);
-			return window;
+			Show(Get<WindowFromPoint>(type));
 		}
 
 		void Show(WindowFromPoint window)
@@ -113,14 +110,9 @@ namespace H.Internal.Windows
 		T Get<T>(WindowType type) where T : WindowFromPoint
 		{
 			WindowFromPoint window;
-			if (windows.TryGetValue(type, out window) && window != null) return window as T;
+			if (windows.TryGetValue(type, out window)) return window as T;
 
 			GameObject prefab = Resources.Load<GameObject>("Windows/" + type);
-			if (prefab == null)
-			{
-				Debug.LogError("No window prefab at Resources/Windows/" + type);
-				return null;
-			}
 			GameObject instance = Object.Instantiate(prefab, Root);
 			window = instance.GetComponent<WindowFromPoint>();
 			windows[type] = window;

@@ -10,11 +10,6 @@ namespace H.Framework.Windows.Extensions
         /// </summary>
         public static void AnimateNumericValue(this Text text, long value, float time)
         {
-            if (time <= 0f || !text.gameObject.activeInHierarchy)
-            {
-                text.text = value.ToString();
-                return;
-            }
             TextCoroutineAnimation animation = text.GetComponent<TextCoroutineAnimation>();
             if (animation == null || animation.Finished) animation = text.gameObject.AddComponent<TextCoroutineAnimation>();
             animation.Play(text, value, time);

@@ -23,13 +23,10 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 
 		public void OnAddCurrency(Sprite sprite, long beforeAddCurrency, int toAddCurrency, Action onComplete)
 		{
-			if (icon != null) icon.sprite = sprite;
-			if (amountText != null) amountText.text = "+" + toAddCurrency;
-			if (WalletText != null)
-			{
-				WalletText.text = beforeAddCurrency.ToString();
-				WalletText.AnimateNumericValue(beforeAddCurrency + toAddCurrency, duration);
-			}
+			icon.sprite = sprite;
+			amountText.text = "+" + toAddCurrency;
+			WalletText.text = beforeAddCurrency.ToString();
+			WalletText.AnimateNumericValue(beforeAddCurrency + toAddCurrency, duration);
 			StartCoroutine(Complete(onComplete));
 		}
 
