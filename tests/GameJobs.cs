@@ -8,6 +8,7 @@ using BravoVio.ZenBox.Effects;
 using BravoVio.ZenBox.Gameplay;
 using BravoVio.ZenBox.Platforms;
 using BravoVio.ZenBox.Scripts.Effects;
+using DG.Tweening;
 using GameHost;
 using H.Common;
 using H.Framework;
@@ -236,6 +237,8 @@ public class GameJobs : G
 		Game.Wait(2);
 		Assert.True(Has("TAP ANYWHERE TO TURN") && at == Target);
 		var lg = GameMaster.LevelGenerator;
+		// A tap as soon as the last prompt takes one, while the rows after the tutorial still spawn.
+		GM.FinishTutorial += () => DOVirtual.DelayedCall(0.12f, () => EngineHost.Press(Game.ScreenCentre));
 		for (int i = 0; i < 60 && GameMaster.Tutorial; i++) { Game.Tap(); Game.Wait(0.3f); }
 		Assert.False(GameMaster.Tutorial);
 		Assert.True(Has("TUTORIAL FINISHED"));
@@ -318,13 +321,15 @@ public class GameJobs : G
 		string game = HCommon.Config.GetGameConfig().GameName, me = HFramework.Auth.CurrentUser.UId;
 		LeaderboardServer.Post(game, "a", "Ann", 50);
 		LeaderboardServer.Post(game, me, "Guest", 30);
+		LeaderboardServer.Post(game, "b", "Bob", 10);
+		LeaderboardServer.Post(game, "c", "Cid", 5);
 		Save.SetBestScore(20, true);
 		Game.Start();
 		var w = Win<WindowLeaderboards>();
 		Game.Wait(0.3f);
 		var rows = Object.FindObjectsOfType<ScoreNodeView>();
-		Assert.Equal(new[] { "Ann", "Guest" }, rows.Select(r => F<Text>(r, "nameText").text));
-		Assert.Equal(new[] { false, true }, rows.Select(r => r.name.StartsWith("Player")));
+		Assert.Equal(new[] { "Ann", "Guest", "Bob", "Cid" }, rows.Select(r => F<Text>(r, "nameText").text));
+		Assert.Equal(new[] { false, true, false, false }, rows.Select(r => r.name.StartsWith("Player")));
 		Assert.Equal(2, Rank(Reloaded()));
 		Game.Wait(1.5f);
 		Assert.Equal("30", F<Text>(w, "playerScoreField").text);
@@ -332,6 +337,13 @@ public class GameJobs : G
 		Assert.True(Game.Click("close"));
 		var e = AnalyticsBackend.Events.Last();
 		Assert.Equal(("rank_closed", "menu"), (e.Name, e.Params["extra"]));
+		// Reopened with a higher local best: the list reloads once, with no rows twice.
+		Save.SetBestScore(40, true);
+		HCommon.Windows.OpenLeaderboards();
+		Game.Wait(0.3f);
+		Assert.Equal(new[] { "Ann", "Guest", "Bob", "Cid" }, Object.FindObjectsOfType<ScoreNodeView>().Select(r => F<Text>(r, "nameText").text));
+		Assert.Equal(40, Posted());
+		Assert.True(Game.Click("close"));
 		Assert.True(Game.Click("play"));
 		Until(() => Scene == Game.GameSceneName, 2);
 	}

@@ -56,7 +56,7 @@ public class Library : G
 		Object.Destroy(g);
 		EngineHost.Frame();
 		g.Deactivate();
-		Assert.True(b.Destroyed() && ((MonoBehaviour)null).Destroyed());
+		Assert.True(b.Destroyed() && ((MonoBehaviour)null).Destroyed() && g.IsDestroyed());
 		var cam = new GameObject("c").AddComponent<Camera>();
 		cam.orthographicSize = 5;
 		cam.transform.position = new Vector3(1, 2, 3);

@@ -171,6 +171,18 @@ public class Rules : G
 		Assert.True(p.gameObject.activeSelf && p.IsActive && p.transform.position != at);
 		Game.Wait(1.1f);
 		Assert.Equal(0, stale);
+		// A new lava platform despawned mid flame loop puts its flames back at their start height.
+		var old = Object.FindObjectsOfType<LavaPlatform>();
+		LavaPlatform lava = null;
+		lg.IncreaseDifficulty();
+		lg.IncreaseDifficulty();
+		for (int i = 0; i < 80 && lava == null; i++) { lg.TrySpawnNextPlatforms(); lava = Object.FindObjectsOfType<LavaPlatform>().Except(old).FirstOrDefault(); }
+		var flames = F<List<Transform>>(lava, "lavaFlames");
+		var start = flames.Select(f => f.localPosition.y).ToArray();
+		Game.Wait(1.8f);
+		Assert.NotEqual(start, flames.Select(f => f.localPosition.y));
+		lava.Despawn();
+		Assert.Equal(start, flames.Select(f => f.localPosition.y));
 	}
 
 	[Theory]

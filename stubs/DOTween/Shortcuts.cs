@@ -150,5 +150,21 @@ namespace DG.Tweening
 		/// Kills the top-level tweens made from this component (see DOTween.Kill).
 		/// </summary>
 		public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+
+		/// <summary>
+		/// Sends the started top-level tweens made from this component back to their start values
+		/// (they are not paused: the caller kills them).
+		/// </summary>
+		public static int DORewind(this Component target)
+		{
+			int n = 0;
+			foreach (var t in TweenManager.Live.ToArray())
+			{
+				if (!t.active || !ReferenceEquals(t.target, target) || !t.started) continue;
+				t.SetTime(0, false);
+				n++;
+			}
+			return n;
+		}
 	}
 }

@@ -138,7 +138,7 @@ namespace BravoVio.ZenBox.Cameras
 				camers[i].DOKill();
 				// SetUpdate(true) runs on unscaled time, so this still animates while timeScale is
 				// 0.
-				camers[i].DOOrthoSize(-0.75f, 0.5f).SetRelative().SetEase(Ease.OutCubic).SetUpdate(true);
+				camers[i].DOOrthoSize(-0.75f, time).SetRelative().SetEase(Ease.OutCubic).SetUpdate(true);
 			}
 		}
 
@@ -148,7 +148,7 @@ namespace BravoVio.ZenBox.Cameras
 			{
 				camers[i].DOKill();
 				// Goes to an absolute size of 5 rather than baseOrthographicSize.
-				camers[i].DOOrthoSize(5f, 0.5f).SetEase(Ease.InOutExpo).SetUpdate(true);
+				camers[i].DOOrthoSize(5f, time).SetEase(Ease.InOutExpo).SetUpdate(true);
 			}
 		}
 	}

@@ -10,9 +10,9 @@ namespace BravoVio.ZenBox.Cameras
 		{
 			if (Input.GetKeyDown(KeyCode.K))
 			{
-				// A random suffix in 0..99999 names the file, so two captures can share a name and
-				// overwrite.
-				ScreenCapture.CaptureScreenshot($"Screenshot_{Random.Range(0, 100000)}.png");
+				// The capture time and the session's count name the file, so no two captures share a
+				// name and overwrite.
+				ScreenCapture.CaptureScreenshot($"Screenshot_{System.DateTime.Now:yyyyMMddHHmmss}{index:D3}.png");
 				index++;
 			}
 		}

@@ -160,9 +160,10 @@ namespace BravoVio.ZenBox.Core
 			return index;
 		}
 
+		private static readonly Random rnd = new Random();
+
 		private static int GetRandomIndex(int range)
 		{
-			Random rnd = new Random();
 			int month = rnd.Next(range);
 			return month;
 		}

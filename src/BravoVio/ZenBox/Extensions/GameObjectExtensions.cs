@@ -10,8 +10,7 @@ namespace BravoVio.ZenBox.Extensions
         /// </summary>
         public static bool IsDestroyed(this object obj)
         {
-            // ReSharper disable once RedundantCast
-            return ((object) obj) == null && !ReferenceEquals(obj, null);
+            return obj is Object unityObject && unityObject == null;
         }
 
         public static void Deactivate(this GameObject go)

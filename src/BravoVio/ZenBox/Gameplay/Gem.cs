@@ -36,9 +36,9 @@ namespace BravoVio.ZenBox.Gameplay
 
         private void OnTriggerEnter(Collider other)
         {
-            // Nothing here stops a second entry before the collect animation ends, so that would
-            // add a second unit of currency.
-            if (other.gameObject.layer == LayerConverter.GetLayerId(LayerType.Player))
+            // A collected gem ignores a second entry before the collect animation ends, so it adds
+            // only one unit of currency.
+            if (!collected && other.gameObject.layer == LayerConverter.GetLayerId(LayerType.Player))
             {
                 ZenBoxSingleton<Sound>.Instance.PlaySound(SoundType.Collect);
                 PlayCollectAnimation();

@@ -97,7 +97,7 @@ namespace BravoVio.ZenBox.Gameplay
 
         void Show()
         {
-            bestScoreText.DOKill(true);
+            bestScoreText.transform.DOKill(true);
             // From() animates from zero up to the scale the text already has; the glow loop only
             // starts after this intro finishes.
             bestScoreText.transform.DOScale(0f, 0.5f).From().SetEase(Ease.OutBack).OnComplete(GlowAnimation);

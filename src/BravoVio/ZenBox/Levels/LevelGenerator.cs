@@ -61,12 +61,12 @@ namespace BravoVio.ZenBox.Levels
             currentDirection = MovementDirection.Right;
             nextSpawnPosition = new IntVector(0,0);
             
-            // Startup generation runs before the difficulty values are read, so the startup rows
-            // use whatever platformsCount and chances were set before.
-            GenerateNewLevel();
+            // The difficulty values are read first, so the startup rows use the configured
+            // container count and chances.
             platformsCount = GameMaster.Difficulty.StartupLevelsCount;
             chanceToChangeDirection = minChanceToChangeDirection = GameMaster.Difficulty.ChanceToChangeDirection;
             chanceToSpawnGems = minChanceToSpawnGems = GameMaster.Difficulty.ChanceToSpawnGems;
+            GenerateNewLevel();
         }
 
         private void GenerateNewLevel()
@@ -348,11 +348,12 @@ namespace BravoVio.ZenBox.Levels
 
         public void IncreaseDifficulty()
         {
-            // Once every container is unlocked, difficulty rises through turn chance instead. That
-            // path has no clamp, unlike IncreaseChangeDirection.
+            // Once every container is unlocked, difficulty rises through turn chance instead,
+            // clamped like IncreaseChangeDirection.
             if (platformsCount == platforms.Count)
             {
                 minChanceToChangeDirection += 5;
+                minChanceToChangeDirection = Mathf.Clamp(minChanceToChangeDirection, 0f, 75f);
                 return;
             }
             

@@ -75,9 +75,9 @@ namespace BravoVio.ZenBox.Platforms
 
         private void StopFlames()
         {
-            // Completing the looping flame tweens stops them, so they are not left running on a
-            // pooled object.
-            lavaFlames.ForEach(x => x.transform.DOKill(true));
+            // Infinite loops cannot be completed, so the flame tweens are rewound to their start
+            // height and then killed; a pooled object keeps neither the loop nor the lowered flames.
+            lavaFlames.ForEach(x => { x.transform.DORewind(); x.transform.DOKill(); });
         }
 
         private void MoveFlames()

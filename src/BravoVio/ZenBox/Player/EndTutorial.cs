@@ -37,9 +37,9 @@ namespace BravoVio.ZenBox.Player
                 isPassed = true;
 
                 GameMaster.TutorialCompleted();
-                // The coroutine runs on this object, so deactivating the object on that tap stops
-                // level generation if it is still running.
-                StartCoroutine(GameMaster.LevelGenerator.GenerateLevelAfterTutorial());
+                // The coroutine runs on the level generator, so deactivating this object on that
+                // tap does not stop level generation.
+                GameMaster.LevelGenerator.StartCoroutine(GameMaster.LevelGenerator.GenerateLevelAfterTutorial());
             }
         }
     }

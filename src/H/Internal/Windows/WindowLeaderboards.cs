@@ -29,6 +29,7 @@ namespace H.Internal.Windows
 		[SerializeField] Image offlineInfoImage;
 		[SerializeField] float timeToShowOfflineInfo = 2f;
 		Coroutine offlineModeCoroutine;
+		Coroutine fillListCoroutine;
 		string gameName;
 		List<ScoreNode> nodes = new List<ScoreNode>();
 		static WindowToSideAnimation.Direction hidingType;
@@ -136,7 +137,9 @@ namespace H.Internal.Windows
 			RemoveOldNodes();
 
 			StartCoroutine(ResetListPosition());
-			StartCoroutine(FillListNodes(scoreNodes));
+			// A reload stops the fill still running, so it adds no rows to the cleared list.
+			if (fillListCoroutine != null) StopCoroutine(fillListCoroutine);
+			fillListCoroutine = StartCoroutine(FillListNodes(scoreNodes));
 		}
 
 		/// <summary>

@@ -26,9 +26,9 @@ namespace BravoVio.ZenBox.Scripts.Effects
 		{
 			transform.gameObject.Activate();
 			transform.localScale = Vector3.zero;
-			// Completing the old tween first stops a leftover idle loop from stacking on the new
-			// one.
-			transform.DOKill(true);
+			// Killing the old tween stops a leftover idle loop from stacking on the new one; it is
+			// not completed, which would undo the zero scale.
+			transform.DOKill();
 			transform.DOScale(targetGlowScale, showAnimationTime).SetEase(Ease.OutBack).OnComplete(Idle);
 		}
 

@@ -13,9 +13,9 @@ namespace BravoVio.ZenBox.Scripts.Effects
         public void Refresh()
         {
             transform.localScale = Vector3.zero;
-            // Adding black raises alpha by one while leaving RGB unchanged, undoing the previous
-            // fade before the wave is reused.
-            wave.color += Color.black;
+            // Sets alpha back to one while leaving RGB unchanged, undoing the previous fade before
+            // the wave is reused.
+            wave.color = new Color(wave.color.r, wave.color.g, wave.color.b, 1f);
             
             var sqnc = DOTween.Sequence();
             sqnc.Append(transform.DOScale(Vector3.one * 5, 1f).SetEase(Ease.OutBack));
