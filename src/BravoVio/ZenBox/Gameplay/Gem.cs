@@ -28,7 +28,7 @@ namespace BravoVio.ZenBox.Gameplay
 
         protected virtual void OnDisable()
         {
-            if (ZenBoxSingleton<GameMaster>.Instance != null)
+            if (GameMaster.Instance != null)
             {
                 GameMaster.Player.Movement.OnMakeStep -= TryDespawn;
             }
@@ -40,12 +40,12 @@ namespace BravoVio.ZenBox.Gameplay
             // only one unit of currency.
             if (!collected && other.gameObject.layer == LayerConverter.GetLayerId(LayerType.Player))
             {
-                ZenBoxSingleton<Sound>.Instance.PlaySound(SoundType.Collect);
+                Sound.Instance.PlaySound(SoundType.Collect);
                 PlayCollectAnimation();
                 // The collected flag stops the step handler from starting the hide animation on
                 // top of the collect animation.
                 collected = true;
-                ZenBoxSingleton<GamestateController>.Instance.TryAddSoftCurrency(1);
+                GamestateController.Instance.TryAddSoftCurrency(1);
             }
         }
 

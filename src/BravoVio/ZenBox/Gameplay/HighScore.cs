@@ -29,10 +29,9 @@ namespace BravoVio.ZenBox.Gameplay
 
         protected virtual void OnEnable()
         {
-            var gameMaster = ZenBoxSingleton<GameMaster>.Instance;
             // Subscribes on enable so a pooled or re-enabled marker hears the event again;
             // OnDisable removes it to avoid a handler on a destroyed object.
-            gameMaster.OnBestScorePassed += PlayerOnHighScore;
+            GameMaster.Instance.OnBestScorePassed += PlayerOnHighScore;
             Show();
         }
 
@@ -40,10 +39,9 @@ namespace BravoVio.ZenBox.Gameplay
         {
             // The GameMaster instance may already be gone during scene teardown, so unsubscribing
             // is skipped then.
-            if(ZenBoxSingleton<GameMaster>.Instance != null)
+            if(GameMaster.Instance != null)
             {
-                var gameMaster = ZenBoxSingleton<GameMaster>.Instance;
-                gameMaster.OnBestScorePassed -= PlayerOnHighScore;
+                GameMaster.Instance.OnBestScorePassed -= PlayerOnHighScore;
             }
         }
 
@@ -51,10 +49,10 @@ namespace BravoVio.ZenBox.Gameplay
         {
             if (other.gameObject.layer == LayerConverter.GetLayerId(LayerType.Player))
             {
-                ZenBoxSingleton<Sound>.Instance.PlaySound(SoundType.Collect);
+                Sound.Instance.PlaySound(SoundType.Collect);
                 // Raises the shared event rather than calling Hide directly, so this marker and
                 // any other listener react together.
-                ZenBoxSingleton<GameMaster>.Instance.OnBestScorePassed.Invoke();
+                GameMaster.Instance.OnBestScorePassed.Invoke();
             }
         }
 

@@ -45,7 +45,7 @@ namespace BravoVio.ZenBox.Platforms
         protected virtual void OnDisable()
         {
             // Skipped when the GameMaster is gone, such as during scene teardown.
-            if (despawnAutomatically && ZenBoxSingleton<GameMaster>.Instance != null)
+            if (despawnAutomatically && GameMaster.Instance != null)
             {
                 GameMaster.Player.Movement.OnMakeStep -= TryDespawn;
             }

@@ -27,7 +27,7 @@ namespace BravoVio.ZenBox.Player
         {
             // Never unsubscribed here, so the InputController keeps this handler after the object
             // is destroyed.
-            ZenBoxSingleton<InputController>.Instance.OnTap += Hide;
+            InputController.Instance.OnTap += Hide;
         }
 
         private void Hide(Vector3 obj)
@@ -47,7 +47,7 @@ namespace BravoVio.ZenBox.Player
                 isPassed = true;
 
                 GameMaster.Player.Movement.SetTutorialBehaviour();
-                ZenBoxSingleton<GameMaster>.Instance.ShowDynamicTutorial.Invoke(tutorialInfo);
+                GameMaster.Instance.ShowDynamicTutorial.Invoke(tutorialInfo);
 
                 // Input is held for delay seconds of real time, so the tap that reached the
                 // trigger cannot also dismiss the prompt.
@@ -58,17 +58,17 @@ namespace BravoVio.ZenBox.Player
                 DOTween.Kill("Slowmotion", true);
                 // Eases the time scale down to 0.2 over slowMotionTime; nothing here restores it.
                 DOTween.To(() => Time.timeScale, x => Time.timeScale = x, 0.2f, slowMotionTime).SetId("Slowmotion").SetEase(Ease.OutCubic);
-                ZenBoxSingleton<Sound>.Instance.SlowDownMusic();
+                Sound.Instance.SlowDownMusic();
 
-                ZenBoxSingleton<CameraFollowBehaviour>.Instance.ZoomIn(slowMotionTime);
+                CameraFollowBehaviour.Instance.ZoomIn(slowMotionTime);
             }
         }
 
         private IEnumerator BlockInput()
         {
-            ZenBoxSingleton<InputController>.Instance.BlockInput();
+            InputController.Instance.BlockInput();
             yield return new WaitForSecondsRealtime(delay);
-            ZenBoxSingleton<InputController>.Instance.UnblockInput();
+            InputController.Instance.UnblockInput();
         }
 
         public void SetText(PlatformType platformType)

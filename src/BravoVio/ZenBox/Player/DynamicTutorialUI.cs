@@ -15,10 +15,10 @@ namespace BravoVio.ZenBox.Player
 
         private void Awake()
         {
-            ZenBoxSingleton<GameMaster>.Instance.ShowDynamicTutorial += Show;
-            ZenBoxSingleton<GameMaster>.Instance.FinishTutorial += ShowFinishInfo;
+            GameMaster.Instance.ShowDynamicTutorial += Show;
+            GameMaster.Instance.FinishTutorial += ShowFinishInfo;
 
-            ZenBoxSingleton<InputController>.Instance.OnTap += Hide;
+            InputController.Instance.OnTap += Hide;
 
             panel.Deactivate();
             tutorialEndText.gameObject.Deactivate();
@@ -27,15 +27,15 @@ namespace BravoVio.ZenBox.Player
         private void OnDestroy()
         {
             // The null checks skip unsubscribing when a singleton is already gone during teardown.
-            if (ZenBoxSingleton<GameMaster>.Instance != null)
+            if (GameMaster.Instance != null)
             {
-                ZenBoxSingleton<GameMaster>.Instance.ShowDynamicTutorial -= Show;
-                ZenBoxSingleton<GameMaster>.Instance.FinishTutorial -= ShowFinishInfo;
+                GameMaster.Instance.ShowDynamicTutorial -= Show;
+                GameMaster.Instance.FinishTutorial -= ShowFinishInfo;
             }
 
-            if (ZenBoxSingleton<InputController>.Instance != null)
+            if (InputController.Instance != null)
             {
-                ZenBoxSingleton<InputController>.Instance.OnTap -= Hide;
+                InputController.Instance.OnTap -= Hide;
             }
                 
         }

@@ -17,7 +17,7 @@ namespace BravoVio.ZenBox.Player
 
         private void Awake()
         {
-            ZenBoxSingleton<InputController>.Instance.OnTap += Hide;
+            InputController.Instance.OnTap += Hide;
         }
 
         private void Hide(Vector3 obj)

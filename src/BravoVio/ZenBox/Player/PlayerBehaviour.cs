@@ -63,13 +63,13 @@ namespace BravoVio.ZenBox.Player
             defaultScale = transform.localScale;
             // Runs before Spawn so the current skin, and with it the view, is in place before
             // Spawn scales it.
-            ZenBoxSingleton<GamestateController>.Instance.SetCurrentItems();
+            GamestateController.Instance.SetCurrentItems();
             Spawn();
             Movement.Prepare(this);
         }
         private void Start()
         {
-            ZenBoxSingleton<CameraFollowBehaviour>.Instance.SetTarget(transform);
+            CameraFollowBehaviour.Instance.SetTarget(transform);
         }
 
         void Update()
@@ -108,7 +108,7 @@ namespace BravoVio.ZenBox.Player
             // Multiplies alpha by zero and keeps RGB; Reset restores it from defaultGlowColor.
             glowMaterial.color *= new Color(1f, 1f, 1f, 0f);
             ChangeLayerToPlatform();
-            ZenBoxSingleton<Sound>.Instance.PlaySound(SoundType.Kill);
+            Sound.Instance.PlaySound(SoundType.Kill);
 
             SpawnParticle();
 
@@ -131,7 +131,7 @@ namespace BravoVio.ZenBox.Player
 
         public void KillPlayer()
         {
-            ZenBoxSingleton<Sound>.Instance.PlaySound(SoundType.Kill);
+            Sound.Instance.PlaySound(SoundType.Kill);
 
             killSequence.Kill(true);
             killSequence = DOTween.Sequence();
@@ -160,7 +160,7 @@ namespace BravoVio.ZenBox.Player
             while (score > 0)
             {
                 score--;
-                ZenBoxSingleton<GameMaster>.Instance.Score(1);
+                GameMaster.Instance.Score(1);
                 // Tries to spawn platforms after every single point so the level keeps up with
                 // each increment.
                 GameMaster.LevelGenerator.TrySpawnNextPlatforms();
@@ -172,7 +172,7 @@ namespace BravoVio.ZenBox.Player
             isDead = true;
             isSpawned = false;
             Movement.Stop();
-            ZenBoxSingleton<GameMaster>.Instance.GameOver();
+            GameMaster.Instance.GameOver();
         }
 
 
