@@ -427,7 +427,7 @@ namespace GameHost
 
 			Set(master, "uiFont", font, "player", player, "levelGenerator", levels, "environmentGenerator", environment, "tapMarker", tapMarker);
 			Child("ConsoleManager", null, Vector3.zero, 0, typeof(ConsoleManager));
-			Child("Analytics", null, Vector3.zero, 0, typeof(ZenboxAnalyticsController));
+			Child("Analytics", null, Vector3.zero, 0, typeof(ZenBoxAnalyticsController));
 			Child("ScreenShot", null, Vector3.zero, 0, typeof(ScreenShot));
 		}
 

@@ -21,7 +21,7 @@ namespace H.Common
         static ScenesModule scenes;
         static LeaderboardsModule leaderboards;
         static AdsModule ads;
-        static InterstitialModule interstital;
+        static InterstitialModule interstitial;
         static AnalyticsModule analytics;
         static AudioModule audio;
         static DevelopmentModule development;
@@ -36,7 +36,7 @@ namespace H.Common
         public static ScenesModule Scenes => Get(ref scenes);
         public static LeaderboardsModule Leaderboards => Get(ref leaderboards);
         public static AdsModule Ads => Get(ref ads);
-        public static InterstitialModule Interstital => Get(ref interstital);
+        public static InterstitialModule Interstitial => Get(ref interstitial);
         public static AnalyticsModule Analytics => Get(ref analytics);
         public static AudioModule Audio => Get(ref audio);
         public static DevelopmentModule Development => Get(ref development);
@@ -63,7 +63,7 @@ namespace H.Common
             scenes = null;
             leaderboards = null;
             ads = null;
-            interstital = null;
+            interstitial = null;
             analytics = null;
             audio = null;
             development = null;

@@ -117,16 +117,16 @@ namespace BravoVio.ZenBox.Core
 			TweenAudioSources(menuMusicSource, gameplayMusicSource, gameplayMusicVolume, delay);
 		}
 
-		private void TweenAudioSources(AudioSource startingSoruce, AudioSource targetSource, float targetVolume, float delay = 0f)
+		private void TweenAudioSources(AudioSource startingSource, AudioSource targetSource, float targetVolume, float delay = 0f)
 		{
 			// Killing both sources' tweens first stops an earlier crossfade from fighting this
 			// one.
-			startingSoruce.DOKill();
+			startingSource.DOKill();
 			targetSource.DOKill();
 			targetSource.Play();
 			// Unscaled time lets the crossfade run while paused. The fading source is paused, not
 			// stopped, so it resumes where it left off.
-			startingSoruce.DOFade(0, tweenDuration).SetUpdate(true).OnComplete(startingSoruce.Pause).SetDelay(delay);
+			startingSource.DOFade(0, tweenDuration).SetUpdate(true).OnComplete(startingSource.Pause).SetDelay(delay);
 			targetSource.DOFade(targetVolume, tweenDuration).SetUpdate(true).SetDelay(delay);
 		}
 
@@ -164,8 +164,7 @@ namespace BravoVio.ZenBox.Core
 
 		private static int GetRandomIndex(int range)
 		{
-			int month = rnd.Next(range);
-			return month;
+			return rnd.Next(range);
 		}
 
 		/// <summary>

@@ -146,14 +146,14 @@ namespace BravoVio.ZenBox.Extensions
         /// Uses a StringBuilder to create a nicer version
         /// of the List's ToString() method
         /// </summary>
-        public static string ToStringFull<T>(this List<T> predicate)
+        public static string ToStringFull<T>(this List<T> collection)
         {
-            if (predicate == null)
+            if (collection == null)
             {
                 return "null";
             }
 
-            if (predicate.Count <= 0)
+            if (collection.Count <= 0)
             {
                 return "[]";
             }
@@ -163,14 +163,14 @@ namespace BravoVio.ZenBox.Extensions
 
             // The last item is added separately so no trailing separator is written, for example [
             // 1, 2, 3 ].
-            var last = predicate.Count - 1;
+            var last = collection.Count - 1;
             for (var i = 0; i < last; ++i)
             {
-                builder.Append(predicate[i]);
+                builder.Append(collection[i]);
                 builder.Append(", ");
             }
 
-            builder.Append(predicate[last]);
+            builder.Append(collection[last]);
             builder.Append(" ]");
 
             return builder.ToString();

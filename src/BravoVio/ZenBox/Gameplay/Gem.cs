@@ -53,13 +53,13 @@ namespace BravoVio.ZenBox.Gameplay
         {
             gemTransform.DOKill(true);
             glow.InstantDespawn();
-            Sequence s = DOTween.Sequence();
-            s.Append(gemTransform.DOLocalMoveY(1.5f, 0.4f).SetEase(Ease.OutBack));
+            var sequence = DOTween.Sequence();
+            sequence.Append(gemTransform.DOLocalMoveY(1.5f, 0.4f).SetEase(Ease.OutBack));
             // The scale grows by 0.5 from 0.2 s to 0.4 s while the gem rises, then shrinks to
             // zero.
-            s.Join(gemTransform.DOScale(0.5f, 0.2f).SetRelative().SetDelay(0.2f));
-            s.Append(gemTransform.DOScale(0f, 0.2f));
-            s.OnComplete(Despawn);
+            sequence.Join(gemTransform.DOScale(0.5f, 0.2f).SetRelative().SetDelay(0.2f));
+            sequence.Append(gemTransform.DOScale(0f, 0.2f));
+            sequence.OnComplete(Despawn);
         }
 
         private void TryDespawn(Vector3 playerPosition)
@@ -127,9 +127,9 @@ namespace BravoVio.ZenBox.Gameplay
         {
             glow.gameObject.Activate();
 
-            Sequence s = DOTween.Sequence();
-            s.Append(gemTransform.DOScale(1f, 1f).SetEase(Ease.OutBack));
-            s.OnComplete(Float);
+            var sequence = DOTween.Sequence();
+            sequence.Append(gemTransform.DOScale(1f, 1f).SetEase(Ease.OutBack));
+            sequence.OnComplete(Float);
         }
 
         private void ResetGem()

@@ -7,7 +7,7 @@ namespace BravoVio.ZenBox.Platforms
     {
         public float TargetPositionY { get; set; }
 
-        public override void PlaySpawnAnimation(bool animatede)
+        public override void PlaySpawnAnimation(bool animated)
         {
             // Completes any running tween first so its OnComplete cannot fire after the position
             // is reset.

@@ -13,19 +13,19 @@ namespace BravoVio.ZenBox.Platforms
         {
             stageElements = new List<SortedPlatforms>();
 
-            foreach (Transform tTransform in transform)
+            foreach (Transform child in transform)
             {
                 // Every child must carry a PlatformBase, otherwise reading platform.Position
                 // throws.
-                PlatformBase platform = tTransform.gameObject.GetComponent<PlatformBase>();
+                PlatformBase platform = child.gameObject.GetComponent<PlatformBase>();
 
-                SortedPlatforms SP = new SortedPlatforms();
-                SP.position = platform.Position;
-                SP.platformType = platform.Type;
+                SortedPlatforms sortedPlatform = new SortedPlatforms();
+                sortedPlatform.position = platform.Position;
+                sortedPlatform.platformType = platform.Type;
                 // Each child's name must start with an integer followed by '_', otherwise
                 // int.Parse throws.
-                SP.sortOrder = int.Parse(tTransform.gameObject.name.Split('_')[0]);
-                stageElements.Add(SP);
+                sortedPlatform.sortOrder = int.Parse(child.gameObject.name.Split('_')[0]);
+                stageElements.Add(sortedPlatform);
             }
 
             // Size comes from the last child only, plus one on each axis, so that child must sit

@@ -30,7 +30,7 @@ namespace BravoVio.ZenBox.Player
             InputController.Instance.OnTap += Hide;
         }
 
-        private void Hide(Vector3 obj)
+        private void Hide(Vector3 tapPosition)
         {
             // Taps before the player reaches the trigger are ignored; the first tap afterwards
             // removes the trigger.

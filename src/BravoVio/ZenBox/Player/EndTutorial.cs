@@ -20,7 +20,7 @@ namespace BravoVio.ZenBox.Player
             InputController.Instance.OnTap += Hide;
         }
 
-        private void Hide(Vector3 obj)
+        private void Hide(Vector3 tapPosition)
         {
             if (isPassed)
             {

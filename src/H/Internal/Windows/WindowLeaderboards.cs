@@ -306,13 +306,13 @@ namespace H.Internal.Windows
 		{
 			base.OnHide();
 			// Drops any pending subscriptions so a hidden window gets no fetch callbacks.
-			TryUpinFetchingAction();
+			TryUnsubscribeFetchingActions();
 		}
 
 		void OnDestroy()
 		{
 			BreakOfflineModeCoroutine();
-			TryUpinFetchingAction();
+			TryUnsubscribeFetchingActions();
 		}
 
 		void BreakOfflineModeCoroutine()
@@ -324,7 +324,7 @@ namespace H.Internal.Windows
 			}
 		}
 
-		void TryUpinFetchingAction()
+		void TryUnsubscribeFetchingActions()
 		{
 			if (isFetchingBestScore)
 			{

@@ -4,10 +4,10 @@ using BravoVio.ZenBox.Saves;
 
 namespace BravoVio.ZenBox.Scripts.Analytics
 {
-	public class ZenboxAnalyticsController : BaseAnalyticsController
+	public class ZenBoxAnalyticsController : BaseAnalyticsController
 	{
 		void Awake() {
-			CheckForOtherInstances<ZenboxAnalyticsController>();
+			CheckForOtherInstances<ZenBoxAnalyticsController>();
 		}
 
 		protected override void OnGameplayStart() {

@@ -17,13 +17,13 @@ namespace BravoVio.ZenBox.Scripts.Effects
             // the wave is reused.
             wave.color = new Color(wave.color.r, wave.color.g, wave.color.b, 1f);
             
-            var sqnc = DOTween.Sequence();
-            sqnc.Append(transform.DOScale(Vector3.one * 5, 1f).SetEase(Ease.OutBack));
-            sqnc.Join(wave.DOFade(0, 1f).SetEase(Ease.Flash, 3f, 1f));
-            sqnc.OnComplete(Hide);
+            var sequence = DOTween.Sequence();
+            sequence.Append(transform.DOScale(Vector3.one * 5, 1f).SetEase(Ease.OutBack));
+            sequence.Join(wave.DOFade(0, 1f).SetEase(Ease.Flash, 3f, 1f));
+            sequence.OnComplete(Hide);
             // Runs on unscaled time, so the tap effect still animates while the game is paused
             // with timeScale 0.
-            sqnc.SetUpdate(true);
+            sequence.SetUpdate(true);
         }
 
         private void Hide()

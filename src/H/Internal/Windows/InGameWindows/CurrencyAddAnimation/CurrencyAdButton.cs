@@ -35,7 +35,7 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 
 			// Hides itself when no currency ad can be shown. Otherwise it logs the impression and
 			// shows the configured amount.
-			if (!HCommon.Interstital.CanShowCurrencyAd())
+			if (!HCommon.Interstitial.CanShowCurrencyAd())
 			{
 				gameObject.SetActive(false);
 				return;
@@ -51,7 +51,7 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 		[UsedImplicitly]
 		public void OnClick()
 		{
-			HCommon.Interstital.ShowCurrencyAd(OnAddCurrency);
+			HCommon.Interstitial.ShowCurrencyAd(OnAddCurrency);
 			AnalyticsLog("reward_clicked");
 			// Disabled right after the tap so the reward cannot be requested twice from this
 			// button.
