@@ -52,7 +52,7 @@ namespace BravoVio.ZenBox.Core
 		/// Tutorial mode holds until the "Tutorial" key is set to 1; a missing key counts as
 		/// tutorial.
 		/// </summary>
-		public static bool Tutorial => PlayerPrefs.GetInt("Tutorial", 0) == 0;
+		public static bool Tutorial => PlayerPrefs.GetInt(TUTORIAL, 0) == 0;
 		public bool IsInGameplay => isInGameplay;
 
 		#endregion
@@ -117,7 +117,7 @@ namespace BravoVio.ZenBox.Core
 		{
 			// Kills any leftover "Slowmotion" tween before resetting timeScale, so it cannot
 			// change the speed again afterwards.
-			DG.Tweening.DOTween.Kill("Slowmotion");
+			DOTween.Kill("Slowmotion");
 			LevelGenerator.PrepareLevel();
 			Time.timeScale = 1;
 		}

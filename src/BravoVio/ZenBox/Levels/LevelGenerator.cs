@@ -374,7 +374,7 @@ namespace BravoVio.ZenBox.Levels
         
         private IEnumerator BlinkWave()
         {
-            var wave = Spawn<WaveEffect>(waveEffect.gameObject);
+            var wave = Spawn<WaveEffect>(waveEffect);
             wave.transform.position = GameMaster.Player.transform.position;
             yield return new WaitForSeconds(1f);
             // The wave goes back to the pool after one second, whatever state its animation is in.

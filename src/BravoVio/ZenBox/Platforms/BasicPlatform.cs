@@ -16,7 +16,7 @@ namespace BravoVio.ZenBox.Platforms
         {
             // The marker starts hidden on each enable, so a pooled platform never reuses an old
             // marker.
-            sqareMarker.gameObject.Deactivate();
+            sqareMarker.Deactivate();
 
             base.OnEnable();
         }
@@ -31,7 +31,7 @@ namespace BravoVio.ZenBox.Platforms
 
         private void ShowMarker()
         {
-            sqareMarker.gameObject.Activate();
+            sqareMarker.Activate();
         }
 
         void OnTriggerExit(Collider other)
@@ -86,7 +86,7 @@ namespace BravoVio.ZenBox.Platforms
         private IEnumerator HideMarkerWithDelay(float duration)
         {
             yield return new WaitForSeconds(duration);
-            sqareMarker.gameObject.Deactivate();
+            sqareMarker.Deactivate();
         }
     }
 }

@@ -77,7 +77,7 @@ namespace BravoVio.ZenBox.Platforms
         {
             // Infinite loops cannot be completed, so the flame tweens are rewound to their start
             // height and then killed; a pooled object keeps neither the loop nor the lowered flames.
-            lavaFlames.ForEach(x => { x.transform.DORewind(); x.transform.DOKill(); });
+            lavaFlames.ForEach(x => { x.DORewind(); x.DOKill(); });
         }
 
         private void MoveFlames()

@@ -82,8 +82,6 @@ namespace BravoVio.ZenBox.Platforms
                 return;
             }
 
-            float y = transform.position.y;
-
             // DOKill(true) completes any earlier tween, so its callbacks run before the platform
             // is moved down.
             transform.DOKill(true);

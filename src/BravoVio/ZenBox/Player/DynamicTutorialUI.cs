@@ -49,14 +49,14 @@ namespace BravoVio.ZenBox.Player
         private void Hide(Vector3 tapPosition)
         {
             // Any tap hides both the prompt and the finish text, whether or not they are showing.
-            panel.gameObject.Deactivate();
+            panel.Deactivate();
             tutorialEndText.gameObject.Deactivate();
         }
 
         private void Show(string text)
         {
             tutorialInfo.text = text;
-            panel.gameObject.Activate();
+            panel.Activate();
         }
     }
 }

@@ -54,9 +54,8 @@ namespace BravoVio.ZenBox.Prefabs
         }
 
         //Disables and push object to right queue
-        public void Despawn(GameObject target)
+        public void Despawn(GameObject despawnedObject)
         {
-            GameObject despawnedObject = target;
             string despawnedName = despawnedObject.name;
 
             if (!despawnedObjects.ContainsKey(despawnedName))

@@ -1,3 +1,4 @@
+using H.Common;
 using JetBrains.Annotations;
 using UnityEngine;
 
@@ -9,8 +10,8 @@ namespace H.Internal.Windows
 		public void OpenCustomization()
 		{
 			// Passes the local save to the customization window.
-			Common.GameSaveData gameSave = Common.HCommon.Save.GetLocalGameSave<Common.GameSaveData>();
-			Common.HCommon.Windows.OpenCustomization(gameSave);
+			GameSaveData gameSave = HCommon.Save.GetLocalGameSave<Common.GameSaveData>();
+			HCommon.Windows.OpenCustomization(gameSave);
 		}
 	}
 }

@@ -151,7 +151,7 @@ namespace H.Internal.Windows
 			while (listContent.childCount > 0)
 			{
 				Transform node = listContent.GetChild(0);
-				node.transform.SetParent(null);
+				node.SetParent(null);
 				Object.Destroy(node.gameObject);
 			}
 		}

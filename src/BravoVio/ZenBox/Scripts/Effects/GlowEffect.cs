@@ -24,7 +24,7 @@ namespace BravoVio.ZenBox.Scripts.Effects
 
 		void OnEnable()
 		{
-			transform.gameObject.Activate();
+			gameObject.Activate();
 			transform.localScale = Vector3.zero;
 			// Killing the old tween stops a leftover idle loop from stacking on the new one; it is
 			// not completed, which would undo the zero scale.

@@ -70,12 +70,11 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 
 		private void AnalyticsLog(string eventType)
 		{
-			string eventName = eventType;
 			string fromScreen = AnalyticsConst.VALUE_GAMEPLAY;
 			string viaUi = AnalyticsConst.VALUE_RESULT;
 			Dictionary<string, object> customData = new Dictionary<string, object>();
 			customData.Add(AnalyticsConst.PARAM_VALUE, Config.CurrencyAdValue);
-			HCommon.Analytics.LogCustomEvent(new CustomEventData(eventName, fromScreen, viaUi, customData, AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer));
+			HCommon.Analytics.LogCustomEvent(new CustomEventData(eventType, fromScreen, viaUi, customData, AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer));
 		}
 	}
 }
