@@ -16,11 +16,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class G : IDisposable
+public abstract class GameFixture : IDisposable
 {
 	protected readonly string Dir = Path.Combine(Path.GetTempPath(), "gt_" + Guid.NewGuid().ToString("N"));
 
-	protected G()
+	protected GameFixture()
 	{
 		(AdNetwork.Ready, AdNetwork.Result, LeaderboardServer.Offline, Store.AnswerPaidForTests) = (true, AdOutcome.Finished, false, false);
 		AnalyticsBackend.Events.Clear();
@@ -35,24 +35,24 @@ public abstract class G : IDisposable
 	}
 
 	const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-	static FieldInfo Fi(Type t, string n) => t.GetField(n, All) ?? Fi(t.BaseType, n);
-	public static object F(object o, string n) => Fi(o.GetType(), n).GetValue(o);
-	public static TV F<TV>(object o, string n) => (TV)F(o, n);
-	public static void S(object o, string n, object v) => Fi(o.GetType(), n).SetValue(o, v);
+	static FieldInfo FindField(Type t, string n) => t.GetField(n, All) ?? FindField(t.BaseType, n);
+	public static object Field(object o, string n) => FindField(o.GetType(), n).GetValue(o);
+	public static TV Field<TV>(object o, string n) => (TV)Field(o, n);
+	public static void SetField(object o, string n, object v) => FindField(o.GetType(), n).SetValue(o, v);
 	public static object Call(object o, string n, params object[] a) => o.GetType().GetMethod(n, All).Invoke(o, a);
 
-	public static GameMaster GM => GameMaster.Instance;
-	public static PlayerBehaviour P => GameMaster.Player;
-	public static PlayerMovement M => P.Movement;
+	public static GameMaster Master => GameMaster.Instance;
+	public static PlayerBehaviour Player => GameMaster.Player;
+	public static PlayerMovement Movement => Player.Movement;
 	public static ZenBoxSaveData Save => HCommon.Save.GetGameSave<ZenBoxSaveData>();
 	public static long Wallet => HCommon.Shop.GetSoftCurrency();
-	public static TW Win<TW>() where TW : WindowFromPoint => HCommon.Windows.GetWindow<TW>();
+	public static TW Window<TW>() where TW : WindowFromPoint => HCommon.Windows.GetWindow<TW>();
 	public static string Scene => SceneManager.GetActiveScene().name;
-	public static string Hud => F<Text>(HCommon.GameplayInterface, "scoreText").text;
-	public static Vector3 Target => F<Vector3>(M, "currentPosition");
+	public static string Hud => Field<Text>(HCommon.GameplayInterface, "scoreText").text;
+	public static Vector3 Target => Field<Vector3>(Movement, "currentPosition");
 	public static bool Has(string s) => Game.Screen().Contains(s);
-	public static int Rank(ZenBoxSaveData s) => F<int>(s, "rank");
-	public static int GamesPlayed(ZenBoxSaveData s) => F<int>(s, "gamesPlayed");
+	public static int Rank(ZenBoxSaveData s) => Field<int>(s, "rank");
+	public static int GamesPlayed(ZenBoxSaveData s) => Field<int>(s, "gamesPlayed");
 
 	// The signed-in user's score on the leaderboard server (the stand-in answers at once), null when none.
 	public static long? Posted()
@@ -77,11 +77,11 @@ public abstract class G : IDisposable
 		if (!tutorial) PlayerPrefs.SetInt("Tutorial", 1);
 		Game.Start();
 		Assert.True(Game.Click("play"));
-		Until(() => Scene == Game.GameSceneName && P.IsSpawned);
+		Until(() => Scene == Game.GameSceneName && Player.IsSpawned);
 	}
 
 	// The restarted scene's cube has landed.
-	public static void NewRun(object old) => Until(() => GM != null && !ReferenceEquals(GameMaster.LevelGenerator, old) && P.IsSpawned);
+	public static void NewRun(object old) => Until(() => Master != null && !ReferenceEquals(GameMaster.LevelGenerator, old) && Player.IsSpawned);
 
 	// The game save as stored: prefs reloaded from disk into a fresh save module.
 	public static ZenBoxSaveData Reloaded()
@@ -91,9 +91,9 @@ public abstract class G : IDisposable
 	}
 
 	// Result window open; its bottom buttons show after 30% of the continue countdown.
-	public static void Over()
+	public static void WaitForResultWindow()
 	{
-		Until(() => Win<WindowResult>() != null, 30);
+		Until(() => Window<WindowResult>() != null, 30);
 		Game.Wait(1.6f);
 	}
 
@@ -105,11 +105,11 @@ public abstract class G : IDisposable
 		Until(() =>
 		{
 			if (cond()) return true;
-			Assert.False(P.IsDead, "cube died");
-			if (Target.Equals(last) || !P.IsSpawned) return false;
+			Assert.False(Player.IsDead, "cube died");
+			if (Target.Equals(last) || !Player.IsSpawned) return false;
 			last = Target;
 			var (x, z) = Cell(last);
-			bool right = (int)F(M, "currentDirection") == 0;
+			bool right = (int)Field(Movement, "currentDirection") == 0;
 			int dx = right ? 0 : 1, dz = 1 - dx;
 			bool Path(int cx, int cz) => "#T".Contains(Game.Cell(cx, cz));
 			bool tap = Game.Cell(x, z) == 'T' ? jump && Path(x + 3 * dx, z + 3 * dz) : turn && !Path(x + dx, z + dz) && Path(x + dz, z + dx);

@@ -10,10 +10,10 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class Library : G
+public class Library : GameFixture
 {
 	[Fact]
-	public void J26_CollectionExtensions()
+	public void CollectionExtensions()
 	{
 		var list = new List<int> { 1, 2, 3 };
 		var dict = new Dictionary<string, int> { { "a", 1 }, { "b", 2 } };
@@ -39,7 +39,7 @@ public class Library : G
 	}
 
 	[Fact]
-	public void J27_GameObjectAndCameraExtensions()
+	public void GameObjectAndCameraExtensions()
 	{
 		var g = new GameObject("g");
 		g.Deactivate();
@@ -65,7 +65,7 @@ public class Library : G
 	}
 
 	[Fact]
-	public void J28_Utilities()
+	public void Utilities()
 	{
 		var (f, n, seen) = (new MinMaxFloat(1, 2), new MinMaxInt { min = 1, max = 3 }, new SortedSet<int>());
 		for (int i = 0; i < 100; i++)

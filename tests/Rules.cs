@@ -19,81 +19,81 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class Rules : G
+public class Rules : GameFixture
 {
 	static string Board => HCommon.Config.GetGameConfig().GameName;
 	static string Me => HFramework.Auth.CurrentUser.UId;
 
 	[Theory, InlineData(0, 0), InlineData(1, 1), InlineData(3, 1)]
-	public void R01_TapQueueAndTurn(int taps, int queued)
+	public void TapQueueAndTurn(int taps, int queued)
 	{
 		Begin();
 		Game.Tap();
 		Game.Tap();
 		Until(() => Target.z == 1);
-		Assert.Equal(0, F<int>(M, "tapQueue"));
+		Assert.Equal(0, Field<int>(Movement, "tapQueue"));
 		for (int i = 0; i < taps; i++) Game.Tap();
-		Assert.Equal(queued, F<int>(M, "tapQueue"));
+		Assert.Equal(queued, Field<int>(Movement, "tapQueue"));
 		Until(() => Target.z != 1 || Target.x != 0);
 		Assert.Equal(queued > 0 ? (1, 1) : (0, 2), Cell(Target));
 	}
 
 	[Fact]
-	public void R02_RespawnPastLavaAfterContinue()
+	public void RespawnPastLavaAfterContinue()
 	{
 		Begin();
 		Game.Tap();
 		bool right = true;
-		M.OnMakeStep += _ => right = (int)F(M, "currentDirection") == 0;
-		Drive(() => P.IsDead, 60, jump: false);
-		var (x, z) = Cell(P.transform.position);
+		Movement.OnMakeStep += _ => right = (int)Field(Movement, "currentDirection") == 0;
+		Drive(() => Player.IsDead, 60, jump: false);
+		var (x, z) = Cell(Player.transform.position);
 		var at = right ? (x, z + 2) : (x + 2, z);
 		Assert.Equal('~', Game.Cell(x, z));
-		Assert.Equal(at, Cell(M.RespawnPosition));
+		Assert.Equal(at, Cell(Movement.RespawnPosition));
 		Assert.Contains(Game.Cell(at.Item1, at.Item2), "#T");
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Assert.True(Game.Click("continue"));
-		Until(() => P.IsSpawned);
-		Assert.Equal(at, Cell(P.transform.position));
+		Until(() => Player.IsSpawned);
+		Assert.Equal(at, Cell(Player.transform.position));
 		long s = HCommon.GameplayInterface.Score;
 		Game.Tap();
 		Drive(() => HCommon.GameplayInterface.Score >= s + 4);
 	}
 
 	[Fact]
-	public void R03_NoUnlockInTutorial()
+	public void NoUnlockInTutorial()
 	{
 		Begin(true);
 		var lg = GameMaster.LevelGenerator;
-		for (int i = 0; i < 9; i++) GM.Score(1);
-		Assert.Equal((0, 3), (F<int>(BackgroundController.Instance, "currentColorIndex"), F<int>(lg, "platformsCount")));
-		GM.Score(1);
-		Assert.NotEqual(0, F<int>(BackgroundController.Instance, "currentColorIndex"));
-		Assert.Equal(3, F<int>(lg, "platformsCount"));
+		for (int i = 0; i < 9; i++) Master.Score(1);
+		Assert.Equal((0, 3), (Field<int>(BackgroundController.Instance, "currentColorIndex"), Field<int>(lg, "platformsCount")));
+		Master.Score(1);
+		Assert.NotEqual(0, Field<int>(BackgroundController.Instance, "currentColorIndex"));
+		Assert.Equal(3, Field<int>(lg, "platformsCount"));
 	}
 
 	[Fact]
-	public void R04_DifficultyClamps()
+	public void DifficultyClamps()
 	{
 		Begin();
 		Game.Tap();
 		var lg = GameMaster.LevelGenerator;
 		for (int i = 0; i < 3; i++)
 		{
-			for (int j = 0; j < 10; j++) GM.Score(1);
+			for (int j = 0; j < 10; j++) Master.Score(1);
 			float t = Time.unscaledTime + 2.1f;
 			Drive(() => Time.unscaledTime >= t);
 		}
 		Assert.Equal(5.5f, Camera.main.orthographicSize, 3);
-		for (int j = 0; j < 70; j++) GM.Score(1);
-		Assert.Equal((7, 75f), (F<int>(lg, "platformsCount"), F<float>(lg, "minChanceToChangeDirection")));
+		for (int j = 0; j < 70; j++) Master.Score(1);
+		Assert.Equal((7, 75f), (Field<int>(lg, "platformsCount"), Field<float>(lg, "minChanceToChangeDirection")));
 		var d = GameMaster.Difficulty;
-		S(M, "stepTime", d.MinimumStepTime + 0.002f);
+		SetField(Movement, "stepTime", d.MinimumStepTime + 0.002f);
 		int n = 0;
-		M.OnMakeStep += _ => n++;
+		Movement.OnMakeStep += _ => n++;
 		Drive(() => n == 2);
-		Assert.Equal(d.MinimumStepTime, M.StepTime);
-		Assert.Equal(100f / 120 * d.MaximumStepTime / d.MinimumStepTime, F<AudioSource>(Sound.Instance, "gameplayMusicSource").pitch, 3);
+		Assert.Equal(d.MinimumStepTime, Movement.StepTime);
+		Assert.Equal(100f / 120 * d.MaximumStepTime / d.MinimumStepTime, Field<AudioSource>(Sound.Instance, "gameplayMusicSource").pitch, 3);
 	}
 
 	[Theory]
@@ -101,19 +101,19 @@ public class Rules : G
 	[InlineData("ShouldSpawnGem", "chanceToSpawnGems", 100f, 10f)]
 	[InlineData("TryChangeDirection", "chanceToChangeDirection", 0f, 10f)]
 	[InlineData("TryChangeDirection", "chanceToChangeDirection", 100f, 30f)]
-	public void R05_GemAndTurnChances(string rule, string chance, float before, float after)
+	public void GemAndTurnChances(string rule, string chance, float before, float after)
 	{
 		Begin();
 		var lg = GameMaster.LevelGenerator;
-		S(lg, chance, before);
-		var dir = F(lg, "currentDirection");
+		SetField(lg, chance, before);
+		var dir = Field(lg, "currentDirection");
 		var hit = Call(lg, rule);
-		Assert.Equal(before == 100, hit is bool b ? b : !dir.Equals(F(lg, "currentDirection")));
-		Assert.Equal(after, F<float>(lg, chance));
+		Assert.Equal(before == 100, hit is bool b ? b : !dir.Equals(Field(lg, "currentDirection")));
+		Assert.Equal(after, Field<float>(lg, chance));
 	}
 
 	[Fact]
-	public void R06_EqualBestNotSaved()
+	public void EqualBestNotSaved()
 	{
 		Save.SetBestScore(10, true);
 		Begin();
@@ -123,7 +123,7 @@ public class Rules : G
 	}
 
 	[Fact]
-	public void R07_PaidPackAddsItsAmount()
+	public void PaidPackAddsItsAmount()
 	{
 		Store.AnswerPaidForTests = true;
 		Begin();
@@ -133,7 +133,7 @@ public class Rules : G
 	}
 
 	[Fact]
-	public void R08_SaveRoundTripAndMerge()
+	public void SaveRoundTripAndMerge()
 	{
 		var s = Save;
 		s.SetBestScore(42, false);
@@ -157,7 +157,7 @@ public class Rules : G
 	}
 
 	[Fact]
-	public void R09_PoolReusesDespawned()
+	public void PoolReusesDespawned()
 	{
 		Begin();
 		var lg = GameMaster.LevelGenerator;
@@ -177,7 +177,7 @@ public class Rules : G
 		lg.IncreaseDifficulty();
 		lg.IncreaseDifficulty();
 		for (int i = 0; i < 80 && lava == null; i++) { lg.TrySpawnNextPlatforms(); lava = Object.FindObjectsOfType<LavaPlatform>().Except(old).FirstOrDefault(); }
-		var flames = F<List<Transform>>(lava, "lavaFlames");
+		var flames = Field<List<Transform>>(lava, "lavaFlames");
 		var start = flames.Select(f => f.localPosition.y).ToArray();
 		Game.Wait(1.8f);
 		Assert.NotEqual(start, flames.Select(f => f.localPosition.y));
@@ -189,7 +189,7 @@ public class Rules : G
 	[InlineData(true, 40, 30, 2)]
 	[InlineData(false, 20, 0, 0)]
 	[InlineData(false, 60, 0, 1)]
-	public void R10_LeaderboardSync(bool listed, long local, long server, int rank)
+	public void LeaderboardSync(bool listed, long local, long server, int rank)
 	{
 		LeaderboardServer.Post(Board, "a", "Ann", 50);
 		if (listed) LeaderboardServer.Post(Board, Me, "Guest", server);
@@ -198,59 +198,59 @@ public class Rules : G
 		Game.Wait(2);
 		long best = Math.Max(local, server);
 		Assert.Equal((best, best), (Posted(), Save.GetBestScore()));
-		Assert.Equal(best.ToString(), F<Text>(Win<WindowLeaderboards>(), "playerScoreField").text);
+		Assert.Equal(best.ToString(), Field<Text>(Window<WindowLeaderboards>(), "playerScoreField").text);
 		Assert.Equal(rank, Rank(Reloaded()));
 	}
 
 	[Fact]
-	public void R11_LeaderboardOfflineAndCloseFromResult()
+	public void LeaderboardOfflineAndCloseFromResult()
 	{
 		(AdNetwork.Ready, LeaderboardServer.Offline) = (false, true);
 		Begin();
 		Game.Tap();
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Assert.True(Game.Click("leaderboards"));
-		var w = Win<WindowLeaderboards>();
+		var w = Window<WindowLeaderboards>();
 		Game.Wait(1.9f);
 		Assert.False(Has("OFFLINE"));
 		Game.Wait(0.2f);
 		Assert.True(Has("OFFLINE"));
-		Assert.Equal(Save.GetBestScore().ToString(), F<Text>(w, "playerScoreField").text);
+		Assert.Equal(Save.GetBestScore().ToString(), Field<Text>(w, "playerScoreField").text);
 		Assert.True(Game.Click("close"));
 		var e = AnalyticsBackend.Events.Last();
 		Assert.Equal(("rank_closed", "game_end"), (e.Name, e.Params["extra"]));
 	}
 
 	[Fact]
-	public void R12_ContinueCountdown()
+	public void ContinueCountdown()
 	{
 		Begin();
 		Game.Tap();
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Game.Wait(1.4f);
 		Assert.True(Has("[CONTINUE]") && !Has("[RESTART]") && !Has("[+25]"));
 		Game.Wait(0.2f);
 		Assert.True(Has("[CONTINUE]") && Has("[RESTART]"));
 		Game.Wait(3.5f);
-		Assert.True(!Has("[CONTINUE]") && Has("[+25]") && Win<WindowResult>() != null);
+		Assert.True(!Has("[CONTINUE]") && Has("[+25]") && Window<WindowResult>() != null);
 	}
 
 	[Theory, InlineData(false), InlineData(true)]
-	public void R13_ContinueRefused(bool adReady)
+	public void ContinueRefused(bool adReady)
 	{
 		(AdNetwork.Ready, AdNetwork.Result) = (adReady, AdOutcome.Skipped);
 		Begin();
 		Game.Tap();
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Game.Wait(0.1f);
 		if (adReady) Assert.True(Game.Click("continue"));
 		Game.Wait(1.1f);
-		Assert.True(!Has("[CONTINUE]") && Has("[RESTART]") && Win<WindowResult>() != null && Time.timeScale == 0);
+		Assert.True(!Has("[CONTINUE]") && Has("[RESTART]") && Window<WindowResult>() != null && Time.timeScale == 0);
 		Assert.Equal(adReady, Has("[+25]"));
 	}
 
 	[Fact]
-	public void R14_SoundClipsCycleOrRandom()
+	public void SoundClipsCycleOrRandom()
 	{
 		Begin();
 		var played = HRunner.Instance.AudioSource.PlayedClips;
@@ -264,18 +264,18 @@ public class Rules : G
 	}
 
 	[Fact]
-	public void R16_UnknownColourFallsBackToDefaults()
+	public void UnknownColourFallsBackToDefaults()
 	{
 		Begin();
-		var (m, glow, def) = (F<Material>(P, "playerMaterial"), F<Material>(P, "glowMaterial"), F<PlayerBehaviour.ColorSet>(P, "defaultSet"));
-		P.SetPlayerColor("red");
+		var (m, glow, def) = (Field<Material>(Player, "playerMaterial"), Field<Material>(Player, "glowMaterial"), Field<PlayerBehaviour.ColorSet>(Player, "defaultSet"));
+		Player.SetPlayerColor("red");
 		Assert.NotEqual(def.TopColor, m.GetColor("_ColorG"));
-		P.SetPlayerColor("nope");
+		Player.SetPlayerColor("nope");
 		Assert.Equal((def.LeftColor, def.TopColor, def.RightColor, def.glowColor), (m.GetColor("_ColorR"), m.GetColor("_ColorG"), m.GetColor("_ColorB"), glow.GetColor("_Color")));
 	}
 
 	[Fact]
-	public void R17_NoBestMarkerAtFive()
+	public void NoBestMarkerAtFive()
 	{
 		Save.SetBestScore(5, true);
 		Begin();
@@ -284,14 +284,14 @@ public class Rules : G
 	}
 
 	[Fact]
-	public void R15_WindowBeingHiddenTakesNoPress()
+	public void WindowBeingHiddenTakesNoPress()
 	{
 		Begin();
 		Game.Tap();
 		int taps = 0;
 		InputController.Instance.OnTap += _ => taps++;
 		Assert.True(Game.Click("pause"));
-		var pause = Win<WindowPause>();
+		var pause = Window<WindowPause>();
 		void PressBesideButtons() { EngineHost.Press(new Vector2(100, 100)); EngineHost.Frame(); }
 		PressBesideButtons();
 		Assert.Equal(0, taps);
@@ -302,16 +302,16 @@ public class Rules : G
 	}
 
 	[Fact]
-	public void R18_ForcedGemAfterTenRows()
+	public void ForcedGemAfterTenRows()
 	{
 		Begin();
 		var lg = GameMaster.LevelGenerator;
-		S(lg, "chanceToSpawnGems", 0f);
+		SetField(lg, "chanceToSpawnGems", 0f);
 		var p = Object.FindObjectsOfType<BasicPlatform>().First(x => x.Type == PlatformType.Basic);
 		var forced = new PlatformContainer.SortedPlatforms { forceGem = true };
-		S(lg, "spawnedPlatformCount", 10);
+		SetField(lg, "spawnedPlatformCount", 10);
 		Call(lg, "SpawnGemOnPlatform", p, forced);
-		S(lg, "spawnedPlatformCount", 11);
+		SetField(lg, "spawnedPlatformCount", 11);
 		Call(lg, "SpawnGemOnPlatform", p, forced);
 		p.OnShow.Invoke();
 		Game.Wait(0.25f);

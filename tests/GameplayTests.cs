@@ -20,49 +20,49 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class GameJobs : G
+public class GameplayTests : GameFixture
 {
 	[Theory, InlineData(true), InlineData(false)]
-	public void J01_StartGame(bool firstRun)
+	public void StartGame(bool firstRun)
 	{
 		Begin(firstRun);
 		var lg = GameMaster.LevelGenerator;
 		Assert.Equal("0", Hud);
 		Assert.True(Has("TAP TO PLAY") && !Has("[PAUSE]"));
-		Assert.Equal(firstRun, ReferenceEquals(F(lg, "tutorialStartupPlatform"), F(lg, "lastPlatform")));
-		Assert.Equal(firstRun ? 9 : 11, F<int>(lg, "spawnedPlatformCount"));
-		Assert.Equal((0f, (0, 0)), (P.transform.position.y, Cell(P.transform.position)));
-		Assert.Same(P.transform, F(CameraFollowBehaviour.Instance, "target"));
-		var menu = F<AudioSource>(Sound.Instance, "menuMusicSource");
+		Assert.Equal(firstRun, ReferenceEquals(Field(lg, "tutorialStartupPlatform"), Field(lg, "lastPlatform")));
+		Assert.Equal(firstRun ? 9 : 11, Field<int>(lg, "spawnedPlatformCount"));
+		Assert.Equal((0f, (0, 0)), (Player.transform.position.y, Cell(Player.transform.position)));
+		Assert.Same(Player.transform, Field(CameraFollowBehaviour.Instance, "target"));
+		var menu = Field<AudioSource>(Sound.Instance, "menuMusicSource");
 		Assert.True(menu.isPlaying && menu.volume > 0.99f);
 	}
 
 	[Fact]
-	public void J02_TapToPlay()
+	public void TapToPlay()
 	{
 		Begin();
 		Game.Tap();
-		Assert.True(GM.IsInGameplay && !Has("TAP TO PLAY") && Has("[PAUSE]"));
+		Assert.True(Master.IsInGameplay && !Has("TAP TO PLAY") && Has("[PAUSE]"));
 		Assert.Single(Object.FindObjectsOfType<TapEffect>());
 		Until(() => Target.z == 1);
 		float t = Time.time;
 		Until(() => Target.z == 2);
 		Assert.InRange(Time.time - t, 0.58f, 0.62f);
-		var music = F<AudioSource>(Sound.Instance, "gameplayMusicSource");
+		var music = Field<AudioSource>(Sound.Instance, "gameplayMusicSource");
 		Assert.True(music.isPlaying && music.volume > 0.49f);
 	}
 
 	[Fact]
-	public void J03_WalkAndTurn()
+	public void WalkAndTurn()
 	{
 		Begin();
 		Game.Tap();
 		var lg = GameMaster.LevelGenerator;
 		var first = Object.FindObjectsOfType<BasicPlatform>().First(p => Cell(p.transform.position) == (0, 0));
-		var pool = F<Dictionary<string, Queue<GameObject>>>(lg, "despawnedObjects");
+		var pool = Field<Dictionary<string, Queue<GameObject>>>(lg, "despawnedObjects");
 		int landed = 0;
 		bool sankToPool = false;
-		M.OnMakeStep += _ => landed++;
+		Movement.OnMakeStep += _ => landed++;
 		Drive(() =>
 		{
 			sankToPool |= pool.TryGetValue("Basic(Clone)", out var q) && q.Contains(first.gameObject) && first.transform.position.y <= -10;
@@ -70,75 +70,75 @@ public class GameJobs : G
 		});
 		Game.Wait(0.05f);
 		Assert.Equal(landed.ToString(), Hud);
-		Assert.True(F<int>(lg, "spawnedPlatformCount") >= 11 + 15);
+		Assert.True(Field<int>(lg, "spawnedPlatformCount") >= 11 + 15);
 		Assert.True(sankToPool);
 	}
 
 	[Fact]
-	public void J04_Jump()
+	public void Jump()
 	{
 		Begin();
 		Game.Tap();
-		Drive(() => F<bool>(M, "shouldJump"), 60);
+		Drive(() => Field<bool>(Movement, "shouldJump"), 60);
 		long s = HCommon.GameplayInterface.Score;
-		var (from, dir) = (Target, F(M, "currentDirection"));
+		var (from, dir) = (Target, Field(Movement, "currentDirection"));
 		Drive(() => !Target.Equals(from));
 		var to = Target;
 		Assert.Equal(3f, (to - from).magnitude, 3);
-		Assert.Equal(dir, F(M, "currentDirection"));
+		Assert.Equal(dir, Field(Movement, "currentDirection"));
 		Drive(() => !Target.Equals(to));
 		Assert.Equal((s + 3).ToString(), Hud);
 	}
 
 	[Fact]
-	public void J05_Fall()
+	public void Fall()
 	{
 		Save.SetBestScore(2, true);
 		Begin();
 		Game.Tap();
-		Until(() => P.IsDead);
+		Until(() => Player.IsDead);
 		long s = HCommon.GameplayInterface.Score;
-		Assert.Equal('.', At(P.transform.position));
+		Assert.Equal('.', At(Player.transform.position));
 		Assert.True(s > 2);
 		Assert.Equal(s, Reloaded().GetBestScore());
 		Assert.Equal(s, Posted());
 		Game.Wait(0.9f);
-		Assert.Null(Win<WindowResult>());
-		Until(() => Win<WindowResult>() != null, 0.2f);
+		Assert.Null(Window<WindowResult>());
+		Until(() => Window<WindowResult>() != null, 0.2f);
 		Game.Wait(0.1f);
 		Assert.Equal(0, Time.timeScale);
 	}
 
 	[Fact]
-	public void J06_Lava()
+	public void Lava()
 	{
 		Begin();
 		Game.Tap();
-		Drive(() => P.IsDead, 60, jump: false);
-		Assert.Equal('~', At(P.transform.position));
+		Drive(() => Player.IsDead, 60, jump: false);
+		Assert.Equal('~', At(Player.transform.position));
 		Assert.Single(Object.FindObjectsOfType<ParticleDestructor>());
 		Assert.Equal(HCommon.GameplayInterface.Score, Save.GetBestScore());
-		Until(() => Win<WindowResult>() != null, 1.1f);
+		Until(() => Window<WindowResult>() != null, 1.1f);
 	}
 
 	[Fact]
-	public void J07_Difficulty()
+	public void Difficulty()
 	{
 		Begin();
 		Game.Tap();
 		var lg = GameMaster.LevelGenerator;
-		for (int i = 0; i < 10; i++) GM.Score(1);
+		for (int i = 0; i < 10; i++) Master.Score(1);
 		Game.Wait(2.1f);
-		Assert.NotEqual(0, F<int>(BackgroundController.Instance, "currentColorIndex"));
+		Assert.NotEqual(0, Field<int>(BackgroundController.Instance, "currentColorIndex"));
 		Assert.Equal(5.25f, Camera.main.orthographicSize, 3);
-		Assert.Equal((4, 40f), (F<int>(lg, "platformsCount"), F<float>(lg, "minChanceToChangeDirection")));
+		Assert.Equal((4, 40f), (Field<int>(lg, "platformsCount"), Field<float>(lg, "minChanceToChangeDirection")));
 		var max = GameMaster.Difficulty.MaximumStepTime;
-		Assert.True(M.StepTime < max);
-		Assert.Equal(100f / 120 * max / M.StepTime, F<AudioSource>(Sound.Instance, "gameplayMusicSource").pitch, 3);
+		Assert.True(Movement.StepTime < max);
+		Assert.Equal(100f / 120 * max / Movement.StepTime, Field<AudioSource>(Sound.Instance, "gameplayMusicSource").pitch, 3);
 	}
 
 	[Fact]
-	public void J08_Gems()
+	public void Gems()
 	{
 		Begin();
 		Game.Tap();
@@ -152,7 +152,7 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J09_BestScoreMarker()
+	public void BestScoreMarker()
 	{
 		Save.SetBestScore(8, true);
 		Begin();
@@ -161,74 +161,74 @@ public class GameJobs : G
 		var cell = Cell(marker.transform.position);
 		(int, int) at = (-1, -1);
 		var rows = new Dictionary<long, (int, int)>();
-		M.OnMakeStep += p => rows[HCommon.GameplayInterface.Score + 1] = Cell(p);
-		GM.OnBestScorePassed += () => at = Cell(Target);
+		Movement.OnMakeStep += p => rows[HCommon.GameplayInterface.Score + 1] = Cell(p);
+		Master.OnBestScorePassed += () => at = Cell(Target);
 		Game.Tap();
 		Drive(() => marker == null);
 		Assert.Equal((cell, cell), (at, rows[8]));
 	}
 
 	[Fact]
-	public void J10_Continue()
+	public void Continue()
 	{
 		Begin();
 		Game.Tap();
 		Game.Wait(1.5f);
-		float step = M.StepTime;
-		Until(() => P.IsDead);
+		float step = Movement.StepTime;
+		Until(() => Player.IsDead);
 		string score = Hud;
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Game.Wait(0.5f);
 		Assert.True(Has("[CONTINUE]") && !Has("[RESTART]"));
 		Assert.True(Game.Click("continue"));
 		Assert.True(Game.Command("click continue", out var blocked) && blocked == "an ad is playing");
-		Until(() => Win<WindowResult>() == null, 1.5f);
-		Until(() => P.IsSpawned);
+		Until(() => Window<WindowResult>() == null, 1.5f);
+		Until(() => Player.IsSpawned);
 		Assert.Equal((1f, score), (Time.timeScale, Hud));
-		Assert.True(Has("TAP TO CONTINUE") && M.StepTime > step);
-		Assert.Equal(Cell(M.RespawnPosition), Cell(P.transform.position));
+		Assert.True(Has("TAP TO CONTINUE") && Movement.StepTime > step);
+		Assert.Equal(Cell(Movement.RespawnPosition), Cell(Player.transform.position));
 		Game.Wait(1);
-		Assert.Equal(Cell(M.RespawnPosition), Cell(Target));
+		Assert.Equal(Cell(Movement.RespawnPosition), Cell(Target));
 		Game.Tap();
-		Until(() => P.IsDead);
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Player.IsDead);
+		Until(() => Window<WindowResult>() != null);
 		Game.Wait(0.1f);
 		Assert.True(!Has("[CONTINUE]") && Has("[RESTART]"));
 	}
 
 	[Fact]
-	public void J11_Restart()
+	public void Restart()
 	{
 		Begin();
 		var lg = GameMaster.LevelGenerator;
 		Game.Tap();
-		Over();
+		WaitForResultWindow();
 		long best = Save.GetBestScore();
 		Assert.True(best > 0 && Game.Click("restart"));
 		NewRun(lg);
 		Assert.Equal((1f, "0", best), (Time.timeScale, Hud, Save.GetBestScore()));
-		Assert.True(Has("TAP TO PLAY") && Win<WindowResult>() == null);
+		Assert.True(Has("TAP TO PLAY") && Window<WindowResult>() == null);
 	}
 
 	[Fact]
-	public void J12_PauseResume()
+	public void PauseResume()
 	{
 		Begin();
 		Game.Tap();
 		Game.Wait(1);
 		Assert.True(Game.Click("pause"));
-		var (menu, music, at) = (F<AudioSource>(Sound.Instance, "menuMusicSource"), F<AudioSource>(Sound.Instance, "gameplayMusicSource"), Target);
+		var (menu, music, at) = (Field<AudioSource>(Sound.Instance, "menuMusicSource"), Field<AudioSource>(Sound.Instance, "gameplayMusicSource"), Target);
 		Game.Wait(1);
-		Assert.True(Time.timeScale == 0 && Win<WindowPause>() != null && at == Target);
+		Assert.True(Time.timeScale == 0 && Window<WindowPause>() != null && at == Target);
 		Assert.True(menu.isPlaying && !music.isPlaying);
 		Assert.True(Game.Click("resume"));
 		Game.Wait(0.6f);
-		Assert.True(Time.timeScale == 1 && Win<WindowPause>() == null && music.isPlaying && !menu.isPlaying);
+		Assert.True(Time.timeScale == 1 && Window<WindowPause>() == null && music.isPlaying && !menu.isPlaying);
 		Assert.True(music.volume > 0.49f && at != Target);
 	}
 
 	[Fact]
-	public void J13_Tutorial()
+	public void Tutorial()
 	{
 		Begin(true);
 		Game.Tap();
@@ -238,58 +238,58 @@ public class GameJobs : G
 		Assert.True(Has("TAP ANYWHERE TO TURN") && at == Target);
 		var lg = GameMaster.LevelGenerator;
 		// A tap as soon as the last prompt takes one, while the rows after the tutorial still spawn.
-		GM.FinishTutorial += () => DOVirtual.DelayedCall(0.12f, () => EngineHost.Press(Game.ScreenCentre));
+		Master.FinishTutorial += () => DOVirtual.DelayedCall(0.12f, () => EngineHost.Press(Game.ScreenCentre));
 		for (int i = 0; i < 60 && GameMaster.Tutorial; i++) { Game.Tap(); Game.Wait(0.3f); }
 		Assert.False(GameMaster.Tutorial);
 		Assert.True(Has("TUTORIAL FINISHED"));
 		Game.Wait(0.5f);
-		Assert.True(F<int>(lg, "spawnedPlatformCount") >= 9 + 12);
+		Assert.True(Field<int>(lg, "spawnedPlatformCount") >= 9 + 12);
 		Game.Tap();
-		Over();
+		WaitForResultWindow();
 		Assert.True(Game.Click("restart"));
 		NewRun(lg);
 		Assert.False(GameMaster.Tutorial);
 		Assert.True(Game.Click("Force tutorial"));
 		Game.Tap();
-		Over();
+		WaitForResultWindow();
 		Assert.True(Game.Click("restart"));
 		NewRun(null);
-		Assert.Same(F(GameMaster.LevelGenerator, "tutorialStartupPlatform"), F(GameMaster.LevelGenerator, "lastPlatform"));
+		Assert.Same(Field(GameMaster.LevelGenerator, "tutorialStartupPlatform"), Field(GameMaster.LevelGenerator, "lastPlatform"));
 	}
 
 	[Fact]
-	public void J14_Customization()
+	public void Customization()
 	{
 		AdNetwork.Ready = false;
 		Begin();
 		Game.Tap();
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Assert.True(Game.Click("customize"));
-		Assert.NotNull(Win<WindowCustomization>());
+		Assert.NotNull(Window<WindowCustomization>());
 		Assert.True(Game.Click("stone"));
-		Assert.Equal("Stone(Clone)", P.view.name);
+		Assert.Equal("Stone(Clone)", Player.view.name);
 		Assert.True(Game.Click("gold"));
-		Assert.Equal("DefaultCube(Clone)", P.view.name);
+		Assert.Equal("DefaultCube(Clone)", Player.view.name);
 		Assert.True(Game.Click("glass") && Game.Click("red"));
 		var red = new Color(.9f, .2f, .2f);
-		Assert.Equal(red, F<Material>(P, "playerMaterial").GetColor("_ColorG"));
+		Assert.Equal(red, Field<Material>(Player, "playerMaterial").GetColor("_ColorG"));
 		Assert.True(Has("* glass") && Has("* red"));
 		var saved = Reloaded();
 		Assert.Equal(("glass", "red"), (saved.CurrentSkin, saved.CurrentColor));
 		Assert.True(Game.Click("close") && Game.Click("restart"));
 		NewRun(null);
-		Assert.Equal("Glass(Clone)", P.view.name);
-		Assert.Equal(red, F<Material>(P, "playerMaterial").GetColor("_ColorG"));
+		Assert.Equal("Glass(Clone)", Player.view.name);
+		Assert.Equal(red, Field<Material>(Player, "playerMaterial").GetColor("_ColorG"));
 	}
 
 	[Fact]
-	public void J15_SoftCurrencyShop()
+	public void SoftCurrencyShop()
 	{
 		Begin();
 		Assert.True(Game.Command("spend 5", out var said) && said == "spend 5: failed");
-		Assert.NotNull(Win<WindowSoftCurrencyShop>());
+		Assert.NotNull(Window<WindowSoftCurrencyShop>());
 		var packs = Object.FindObjectsOfType<SoftCurrencyPackButton>();
-		Assert.Equal(new[] { "100", "550", "1200" }, packs.Select(p => F<Text>(p, "amountText").text));
+		Assert.Equal(new[] { "100", "550", "1200" }, packs.Select(p => Field<Text>(p, "amountText").text));
 		Assert.Equal(new[] { true, false, false }, packs.Select(p => p.transform.GetChild(p.transform.childCount - 1).GetComponent<Text>().text == "BEST"));
 		Assert.True(Game.Click("100") && Game.Click("550"));
 		Assert.Equal(0, Wallet);
@@ -300,23 +300,23 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J16_CurrencyAd()
+	public void CurrencyAd()
 	{
 		Begin();
 		Game.Tap();
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Until(() => Has("[+25]"), 6);
 		Assert.True(Game.Click("+25"));
 		Assert.False(Has("[+25]"));
 		Until(() => Object.FindObjectsOfType<AddCurrencyAnimation>().Any(), 1.2f);
 		Assert.Equal(25, Wallet);
 		Game.Wait(1.1f);
-		Assert.Equal("25", F<Text>(Win<WindowResult>(), "walletText").text);
+		Assert.Equal("25", Field<Text>(Window<WindowResult>(), "walletText").text);
 		Assert.False(Has("[+25]"));
 	}
 
 	[Fact]
-	public void J17_Leaderboards()
+	public void Leaderboards()
 	{
 		string game = HCommon.Config.GetGameConfig().GameName, me = HFramework.Auth.CurrentUser.UId;
 		LeaderboardServer.Post(game, "a", "Ann", 50);
@@ -325,14 +325,14 @@ public class GameJobs : G
 		LeaderboardServer.Post(game, "c", "Cid", 5);
 		Save.SetBestScore(20, true);
 		Game.Start();
-		var w = Win<WindowLeaderboards>();
+		var w = Window<WindowLeaderboards>();
 		Game.Wait(0.3f);
 		var rows = Object.FindObjectsOfType<ScoreNodeView>();
-		Assert.Equal(new[] { "Ann", "Guest", "Bob", "Cid" }, rows.Select(r => F<Text>(r, "nameText").text));
+		Assert.Equal(new[] { "Ann", "Guest", "Bob", "Cid" }, rows.Select(r => Field<Text>(r, "nameText").text));
 		Assert.Equal(new[] { false, true, false, false }, rows.Select(r => r.name.StartsWith("Player")));
 		Assert.Equal(2, Rank(Reloaded()));
 		Game.Wait(1.5f);
-		Assert.Equal("30", F<Text>(w, "playerScoreField").text);
+		Assert.Equal("30", Field<Text>(w, "playerScoreField").text);
 		Assert.Equal(30, Save.GetBestScore());
 		Assert.True(Game.Click("close"));
 		var e = AnalyticsBackend.Events.Last();
@@ -341,7 +341,7 @@ public class GameJobs : G
 		Save.SetBestScore(40, true);
 		HCommon.Windows.OpenLeaderboards();
 		Game.Wait(0.3f);
-		Assert.Equal(new[] { "Ann", "Guest", "Bob", "Cid" }, Object.FindObjectsOfType<ScoreNodeView>().Select(r => F<Text>(r, "nameText").text));
+		Assert.Equal(new[] { "Ann", "Guest", "Bob", "Cid" }, Object.FindObjectsOfType<ScoreNodeView>().Select(r => Field<Text>(r, "nameText").text));
 		Assert.Equal(40, Posted());
 		Assert.True(Game.Click("close"));
 		Assert.True(Game.Click("play"));
@@ -349,14 +349,14 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J18_Settings()
+	public void Settings()
 	{
 		Begin();
 		Game.Tap();
 		Assert.True(Game.Click("pause") && Game.Click("settings") && Game.Click("support"));
 		Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("support"));
 		Assert.True(Game.Click("about"));
-		Assert.NotNull(Win<WindowAbout>());
+		Assert.NotNull(Window<WindowAbout>());
 		Assert.True(Game.Click("close"));
 		Game.Wait(0.5f);
 		Assert.True(Game.Click("close"));
@@ -366,10 +366,10 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J19_Sound()
+	public void MusicAndSounds()
 	{
 		Begin();
-		var (menu, music) = (F<AudioSource>(Sound.Instance, "menuMusicSource"), F<AudioSource>(Sound.Instance, "gameplayMusicSource"));
+		var (menu, music) = (Field<AudioSource>(Sound.Instance, "menuMusicSource"), Field<AudioSource>(Sound.Instance, "gameplayMusicSource"));
 		var played = HRunner.Instance.AudioSource.PlayedClips;
 		Assert.True(menu.isPlaying && !music.isPlaying);
 		Game.Tap();
@@ -384,21 +384,21 @@ public class GameJobs : G
 		Assert.True(music.isPlaying && !menu.isPlaying);
 		Game.Tap();
 		Assert.Contains(played, c => c.name == "Tap");
-		Until(() => P.IsDead);
+		Until(() => Player.IsDead);
 		Assert.Contains(played, c => c.name.StartsWith("Kill"));
 		Game.Wait(0.6f);
 		Assert.True(music.volume < 0.01f);
-		Until(() => Win<WindowResult>() != null);
+		Until(() => Window<WindowResult>() != null);
 		Game.Wait(0.6f);
 		Assert.True(menu.isPlaying && menu.volume > 0.99f && !music.isPlaying);
 	}
 
 	[Fact]
-	public void J20_Saves()
+	public void Saves()
 	{
 		Begin();
 		Game.Tap();
-		Over();
+		WaitForResultWindow();
 		long best = Save.GetBestScore();
 		Assert.True(Game.Click("customize") && Game.Click("stone") && Game.Click("blue"));
 		GamestateController.Instance.TryAddSoftCurrency(7);
@@ -407,11 +407,11 @@ public class GameJobs : G
 		Game.Setup(Dir);
 		Assert.Equal((best, 1, 3, 7L, "stone", "blue"), (Save.GetBestScore(), GamesPlayed(Save), Rank(Save), Wallet, Save.CurrentSkin, Save.CurrentColor));
 		Begin();
-		Assert.Equal("Stone(Clone)", P.view.name);
+		Assert.Equal("Stone(Clone)", Player.view.name);
 	}
 
 	[Fact]
-	public void J21_Analytics()
+	public void Analytics()
 	{
 		Begin();
 		Game.Tap();
@@ -425,7 +425,7 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J22_Screenshot()
+	public void Screenshot()
 	{
 		var cwd = Directory.GetCurrentDirectory();
 		Directory.CreateDirectory(Dir);
@@ -440,7 +440,7 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J23_HubSplash()
+	public void HubSplash()
 	{
 		Game.Start();
 		Game.Wait(2);
@@ -452,7 +452,7 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J24_Environment()
+	public void Environment()
 	{
 		Begin();
 		Game.Wait(1.1f);
@@ -469,7 +469,7 @@ public class GameJobs : G
 	}
 
 	[Fact]
-	public void J25_Effects()
+	public void Effects()
 	{
 		Begin();
 		Game.Tap();
@@ -481,7 +481,7 @@ public class GameJobs : G
 		var wave = Object.FindObjectsOfType<WaveEffect>()[0];
 		Drive(() => !wave.gameObject.activeSelf);
 		Drive(() => wave.gameObject.activeSelf);
-		P.BurnPlayer();
+		Player.BurnPlayer();
 		Assert.Single(Object.FindObjectsOfType<AnimationDestructor>());
 		Until(() => !Object.FindObjectsOfType<ParticleDestructor>().Any() && !Object.FindObjectsOfType<AnimationDestructor>().Any(), 1.1f);
 	}
