@@ -143,7 +143,7 @@ namespace GameHost
 
 		static Color Dim(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a);
 
-		static List<T> L<T>(params T[] items) => new List<T>(items);
+		static List<T> ListOf<T>(params T[] items) => new List<T>(items);
 
 		static AudioClip Clip(string name) => new AudioClip { name = name, length = 1 };
 
@@ -159,7 +159,7 @@ namespace GameHost
 				routeTop = Mat("RouteTop", Color.white); routeBottom = Mat("RouteBottom", Color.grey);
 				envTop = Mat("EnvironmentTop", Color.white); envBottom = Mat("EnvironmentBottom", Color.grey);
 				lavaMat = Mat("Lava", Color.red); lavaGlow = Mat("LavaGlow", Color.yellow);
-				palettes = L(Palette("Dusk", new Color(.35f, .25f, .5f)), Palette("Sea", new Color(.1f, .45f, .6f)),
+				palettes = ListOf(Palette("Dusk", new Color(.35f, .25f, .5f)), Palette("Sea", new Color(.1f, .45f, .6f)),
 					Palette("Forest", new Color(.2f, .5f, .25f)), Palette("Sand", new Color(.8f, .65f, .4f)));
 				clips = new List<AudioClip>();
 				BuildPrefabs();
@@ -218,7 +218,7 @@ namespace GameHost
 			bestMarker = Box(Child("BestScoreMarker", null), new Vector3(0, 0.5f, 0), new Vector3(0.6f, 1f, 0.6f), true);
 			var best = Child("Text", bestMarker.transform, new Vector3(0, 1.2f, 0)).AddComponent<TextMesh>();
 			best.text = "BEST";
-			var squares = L(SpriteChild("Glow1", bestMarker.transform), SpriteChild("Glow2", bestMarker.transform), SpriteChild("Glow3", bestMarker.transform));
+			var squares = ListOf(SpriteChild("Glow1", bestMarker.transform), SpriteChild("Glow2", bestMarker.transform), SpriteChild("Glow3", bestMarker.transform));
 			squares.ForEach(s => s.gameObject.SetActive(false));
 			Set(bestMarker.AddComponent<HighScore>(), "bestScoreText", best, "glowSqares", squares, "glowMarker", SpriteChild("Marker", bestMarker.transform));
 
@@ -235,14 +235,14 @@ namespace GameHost
 			var ring = Ui("Wave", tapEffect.transform).AddComponent<Image>();
 			Set(tapEffect.AddComponent<TapEffect>(), "wave", ring);
 
-			decorations = L(Decoration("Pillar", new Vector3(0.8f, 3f, 0.8f)), Decoration("Block", new Vector3(1.5f, 1f, 1.5f)));
+			decorations = ListOf(Decoration("Pillar", new Vector3(0.8f, 3f, 0.8f)), Decoration("Block", new Vector3(1.5f, 1f, 1.5f)));
 
 			// Containers: cells "<x><z><type>" with B basic, J jump, R/L lava along z/x (two cells),
 			// '!' tutorial row, '*' forced gem; each cell is its own row, in order. Paths run from
 			// (0,0) to the far corner, which comes last (its cell sets the size).
 			startup = Container("Startup", "00B 01B 02B 03B 04B");
 			tutorialStartup = Container("TutorialStartup", "00B! 01B 02B 03B! 13B 23B 33J! 43L 63B 73B! 74B 75B 76B");
-			containers = L(Container("Single", "00B"), Container("LineZ", "00B 01B 02B"), Container("LineX", "00B 10B 20B"),
+			containers = ListOf(Container("Single", "00B"), Container("LineZ", "00B 01B 02B"), Container("LineX", "00B 10B 20B"),
 				Container("JumpZ", "00B 01J 02R 04B"), Container("JumpX", "00B 10J 20L 40B"),
 				Container("Stairs", "00B 10B 11B 21B 22B"), Container("GemRun", "00B 01B* 02B 12B"));
 
@@ -331,10 +331,10 @@ namespace GameHost
 			config.EconomyConfig = new GameEconomyConfig
 			{
 				SoftCurrencyIcon = new Sprite { name = "Gem" },
-				SoftCurrencyShopItems = L(Pack("gems_small", 100, "0.99"), Pack("gems_medium", 550, "4.99"), Pack("gems_large", 1200, "9.99")),
+				SoftCurrencyShopItems = ListOf(Pack("gems_small", 100, "0.99"), Pack("gems_medium", 550, "4.99"), Pack("gems_large", 1200, "9.99")),
 			};
-			config.VanityItems = L(new VanityCategory { Category = "Cubes", ItemIds = L("default", "stone", "glass", "gold") },
-				new VanityCategory { Category = "ColorSets", ItemIds = L("default", "red", "blue", "green") });
+			config.VanityItems = ListOf(new VanityCategory { Category = "Cubes", ItemIds = ListOf("default", "stone", "glass", "gold") },
+				new VanityCategory { Category = "ColorSets", ItemIds = ListOf("default", "red", "blue", "green") });
 			EngineHost.RegisterResource("Configs/GameConfig", config);
 			var interstitial = ScriptableObject.CreateInstance<InterstitialConfig>();
 			interstitial.ContinueButtonVisibleTime = 5;
@@ -377,7 +377,7 @@ namespace GameHost
 			cam.orthographic = true;
 			cam.orthographicSize = 5;
 			// Isometric view from behind-left: the offset is 20 units back along the view direction.
-			Set(camera.AddComponent<CameraFollowBehaviour>(), "camers", L(cam), "offset", new Vector3(-12.25f, 10f, -12.25f));
+			Set(camera.AddComponent<CameraFollowBehaviour>(), "camers", ListOf(cam), "offset", new Vector3(-12.25f, 10f, -12.25f));
 
 			var sound = Child("Sound", null);
 			var menu = Child("MenuMusic", sound.transform, Vector3.zero, 0, typeof(AudioSource)).GetComponent<AudioSource>();
@@ -385,7 +385,7 @@ namespace GameHost
 			menu.clip = clips[7];
 			menu.loop = gameplay.loop = true;
 			Set(sound.AddComponent<Sound>(), "menuMusicSource", menu, "gameplayMusicSource", gameplay, "gameplayMusicFadeTime", 0.5f,
-				"gameplayAudioClip", clips[8], "audioBpm", 120f, "sounds", L(
+				"gameplayAudioClip", clips[8], "audioBpm", 120f, "sounds", ListOf(
 					Sfx(SoundType.Kill, true, 0, 1), Sfx(SoundType.Jump, false, 2), Sfx(SoundType.Collect, false, 3, 4),
 					Sfx(SoundType.GameStart, false, 5), Sfx(SoundType.PlayerTap, false, 6)));
 			// SoundType.TutorialTap has no clips: playing it plays nothing.
@@ -396,7 +396,7 @@ namespace GameHost
 			// Before the input canvas: roots are torn down in creation order, and the tap marker
 			// unsubscribes from the input controller when it goes.
 			var taps = CanvasRoot("TapCanvas", 20);
-			var tapMarker = Set(taps.AddComponent<TapMarker>(), "prefabs", L(tapEffect));
+			var tapMarker = Set(taps.AddComponent<TapMarker>(), "prefabs", ListOf(tapEffect));
 			var input = CanvasRoot("InputCanvas", 0);
 			Ui("Input", input.transform).AddComponent<Image>().color = Color.clear;
 			input.transform.GetChild(0).gameObject.AddComponent<InputController>();
@@ -413,7 +413,7 @@ namespace GameHost
 				"playerMaterial", playerMat, "glowMaterial", glowMat, "trailsMaterial", trailsMat, "glow", glow, "defaultSkin", defaultSkin,
 				"burnParticle", burn, "trails", trails);
 
-			var levels = Set(Child("LevelGenerator", null).AddComponent<LevelGenerator>(), "prefabs", L(basic, jump, lavaR, lavaL),
+			var levels = Set(Child("LevelGenerator", null).AddComponent<LevelGenerator>(), "prefabs", ListOf(basic, jump, lavaR, lavaL),
 				"tutorialStartupPlatform", tutorialStartup, "startupPlatform", startup, "staticTutorial", staticTutorial,
 				"dynamicTutorial", dynamicTutorial, "endTutorial", endTutorial, "platforms", containers, "waveEffect", wave,
 				"gemPrefab", gem, "highScore", bestMarker);

@@ -32,7 +32,7 @@ namespace UnityEngine
 		{
 			var st = src.tr;
 			Transform t = st is RectTransform sr ? new RectTransform { sizeDelta = sr.sizeDelta } : new Transform();
-			t.lp = st.lp; t.lr = st.lr; t.ls = st.ls;
+			t.localPositionValue = st.localPositionValue; t.localRotationValue = st.localRotationValue; t.localScaleValue = st.localScaleValue;
 			var g = new GameObject(src.name, t) { layer = src.layer, tag = src.tag, selfActive = src.selfActive };
 			map[src] = g; map[st] = t;
 			foreach (var c in src.comps)
@@ -48,7 +48,7 @@ namespace UnityEngine
 			foreach (var k in st.kids)
 			{
 				var kt = CloneTree(k.go, map, pairs).tr;
-				kt.p = t; t.kids.Add(kt);
+				kt.parentTransform = t; t.kids.Add(kt);
 			}
 			return g;
 		}

@@ -63,8 +63,8 @@ namespace UnityEngine
 			co.frame = Time.frameCount;
 			switch (co.routine.Current)
 			{
-				case WaitForSeconds w: co.kind = 1; co.until = Time.T + w.seconds; break;
-				case WaitForSecondsRealtime r: co.kind = 2; co.until = Time.U + r.waitTime; break;
+				case WaitForSeconds w: co.kind = 1; co.until = Time.scaledClock + w.seconds; break;
+				case WaitForSecondsRealtime r: co.kind = 2; co.until = Time.unscaledClock + r.waitTime; break;
 				case WaitForEndOfFrame: co.kind = 3; break;
 				default: co.kind = 0; break;
 			}
@@ -72,8 +72,8 @@ namespace UnityEngine
 
 		static bool Ready(Coroutine co) => co.frame < Time.frameCount && co.kind switch
 		{
-			1 => Time.T + 1e-6 >= co.until,
-			2 => Time.U + 1e-6 >= co.until,
+			1 => Time.scaledClock + 1e-6 >= co.until,
+			2 => Time.unscaledClock + 1e-6 >= co.until,
 			3 => false,
 			_ => true,
 		};

@@ -24,7 +24,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, Messages> cache = new();
 		static readonly Dictionary<(Type, string), MethodInfo> named = new();
 
-		internal static Messages M(Type t)
+		internal static Messages MessagesOf(Type t)
 		{
 			if (cache.TryGetValue(t, out var m)) return m;
 			var c = typeof(Collider);
@@ -73,7 +73,7 @@ namespace UnityEngine
 		{
 			var g = c.go;
 			if (g.asset || loading || c.destroyed || !g.activeInHierarchy) return;
-			var m = M(c.GetType());
+			var m = MessagesOf(c.GetType());
 			if (!c.awoken) { c.awoken = true; Call(c, m.Awake); }
 			if (!c.destroyed && !c.enabledCalled && c.IsEnabled && g.activeInHierarchy) { c.enabledCalled = true; Call(c, m.OnEnable); }
 		}
@@ -91,7 +91,7 @@ namespace UnityEngine
 		static void Deactivate(GameObject g)
 		{
 			foreach (var c in g.comps.ToArray())
-				if (c.enabledCalled) { c.enabledCalled = false; Call(c, M(c.GetType()).OnDisable); }
+				if (c.enabledCalled) { c.enabledCalled = false; Call(c, MessagesOf(c.GetType()).OnDisable); }
 			StopCoroutines(co => co.owner.go == g);
 			foreach (var k in g.tr.kids.ToArray()) if (k.go.selfActive) Deactivate(k.go);
 		}
@@ -115,7 +115,7 @@ namespace UnityEngine
 		{
 			if (b.go is null || b.destroyed) return;
 			if (b.on) Wake(b);
-			else if (b.enabledCalled) { b.enabledCalled = false; Call(b, M(b.GetType()).OnDisable); }
+			else if (b.enabledCalled) { b.enabledCalled = false; Call(b, MessagesOf(b.GetType()).OnDisable); }
 		}
 
 		internal static void Destroy(Object o)
@@ -139,11 +139,11 @@ namespace UnityEngine
 				case GameObject g:
 					if (g.activeInHierarchy) Deactivate(g);
 					SendDestroy(g);
-					g.tr.p?.kids.Remove(g.tr);
+					g.tr.parentTransform?.kids.Remove(g.tr);
 					MarkDestroyed(g);
 					break;
 				case Component c:
-					var m = M(c.GetType());
+					var m = MessagesOf(c.GetType());
 					if (c.enabledCalled) { c.enabledCalled = false; Call(c, m.OnDisable); }
 					StopCoroutines(co => co.owner == c);
 					if (c.awoken) Call(c, m.OnDestroy);
@@ -158,7 +158,7 @@ namespace UnityEngine
 
 		static void SendDestroy(GameObject g)
 		{
-			foreach (var c in g.comps.ToArray()) if (c.awoken && !c.destroyed) Call(c, M(c.GetType()).OnDestroy);
+			foreach (var c in g.comps.ToArray()) if (c.awoken && !c.destroyed) Call(c, MessagesOf(c.GetType()).OnDestroy);
 			foreach (var k in g.tr.kids.ToArray()) SendDestroy(k.go);
 		}
 
@@ -174,7 +174,7 @@ namespace UnityEngine
 		internal static void DestroyRoots(Predicate<GameObject> which)
 		{
 			foreach (var g in objects.ToArray())
-				if (!g.destroyed && g.tr.p is null && which(g)) DestroyNow(g);
+				if (!g.destroyed && g.tr.parentTransform is null && which(g)) DestroyNow(g);
 		}
 
 		internal static void Compact()
@@ -188,28 +188,28 @@ namespace UnityEngine
 		internal static void StartPhase()
 		{
 			foreach (var c in comps.ToArray())
-				if (!c.started && c.awoken && c.IsEnabled && Live(c)) { c.started = true; Call(c, M(c.GetType()).Start); }
+				if (!c.started && c.awoken && c.IsEnabled && Live(c)) { c.started = true; Call(c, MessagesOf(c.GetType()).Start); }
 		}
 
 		internal static void UpdatePhase()
 		{
 			foreach (var c in comps.ToArray())
 			{
-				var m = M(c.GetType()).Update;
+				var m = MessagesOf(c.GetType()).Update;
 				if (m != null && c.started && c.IsEnabled && Live(c)) Call(c, m);
 			}
 		}
 
 		internal static void ApplicationQuit()
 		{
-			foreach (var c in comps.ToArray()) if (c.awoken && Live(c)) Call(c, M(c.GetType()).OnApplicationQuit);
+			foreach (var c in comps.ToArray()) if (c.awoken && Live(c)) Call(c, MessagesOf(c.GetType()).OnApplicationQuit);
 		}
 
 		// Sends a message with one argument to every component of the object that has it.
 		internal static void Send(GameObject g, Func<Messages, MethodInfo> pick, object arg = null)
 		{
 			foreach (var c in g.comps.ToArray())
-				if (!c.destroyed && !g.destroyed) Call(c, pick(M(c.GetType())), arg);
+				if (!c.destroyed && !g.destroyed) Call(c, pick(MessagesOf(c.GetType())), arg);
 		}
 
 		internal static void Clear()

@@ -77,14 +77,14 @@ namespace UnityEngine
 					if (c is IPointerDownHandler h && c.IsEnabled && g.tr is RectTransform rt && rt.rect.Contains(p))
 					{
 						int order = 0;
-						for (var t = g.tr; t is not null; t = t.p)
+						for (var t = g.tr; t is not null; t = t.parentTransform)
 							if (t.go.GetComponent<Canvas>() is Canvas cv) { order = cv.sortingOrder; break; }
 						if (order >= bestOrder) (best, bestOrder) = (h, order);
 					}
 				foreach (var k in g.tr.kids) Visit(k.go);
 			}
 			foreach (var g in Engine.objects.ToArray())
-				if (!g.destroyed && !g.asset && g.tr.p is null) Visit(g);
+				if (!g.destroyed && !g.asset && g.tr.parentTransform is null) Visit(g);
 			if (best == null) return;
 			try { best.OnPointerDown(new PointerEventData(p)); } catch (Exception e) { Debug.LogException(e); }
 		}

@@ -31,7 +31,7 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public bool CompareTag(string t) => tag == t;
 		public bool activeSelf => selfActive;
-		public bool activeInHierarchy => selfActive && (tr.p is null || tr.p.go.activeInHierarchy);
+		public bool activeInHierarchy => selfActive && (tr.parentTransform is null || tr.parentTransform.go.activeInHierarchy);
 		public void SetActive(bool value) => Engine.SetActive(this, value);
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -52,9 +52,9 @@ namespace UnityEngine
 		// Unity swaps the Transform for a RectTransform when one is added.
 		RectTransform ToRect()
 		{
-			var r = new RectTransform { go = this, lp = tr.lp, lr = tr.lr, ls = tr.ls, p = tr.p };
-			if (tr.p is not null) tr.p.kids[tr.p.kids.IndexOf(tr)] = r;
-			foreach (var k in tr.kids) { k.p = r; r.kids.Add(k); }
+			var r = new RectTransform { go = this, localPositionValue = tr.localPositionValue, localRotationValue = tr.localRotationValue, localScaleValue = tr.localScaleValue, parentTransform = tr.parentTransform };
+			if (tr.parentTransform is not null) tr.parentTransform.kids[tr.parentTransform.kids.IndexOf(tr)] = r;
+			foreach (var k in tr.kids) { k.parentTransform = r; r.kids.Add(k); }
 			tr.destroyed = true;
 			comps[0] = tr = r;
 			return r;
@@ -83,7 +83,7 @@ namespace UnityEngine
 		}
 		public T GetComponentInParent<T>(bool includeInactive = false)
 		{
-			for (var t = tr; t is not null; t = t.p)
+			for (var t = tr; t is not null; t = t.parentTransform)
 				if (includeInactive || t.go.activeInHierarchy)
 					foreach (var c in t.go.comps) if (c is T found) return found;
 			return default;

@@ -111,8 +111,8 @@ namespace UnityEngine
 		// Colliders of one object or of an object and its descendants never trigger each other.
 		static bool Related(Transform a, Transform b)
 		{
-			for (var t = a; t is not null; t = t.p) if (ReferenceEquals(t, b)) return true;
-			for (var t = b; t is not null; t = t.p) if (ReferenceEquals(t, a)) return true;
+			for (var t = a; t is not null; t = t.parentTransform) if (ReferenceEquals(t, b)) return true;
+			for (var t = b; t is not null; t = t.parentTransform) if (ReferenceEquals(t, a)) return true;
 			return false;
 		}
 

@@ -14,7 +14,7 @@ namespace UnityEngine
 		}
 		static Store store;
 		static string FilePath => Path.Combine(EngineHost.DataPath, "prefs.json");
-		static Store S { get { if (store == null) Load(); return store; } }
+		static Store Prefs { get { if (store == null) Load(); return store; } }
 
 		internal static void Load()
 		{
@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static void Save()
 		{
 			Directory.CreateDirectory(EngineHost.DataPath);
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
 		}
 		static void Set<T>(Dictionary<string, T> d, string key, T v)
 		{
@@ -33,11 +33,11 @@ namespace UnityEngine
 			d[key] = v;
 			Save();
 		}
-		public static void SetInt(string key, int v) => Set(S.Ints, key, v);
-		public static void SetString(string key, string v) => Set(S.Strings, key, v);
-		public static int GetInt(string key, int def = 0) => S.Ints.TryGetValue(key, out var v) ? v : def;
-		public static string GetString(string key, string def = "") => S.Strings.TryGetValue(key, out var v) ? v : def;
-		public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Strings.ContainsKey(key);
-		static void Remove(string key) { S.Ints.Remove(key); S.Strings.Remove(key); }
+		public static void SetInt(string key, int v) => Set(Prefs.Ints, key, v);
+		public static void SetString(string key, string v) => Set(Prefs.Strings, key, v);
+		public static int GetInt(string key, int def = 0) => Prefs.Ints.TryGetValue(key, out var v) ? v : def;
+		public static string GetString(string key, string def = "") => Prefs.Strings.TryGetValue(key, out var v) ? v : def;
+		public static bool HasKey(string key) => Prefs.Ints.ContainsKey(key) || Prefs.Strings.ContainsKey(key);
+		static void Remove(string key) { Prefs.Ints.Remove(key); Prefs.Strings.Remove(key); }
 	}
 }

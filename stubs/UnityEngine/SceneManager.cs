@@ -50,7 +50,7 @@ namespace UnityEngine.SceneManagement
 			foreach (var g in Engine.objects.ToArray())
 				foreach (var c in g.comps.ToArray())
 					if (c is not Transform) Engine.Wake(c);
-			Time.levelStart = Time.T;
+			Time.levelStart = Time.scaledClock;
 			var handlers = sceneLoaded;
 			if (handlers == null) return;
 			foreach (Action<Scene, LoadSceneMode> h in handlers.GetInvocationList())

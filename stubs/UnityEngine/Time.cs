@@ -5,14 +5,14 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double T, U, levelStart; // scaled, unscaled, scaled time at the last scene load
+		internal static double scaledClock, unscaledClock, levelStart; // levelStart: scaled time at the last scene load
 		static float scale = 1;
 		public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float time => (float)T;
-		public static float unscaledTime => (float)U;
-		public static float timeSinceLevelLoad => (float)(T - levelStart);
+		public static float time => (float)scaledClock;
+		public static float unscaledTime => (float)unscaledClock;
+		public static float timeSinceLevelLoad => (float)(scaledClock - levelStart);
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
@@ -20,13 +20,13 @@ namespace UnityEngine
 			frameCount++;
 			unscaledDeltaTime = dt;
 			deltaTime = dt * scale;
-			T += deltaTime;
-			U += dt;
+			scaledClock += deltaTime;
+			unscaledClock += dt;
 		}
 
 		internal static void Reset()
 		{
-			T = U = levelStart = 0;
+			scaledClock = unscaledClock = levelStart = 0;
 			scale = 1;
 			deltaTime = unscaledDeltaTime = 0;
 			frameCount = 0;

@@ -8,24 +8,24 @@ namespace UnityEngine
 
 	public class Transform : Component, IEnumerable
 	{
-		internal Vector3 lp, ls = Vector3.one;
-		internal Quaternion lr = Quaternion.identity;
-		internal Transform p;
+		internal Vector3 localPositionValue, localScaleValue = Vector3.one;
+		internal Quaternion localRotationValue = Quaternion.identity;
+		internal Transform parentTransform;
 		internal readonly List<Transform> kids = new();
 		// World origin of a root's parent space (screen centre for root RectTransforms).
 		internal virtual Vector3 RootOffset => Vector3.zero;
 
-		public Transform parent { get => p; set => SetParent(value); }
+		public Transform parent { get => parentTransform; set => SetParent(value); }
 		public void SetParent(Transform parent) => SetParent(parent, true);
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
-			if (ReferenceEquals(parent, p)) return;
-			for (var t = parent; t is not null; t = t.p) if (t == this) return;
+			if (ReferenceEquals(parent, parentTransform)) return;
+			for (var t = parent; t is not null; t = t.parentTransform) if (t == this) return;
 			var (wp, wr, ws) = (position, rotation, lossyScale);
 			bool was = go.activeInHierarchy;
 			var oldRoot = root.go;
-			p?.kids.Remove(this);
-			p = parent;
+			parentTransform?.kids.Remove(this);
+			parentTransform = parent;
 			parent?.kids.Add(this);
 			if (parent is null) go.keep = oldRoot.keep;
 			if (worldPositionStays)
@@ -36,38 +36,38 @@ namespace UnityEngine
 			Engine.ParentChanged(go, was);
 		}
 
-		public Transform root { get { var t = this; while (t.p is not null) t = t.p; return t; } }
+		public Transform root { get { var t = this; while (t.parentTransform is not null) t = t.parentTransform; return t; } }
 		public int childCount => kids.Count;
 		public Transform GetChild(int index) => kids[index];
 		public IEnumerator GetEnumerator() { for (int i = 0; i < kids.Count; i++) yield return kids[i]; }
 
-		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Vector3 localScale { get => ls; set => ls = value; }
+		public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
+		public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
 		public Vector3 position
 		{
-			get => p is null ? lp + RootOffset : p.TransformPoint(lp);
-			set => lp = p is null ? value - RootOffset : p.InverseTransformPoint(value);
+			get => parentTransform is null ? localPositionValue + RootOffset : parentTransform.TransformPoint(localPositionValue);
+			set => localPositionValue = parentTransform is null ? value - RootOffset : parentTransform.InverseTransformPoint(value);
 		}
 		public Quaternion rotation
 		{
-			get => p is null ? lr : p.rotation * lr;
-			set => lr = p is null ? value : Quaternion.Inverse(p.rotation) * value;
+			get => parentTransform is null ? localRotationValue : parentTransform.rotation * localRotationValue;
+			set => localRotationValue = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 lossyScale => p is null ? ls : Vector3.Scale(p.lossyScale, ls);
+		public Vector3 lossyScale => parentTransform is null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue);
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 v)
 		{
-			var local = lp + lr * Vector3.Scale(ls, v);
-			return p is null ? local + RootOffset : p.TransformPoint(local);
+			var local = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, v);
+			return parentTransform is null ? local + RootOffset : parentTransform.TransformPoint(local);
 		}
 		public Vector3 InverseTransformPoint(Vector3 v)
 		{
-			var inParent = p is null ? v - RootOffset : p.InverseTransformPoint(v);
-			return Div(Quaternion.Inverse(lr) * (inParent - lp), ls);
+			var inParent = parentTransform is null ? v - RootOffset : parentTransform.InverseTransformPoint(v);
+			return Div(Quaternion.Inverse(localRotationValue) * (inParent - localPositionValue), localScaleValue);
 		}
 
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
@@ -79,7 +79,7 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		internal override Vector3 RootOffset => (Vector3)(EngineHost.ScreenSize / 2);
-		public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
+		public Vector2 anchoredPosition { get => localPositionValue; set => localPositionValue = new Vector3(value.x, value.y, localPositionValue.z); }
 		public Vector2 sizeDelta { get; set; }
 		// In screen pixels (unlike Unity's pivot-relative rect).
 		public Rect rect
@@ -87,7 +87,7 @@ namespace UnityEngine
 			get
 			{
 				var s = sizeDelta;
-				if (s.x == 0 && s.y == 0) s = p is RectTransform pr ? pr.rect.size : EngineHost.ScreenSize;
+				if (s.x == 0 && s.y == 0) s = parentTransform is RectTransform pr ? pr.rect.size : EngineHost.ScreenSize;
 				Vector2 c = position;
 				return new Rect(c.x - s.x / 2, c.y - s.y / 2, s.x, s.y);
 			}
